@@ -1,0 +1,66 @@
+public enum BellezaAniEvent
+{
+	CONDITION_CHANGE,
+	TOUCH_TRIGGERED,
+	COMPLETE,
+}
+
+public enum BellezaAppGeneratorEvent
+{
+	CREATED,
+}
+
+public enum BellezaAssetEvent
+{
+	COMPLETE,
+}
+
+public enum BellezaCreateEvent
+{
+	CREATED,
+}
+
+public enum BellezaEditorEvent
+{
+	INITIALIZED,
+	PLAYMODE_CHANGED,
+	HIERARCHY_CHANGED,
+	HIERARCHY_SELECTED,
+	PROJECT_SELECTED,
+}
+
+public enum BellezaEvent
+{
+	SCENE_LOAD_PROGRESS,
+	SCENE_LOAD_INIT,
+	SCENE_LOAD_COMPLETE,
+	BI_COMPLETE,
+	APP_CREATION_COMPLETE,
+	DATA_READY,
+	LOCALIZE_INIT,
+	LOCALE_READY,
+	COVER_HIDE_COMPLETE,
+}
+
+public enum BellezaNativeEvent
+{
+	LOG,
+	NETWORK_NOT_CONNECTED,
+	SHARE_COMPLETE,
+	SHARE_CANCEL,
+	SHARE_FAIL,
+	IAP_CHANGED,
+	IAP_PRODUCT_LIST_COMPLETE,
+}
+
+public enum BellezaUIEvent
+{
+	HOME_PRESSED,
+	SKIP_PRESSED,
+	BACK_PRESSED,
+	BUTTON_PRESSED,
+	COVER_PRESSED,
+	COVER_SHOW,
+	COVER_HIDE,
+	INFO_HIDE,
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+public enum NPCAnimationType
+{
+	Idle,
+	Sell,
+}
+
+public enum NPCType
+{
+	Bicycle,
+	Skateboard,
+}

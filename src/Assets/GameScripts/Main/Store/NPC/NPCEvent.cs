@@ -1,0 +1,5 @@
+public enum NPCEvent
+{
+	TAP_ANI_PLAY,
+	STOP_ANI,
+}

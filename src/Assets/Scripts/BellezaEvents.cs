@@ -1,0 +1,6 @@
+using UnityEngine;
+
+/// <summary>
+/// ゲーム内イベント
+/// </summary>
+public class BellezaEventList{}

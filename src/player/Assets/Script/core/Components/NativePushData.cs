@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class NativePushData : NativeBaseData
+{
+	public string projectId;
+
+	public NativePushData (){}
+}
