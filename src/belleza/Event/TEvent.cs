@@ -2,9 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-public delegate void Listener();
-public delegate void Listener<T0>(T0 arg0);
-public delegate void Listener<T0, T1>(T0 arg0, T1 arg1);
 
 /// <summary>
 /// ゲーム内イベント処理辞書

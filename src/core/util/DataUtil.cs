@@ -7,7 +7,7 @@ public class DataUtil{
 	public DataUtil(){
 	}
 
-	public static T[] getArrayFromCollection<T>(ICollection list){
+	public static T[] getArrayFromCollection<T>(ICollection<T> list){
 		T[] array = new T[list.Count];
 		list.CopyTo(array,0);
 
@@ -22,7 +22,7 @@ public class DataUtil{
 		return input.ToString();
 	}
 
-	public static List<T> copy<T>(ICollection list){
+	public static List<T> copy<T>(ICollection<T> list){
 		return new List<T>(getArrayFromCollection<T>(list));
 	}
 

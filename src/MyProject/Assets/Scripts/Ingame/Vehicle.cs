@@ -1,5 +1,4 @@
 using UnityEngine;
-using UIAnimation;
 using System.Collections.Generic;
 
 public class Vehicle : MonoBehaviour

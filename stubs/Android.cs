@@ -1,0 +1,145 @@
+// Stand-in for the Android plug-in (com.selrefen.android.*, reached through AndroidJavaObject and
+// AndroidJavaClass). A device and a billing service, not rebuilt: it answers the calls the code
+// makes and sends its callbacks as the plug-in does, with UnitySendMessage to the object that holds
+// the project's native components (DataObject) on the next frame. Billing answers unpaid: restore
+// finds only what a test marked bought with AndroidPlugin.markBought, and a purchase ends without
+// payment. Mail and push registration are logged.
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using UnityEngine;
+
+// The stand-in's own settings, for the example and the tests.
+public static class AndroidPlugin
+{
+	public const string callbackObject = "DataObject";
+
+	public static string language = "en";
+	public static bool amazon;
+	public static bool network = true;
+	public static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
+	static readonly List<string> _bought = new List<string>();
+
+	public static void reset()
+	{
+		language = "en";
+		amazon = false;
+		network = true;
+		prices.Clear();
+		_bought.Clear();
+	}
+
+	// Only a test calls this: the store then has the product as bought by this account.
+	public static void markBought( string sku )
+	{
+		_bought.Add( sku );
+	}
+
+	internal static List<string> bought { get { return _bought; } }
+
+	internal static void send( string method, string type, string data )
+	{
+		string json = JsonSerializer.Serialize( new Dictionary<string, string>() { { "type", type }, { "data", data } } );
+		Engine.post( () =>
+		{
+			GameObject target = GameObject.Find( callbackObject );
+			if ( target != null )
+				target.SendMessage( method, json );
+		} );
+	}
+}
+
+public class AndroidJavaObject
+{
+	protected string _className;
+	protected List<string> _skus;
+
+	public AndroidJavaObject( string className )
+	{
+		_className = className;
+	}
+
+	public void Call( string method, params object[] args )
+	{
+		Call<object>( method, args );
+	}
+
+	public T Call<T>( string method, params object[] args )
+	{
+		return (T)answer( method, args );
+	}
+
+	public T CallStatic<T>( string method, params object[] args )
+	{
+		return (T)answer( method, args );
+	}
+
+	object answer( string method, object[] args )
+	{
+		switch ( _className + "." + method )
+		{
+			case "com.selrefen.android.Application.getInstance": return new AndroidJavaObject( "com.selrefen.android.Application" );
+			case "com.selrefen.android.Application.initialize": return null;
+			case "com.selrefen.android.Application.getDefaultLanguage": return AndroidPlugin.language;
+			case "com.selrefen.android.Application.isAmazon": return AndroidPlugin.amazon;
+			case "com.selrefen.android.Util.isNetworkEnable": return AndroidPlugin.network;
+			case "com.selrefen.android.Application.setData":
+				Debug.Log( "[Android] setData " + args[ 0 ] + " = " + args[ 1 ] );
+				return null;
+			case "com.selrefen.android.Application.sendEmail":
+				Debug.Log( "[Android] sendEmail to: " + args[ 0 ] + " subject: " + args[ 1 ] + " body: " + args[ 2 ] );
+				return null;
+			case "com.selrefen.android.Application.initializeGCM":
+				Debug.Log( "[Android] push registration " + args[ 0 ] );
+				return null;
+			case "com.selrefen.android.Application.initializeIAB":
+			case "com.selrefen.android.Application.initializeIABAmazon":
+				AndroidJavaObject iab = new AndroidJavaObject( "com.selrefen.android.IAB" ) { _skus = new List<string>( (string[])args[ 0 ] ) };
+				AndroidPlugin.send( "iabEventHandler", "INITIALIZE_COMPLETE", "" );
+				return iab;
+			case "com.selrefen.android.IAB.getProducts":
+				List<Dictionary<string, string>> skuList = new List<Dictionary<string, string>>();
+				foreach ( string sku in _skus )
+				{
+					string price;
+					if ( !AndroidPlugin.prices.TryGetValue( sku, out price ) )
+						price = "$0.99";
+					skuList.Add( new Dictionary<string, string>() { { "title", sku }, { "desc", sku }, { "price", price }, { "sku", sku }, { "type", "inapp" } } );
+				}
+				AndroidPlugin.send( "iabEventHandler", "GET_PRODUCT_SUCCESS", JsonSerializer.Serialize( new Dictionary<string, object>() { { "skuList", skuList } } ) );
+				return null;
+			case "com.selrefen.android.IAB.getRestore":
+			case "com.selrefen.android.IAB.restore":
+				List<Dictionary<string, string>> restore = new List<Dictionary<string, string>>();
+				foreach ( string sku in AndroidPlugin.bought )
+					restore.Add( purchase( sku ) );
+				AndroidPlugin.send( "iabEventHandler", "GET_RESTORE_SUCCESS", JsonSerializer.Serialize( new Dictionary<string, object>() { { "restore", restore } } ) );
+				return null;
+			case "com.selrefen.android.IAB.purchase":
+				Debug.Log( "[Android] purchase " + args[ 0 ] + ": no payment" );
+				AndroidPlugin.send( "iabEventHandler", "PURCHASE_FAILED", "no payment" );
+				return null;
+			case "com.selrefen.android.IAB.consume":
+				AndroidPlugin.send( "iabEventHandler", "CONSUME_FAILE", "not owned" );
+				return null;
+		}
+		throw new InvalidOperationException( "The Android stand-in has no " + _className + "." + method );
+	}
+
+	static Dictionary<string, string> purchase( string sku )
+	{
+		return new Dictionary<string, string>()
+		{
+			{ "developerPayload", "" }, { "packageName", "com.example.village" }, { "token", "token." + sku },
+			{ "sku", sku }, { "signature", "" }, { "purchaseState", "0" }, { "purchaseTime", "0" },
+			{ "orderId", "order." + sku }, { "productType", "ENTITLED" },
+		};
+	}
+}
+
+public class AndroidJavaClass : AndroidJavaObject
+{
+	public AndroidJavaClass( string className ) : base( className )
+	{
+	}
+}
