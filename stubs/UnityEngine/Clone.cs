@@ -96,7 +96,7 @@ namespace UnityEngine
 				return serialized( type.GetGenericArguments()[ 0 ] );
 			return type.IsPrimitive || type.IsEnum || type == typeof( string ) || typeof( Object ).IsAssignableFrom( type )
 				|| (type.IsValueType && type.Namespace == "UnityEngine")
-				|| (type.IsClass && type.IsSerializable && !typeof( Delegate ).IsAssignableFrom( type ));
+				|| (type.IsClass && type.IsDefined( typeof( SerializableAttribute ), false ) && !typeof( Delegate ).IsAssignableFrom( type ));
 		}
 
 		static object copyValue( object value, Dictionary<Object, Object> map )

@@ -22,9 +22,13 @@ namespace UnityEngine
 		public static int frameCount { get; private set; }
 		public static bool quitting { get; internal set; }
 
-		// An empty scene, a new clock and PlayerPrefs kept in dataPath.
+		// An empty scene (the objects of the last one are destroyed), a new clock and PlayerPrefs kept in dataPath.
 		public static void reset( string dataPath )
 		{
+			foreach ( GameObject go in scene.ToArray() )
+				if ( go.transform.parentRaw == null )
+					Object.Destroy( go );
+			flushDestroy();
 			scene = new List<GameObject>();
 			coroutines = new List<Coroutine>();
 			_destroyQueue = new List<Object>();
