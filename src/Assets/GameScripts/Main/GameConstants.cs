@@ -66,3 +66,8 @@ public static class PlatformType
 	public const string metro = "metro";
 	public const string wp8 = "wp8";
 }
+
+public static class Layer
+{
+	public const int UI = 5;
+}
