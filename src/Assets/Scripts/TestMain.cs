@@ -23,7 +23,7 @@ public class TestMain : MonoBehaviour
 	#endregion
 
 	void start(string type) {
-		var model = Single<CharactorCreater>.of.getCharactor(type);
+		var model = Single<CharactorCreater>.of.getCharactor(type, 0, 1);
 		model.transform.parent = transform;
 		model.transform.localPosition = Vector3.zero;
 		model.transform.localScale = new Vector3(0.01f, 0.01f);

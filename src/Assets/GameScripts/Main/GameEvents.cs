@@ -88,3 +88,9 @@ public enum VillageNativeEvent
 {
 	IAP_CHANGED,
 }
+
+public enum ActionEvent
+{
+	FIRED,
+	CUSTOM,
+}

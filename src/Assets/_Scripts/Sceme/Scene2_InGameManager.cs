@@ -222,7 +222,7 @@ public class Scene2_InGameManager : SceneBase
 		}
 	}
 
-	public void setZoom(float zoom, float time, float posY = 0)
+	public void setZoom(float zoom, float time = 1.0f, float posY = 0)
 	{
 		currentZoom = zoom;
 
@@ -1145,7 +1145,7 @@ public class Scene2_InGameManager : SceneBase
 		if (currentGameState == GameState.InGame && isPurchased)
 		{
 			Alarm.start(UIManager.of.info.hide, 0.5f);
-			anchorUI.GetComponent<UIContainer>().startMainPreinit();
+			anchorUI.GetComponent<ContainerUI>().startMainPreinit();
 		}
 
 		if (isPurchased && _eventAlertList.Contains(showEventAlert))

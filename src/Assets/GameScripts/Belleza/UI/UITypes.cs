@@ -22,6 +22,7 @@ public enum UILayout
 {
 	TopLeft,
 	TopRight,
+	left = TopLeft, // TopButton's name
 }
 
 public enum UIType
@@ -34,6 +35,7 @@ public enum LocaleControlType
 {
 	Label,
 	Image,
+	Text = Label, // ControlLocale's name
 }
 
 public enum NeonType

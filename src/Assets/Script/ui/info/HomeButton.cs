@@ -17,6 +17,8 @@ public class HomeButton : TopButton {
 		_homeDeactive = transform.FindChild("Home_deactive").gameObject;
 		_homeActive = transform.FindChild("Home_active").gameObject;
 		_homeActive.SetActive(false);
+		_homeDeactive.GetComponent<UIButton>().onClick.Add(new EventDelegate(pressedDeactivate));
+		_homeActive.GetComponent<UIButton>().onClick.Add(new EventDelegate(pressedActivate));
 		_tweenShowActivate = XTween.to(_homeActive, new Dictionary<TD, float>{{TD.scaleX, 1}, {TD.scaleY, 1}}, 0.7f, Bounce.easeOut);
 	}
 

@@ -1,8 +1,12 @@
 using UnityEngine;
 
-public class UIContainer : MonoBehaviour
+// The "Anchor UI" container: the fade cover, the Home button and the way back to the title.
+public class ContainerUI : MonoBehaviour
 {
+	public static ContainerUI current;
+
 	public GameObject cover;
+	public HomeButton home;
 
 	IAni _tween;
 
@@ -10,11 +14,14 @@ public class UIContainer : MonoBehaviour
 
 	public virtual void Initialize()
 	{
+		current = this;
+		TEvent<BellezaUIEvent>.add (BellezaUIEvent.HOME_PRESSED, startMainPreinit);
 		startFirst ();
 	}
 
 	public virtual void Destroy()
 	{
+		TEvent<BellezaUIEvent>.remove (BellezaUIEvent.HOME_PRESSED, startMainPreinit);
 	}
 
 	void Awake()
