@@ -21,6 +21,7 @@ public enum GameState
 {
 	Main,
 	InGame,
+	DAWN,
 }
 
 public enum StartEvent
