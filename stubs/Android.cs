@@ -3,9 +3,12 @@
 // makes and sends its callbacks as the plug-in does, with UnitySendMessage to the object that holds
 // the project's native components (DataObject) on the next frame. Billing answers unpaid: restore
 // finds only what a test marked bought with AndroidPlugin.markBought, and a purchase ends without
-// payment. Mail and push registration are logged.
+// payment. Mail and push registration are logged. Twitter signs in whoever asks and records each
+// tweet (message, url, the image file's bytes) in AndroidPlugin.tweets; a test may remove the
+// Twitter app or make the next sign-in or tweet end cancelled or failed.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Text.Json;
 using UnityEngine;
 
@@ -20,6 +23,20 @@ public static class AndroidPlugin
 	public static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
 	static readonly List<string> _bought = new List<string>();
 
+	// A tweet the plug-in sent.
+	public class Tweet
+	{
+		public string message;
+		public string url;
+		public byte[] image;
+	}
+
+	public static bool twitterInstalled = true;
+	public static bool twitterLoggedIn;
+	public static bool twitterCancelNext;
+	public static bool twitterFailNext;
+	public static readonly List<Tweet> tweets = new List<Tweet>();
+
 	public static void reset()
 	{
 		language = "en";
@@ -27,6 +44,11 @@ public static class AndroidPlugin
 		network = true;
 		prices.Clear();
 		_bought.Clear();
+		twitterInstalled = true;
+		twitterLoggedIn = false;
+		twitterCancelNext = false;
+		twitterFailNext = false;
+		tweets.Clear();
 	}
 
 	// Only a test calls this: the store then has the product as bought by this account.
@@ -122,8 +144,43 @@ public class AndroidJavaObject
 			case "com.selrefen.android.IAB.consume":
 				AndroidPlugin.send( "iabEventHandler", "CONSUME_FAILE", "not owned" );
 				return null;
+			case "com.selrefen.android.Application.initializeTwitter":
+				Debug.Log( "[Android] Twitter key " + args[ 0 ] );
+				return new AndroidJavaObject( "com.selrefen.android.Twitter" );
+			case "com.selrefen.android.Twitter.isInstalled": return AndroidPlugin.twitterInstalled;
+			case "com.selrefen.android.Twitter.isLoggedIn": return AndroidPlugin.twitterLoggedIn;
+			case "com.selrefen.android.Twitter.login":
+				if ( twitterAnswer( "LOGIN_FAILED", "LOGIN_FAILED" ) )
+				{
+					AndroidPlugin.twitterLoggedIn = true;
+					AndroidPlugin.send( "twitterEventHandler", "LOGIN_SUCCESS", "" );
+				}
+				return null;
+			case "com.selrefen.android.Twitter.share":
+				if ( twitterAnswer( "SHARE_CANCELED", "SHARE_FAILED" ) )
+				{
+					string path = (string)args[ 2 ];
+					AndroidPlugin.Tweet tweet = new AndroidPlugin.Tweet() { message = (string)args[ 0 ], url = (string)args[ 1 ], image = File.Exists( path ) ? File.ReadAllBytes( path ) : null };
+					Debug.Log( "[Android] tweet: " + tweet.message + " " + tweet.url + " (" + ( tweet.image != null ? tweet.image.Length : 0 ) + " bytes)" );
+					AndroidPlugin.tweets.Add( tweet );
+					AndroidPlugin.send( "twitterEventHandler", "SHARE_SUCCESS", "" );
+				}
+				return null;
 		}
 		throw new InvalidOperationException( "The Android stand-in has no " + _className + "." + method );
+	}
+
+	// Sends the cancel or fail a test asked for and returns false, or returns true to go on.
+	static bool twitterAnswer( string cancelType, string failType )
+	{
+		bool fail = AndroidPlugin.twitterFailNext, cancel = AndroidPlugin.twitterCancelNext;
+		AndroidPlugin.twitterFailNext = false;
+		AndroidPlugin.twitterCancelNext = false;
+		if ( fail )
+			AndroidPlugin.send( "twitterEventHandler", failType, "failed" );
+		else if ( cancel )
+			AndroidPlugin.send( "twitterEventHandler", cancelType, "cancel" );
+		return !fail && !cancel;
 	}
 
 	static Dictionary<string, string> purchase( string sku )

@@ -1,6 +1,7 @@
 // Stand-in for UnityEngine's built-in components: Camera (orthographic screen/world mapping),
 // Physics.Raycast against BoxColliders, and renderers, audio, particles and animators as plain
-// holders of what the code sets. Unity is a host engine and is not rebuilt; nothing is drawn or heard.
+// holders of what the code sets; WWWForm holds its fields. Unity is a host engine and is not rebuilt;
+// nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 
@@ -234,5 +235,10 @@ namespace UnityEngine
 
 	public class WWWForm
 	{
+		internal readonly Dictionary<string, string> fields = new Dictionary<string, string>();
+		internal readonly Dictionary<string, byte[]> data = new Dictionary<string, byte[]>();
+
+		public void AddField( string fieldName, string value ) { fields[ fieldName ] = value; }
+		public void AddBinaryData( string fieldName, byte[] contents, string fileName ) { data[ fieldName ] = contents; }
 	}
 }
