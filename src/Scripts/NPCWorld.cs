@@ -259,7 +259,7 @@ public class NPCWorld : NPC
 			if(_tween == null)
 			{
 				_tween = XTween.to(gameObject, new Dictionary<TD, float>() { {TD.y, targetPosY}, {TD.scaleX, 0}, {TD.scaleY, 0} }, 0.2f, Quad.easeOut);
-				_tween.onComplete = hideComplete;
+				_tween.onComplete = new StateListener(hideComplete);
 			}
 			
 			_tween.gotoAndPlay(0);

@@ -66,7 +66,7 @@ public class Home : Building
  {
   windmill.transform.localEulerAngles = Vector3.zero;
   _tw0 = XTween.to(windmill, new Dictionary<TD, float> {{TD.rotationZ, 360}}, 2f);
-  _tw0.onComplete = aniWindmill;
+  _tw0.onComplete = new StateListener(aniWindmill);
   _tw0.play();
  }
 
@@ -75,7 +75,7 @@ public class Home : Building
   var t0 = XTween.to(scope, new Dictionary<TD, float> {{TD.rotationZ, 20}}, 1f, Sine.easeOut);
   var t1 = XTween.to(scope, new Dictionary<TD, float> {{TD.rotationZ, 0}}, 0.8f, Sine.easeOut);
   _tw1 = XTween.delay(XTween.serialTweens(new List<IAni> {t0, t1}), 2f, 0f);
-  _tw1.onComplete = aniScope;
+  _tw1.onComplete = new StateListener(aniScope);
   _tw1.play();
  }
 

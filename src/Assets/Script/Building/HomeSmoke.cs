@@ -34,7 +34,7 @@ public class HomeSmoke : MonoBehaviour, ISmoke
   var t1_0 = XTween.bezierTo(gameObject, dic0, dic1, time);
   var t1_1 = XTween.to(gameObject, new Dictionary<TD, float> {{TD.scaleX, 0.4f}, {TD.scaleY, 0.4f}, {TD.alpha, 0f}}, time);
   _tween = XTween.parallelTweens(new List<IAni> {t1_0, t1_1});
-  _tween.onComplete = completeHandler;
+  _tween.onComplete = new StateListener(completeHandler);
   _tween.play();
  }
 

@@ -35,7 +35,7 @@ public class NPCApartment : NPC
   transform.localScale = Vector3.zero;
   var tween = XTween.to(gameObject, new Dictionary<TD, float> {{TD.scaleX, 1f}, {TD.scaleY, 1f}}, 0.5f, Back.easeOut);
   tween = XTween.delay(tween, 0.5f);
-  tween.onComplete = swingArm;
+  tween.onComplete = new StateListener(swingArm);
   tween.play();
   changeCharaDepth(0, 1);
 

@@ -868,7 +868,7 @@ public class Charactor : NPC
             _balloonContainer.transform.localScale = Vector3.one;
 
             _tween = XTween.to(_balloonContainer,new Dictionary<TD,float>{{TD.y,-400}},2,Sine.easeOut);
-            _tween.onComplete = balloonsUpStep1;
+            _tween.onComplete = new StateListener(balloonsUpStep1);
             _tween.play();
         }
 
@@ -978,7 +978,7 @@ public class Charactor : NPC
         var downScale = 1.15f;
 
         _tween = XTween.to(_balloonContainer,new Dictionary<TD,float>{{TD.y,0},{TD.scaleX,downScale},{TD.scaleY,downScale}},2);
-        _tween.onComplete = balloonsUpStep2;
+        _tween.onComplete = new StateListener(balloonsUpStep2);
         _tween.play();
     }
 
@@ -1018,7 +1018,7 @@ public class Charactor : NPC
         delay = (gap/maxSpeed)*maxDelay;
 
         _tween = XTween.to(_balloonContainer,new Dictionary<TD,float>{{TD.y,targetY}},delay,Sine.easeInOut);
-        _tween.onComplete = balloonsUpStep3;
+        _tween.onComplete = new StateListener(balloonsUpStep3);
         _tween.play();
 
         _isBalloonUp = !_isBalloonUp;
@@ -1043,7 +1043,7 @@ public class Charactor : NPC
         delay = ((float)gap/maxSpeed)*maxDelay;
 
         _tween = XTween.to(_balloonContainer,new Dictionary<TD,float>{{TD.y,targetY},{TD.scaleX,1},{TD.scaleY,1}},delay,Sine.easeIn);
-        _tween.onComplete = balloonUpStep5;
+        _tween.onComplete = new StateListener(balloonUpStep5);
         _tween.play();
 
         (SceneBase.self as Scene2_InGameManager).StopCoroutine("rotateWorld");

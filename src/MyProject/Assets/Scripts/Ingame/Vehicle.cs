@@ -123,11 +123,11 @@ public class Vehicle : MonoBehaviour
 
 		initializeTween ();
 		_tween = XTween.to(gameObject, new Dictionary<TD, float>() { { TD.y, 193 }, { TD.scaleX, 1.4f }, { TD.scaleY, 1.4f } }, 5f, Sine.easeOut);
-		_tween.onComplete = initializeTween;
+		_tween.onComplete = new StateListener(initializeTween);
 		_tween.play();
 
 		var tw = XTween.to(gameObject, new Dictionary<TD, float> () { { TD.rotationZ, isLeft ? 10f : -10f } }, 1, Sine.easeOut);
-		tw.onComplete = balloonIdle;
+		tw.onComplete = new StateListener(balloonIdle);
 		tw.play();
 
 		TEvent<ActionEvent, ActionType>.execute (ActionEvent.FIRED, ActionType.IDLE_NO_BLEND);
@@ -139,11 +139,11 @@ public class Vehicle : MonoBehaviour
 
 		_tw0 = XTween.tween (gameObject, DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, -10 } }),
 			DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, 10 } }), 2, Sine.easeInOut);
-		_tw0.onComplete = balloonRotateLeft;
+		_tw0.onComplete = new StateListener(balloonRotateLeft);
 
 		_tw1 = XTween.tween(gameObject, DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, 10 } }),
 			DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, -10 } }), 2, Sine.easeInOut);
-		_tw1.onComplete = balloonRotateRight;
+		_tw1.onComplete = new StateListener(balloonRotateRight);
 
 		if (_isLeft) {
 			balloonRotateRight ();
@@ -174,7 +174,7 @@ public class Vehicle : MonoBehaviour
 		initializeIdleTween ();
 
 		_tween = XTween.to(gameObject, new Dictionary<TD, float>() { { TD.y, _defaultPos.y }, { TD.scaleX, 1.0f }, { TD.scaleY, 1.0f } }, 5f, Sine.easeOut);
-		_tween.onComplete = balloonLandingComplete;
+		_tween.onComplete = new StateListener(balloonLandingComplete);
 		_tween.play();
 
 		var angle = gameObject.transform.localEulerAngles.z;

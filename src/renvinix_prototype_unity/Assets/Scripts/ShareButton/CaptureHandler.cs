@@ -52,7 +52,7 @@ public class CaptureHandler : MonoBehaviour
                                                DisplayObjectParameter.create( new Dictionary<TD, float>(){{TD.scaleX,0},{TD.scaleY,0}} ),
                                                DisplayObjectParameter.create( new Dictionary<TD, float>(){{TD.scaleX,1},{TD.scaleY,1}} ),
                                                .4f, Back.easeIn );
-		_tweenHide.onComplete = hideEnd;
+		_tweenHide.onComplete = new StateListener(hideEnd);
 	}
 	public virtual void Destroy()
 	{}
