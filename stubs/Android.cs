@@ -3,7 +3,7 @@
 // makes and sends its callbacks as the plug-in does, with UnitySendMessage to the object that holds
 // the project's native components (DataObject) on the next frame. Billing answers unpaid: restore
 // finds only what a test marked bought with AndroidPlugin.markBought, and a purchase ends without
-// payment. Mail and push registration are logged. Twitter signs in whoever asks and records each
+// payment. Mail, rating and push registration are logged. Twitter signs in whoever asks and records each
 // tweet (message, url, the image file's bytes) in AndroidPlugin.tweets; a test may remove the
 // Twitter app or make the next sign-in or tweet end cancelled or failed.
 using System;
@@ -107,6 +107,9 @@ public class AndroidJavaObject
 			case "com.selrefen.android.Util.isNetworkEnable": return AndroidPlugin.network;
 			case "com.selrefen.android.Application.setData":
 				Debug.Log( "[Android] setData " + args[ 0 ] + " = " + args[ 1 ] );
+				return null;
+			case "com.selrefen.android.Application.rate":
+				Debug.Log( "[Android] rate: the store page opens" );
 				return null;
 			case "com.selrefen.android.Application.sendEmail":
 				Debug.Log( "[Android] sendEmail to: " + args[ 0 ] + " subject: " + args[ 1 ] + " body: " + args[ 2 ] );
