@@ -58,6 +58,15 @@ public class EventDelegate
 		_callback = callback;
 	}
 
+	// Instantiate keeps NGUI's serialized target and method: the same method on the target's copy.
+	internal EventDelegate copy( Dictionary<Object, Object> map )
+	{
+		Object mapped;
+		if ( !(_callback.Target is Object) || !map.TryGetValue( (Object)_callback.Target, out mapped ) )
+			return this;
+		return new EventDelegate( (Callback)System.Delegate.CreateDelegate( typeof( Callback ), mapped, _callback.Method ) );
+	}
+
 	public static void Execute( List<EventDelegate> list )
 	{
 		foreach ( EventDelegate d in list.ToArray() )

@@ -1,7 +1,7 @@
 // Stand-in for Unity's Instantiate: copies a GameObject hierarchy and what Unity would serialize
 // of its components (public fields of the project's scripts, the whole state of the stand-in
-// components), pointing references inside the copied hierarchy at their copies. Unity is a host
-// engine and is not rebuilt.
+// components), pointing references inside the copied hierarchy at their copies (NGUI button
+// delegates too, as NGUI serializes their target). Unity is a host engine and is not rebuilt.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -106,6 +106,8 @@ namespace UnityEngine
 				Object mapped;
 				return map.TryGetValue( (Object)value, out mapped ) ? mapped : value;
 			}
+			if ( value is EventDelegate )
+				return ((EventDelegate)value).copy( map );
 			if ( value is Array )
 			{
 				Array array = (Array)((Array)value).Clone();

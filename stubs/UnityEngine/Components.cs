@@ -88,7 +88,8 @@ namespace UnityEngine
 			foreach ( Object o in Object.FindObjectsOfType( typeof( BoxCollider ) ) )
 			{
 				BoxCollider box = (BoxCollider)o;
-				if ( !box.enabled )
+				Vector3 scale = box.transform.lossyScale;
+				if ( !box.enabled || scale.x == 0 || scale.y == 0 ) // scaled to nothing: no face to hit
 					continue;
 				Vector3 p = box.transform.InverseTransformPoint( origin ) - box.center;
 				Vector3 d = box.transform.InverseTransformDirection( dir );

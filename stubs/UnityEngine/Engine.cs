@@ -274,14 +274,15 @@ namespace UnityEngine
 			{
 				List<GameObject> list = new List<GameObject>();
 				hierarchy( go.transform, list );
+				// Every OnDisable and OnDestroy first: until they have all run, the components are there.
+				List<bool> active = list.ConvertAll( child => child.activeInHierarchy );
+				for ( int i = 0; i < list.Count; i++ )
+					foreach ( Component c in list[ i ].components.ToArray() )
+						destroyComponent( c, active[ i ], false );
 				foreach ( GameObject child in list )
 				{
-					bool active = child.activeInHierarchy;
-					foreach ( Component c in child.components.ToArray() )
-						destroyComponent( c, active );
-				}
-				foreach ( GameObject child in list )
-				{
+					foreach ( Component c in child.components )
+						c.destroyed = true;
 					child.destroyed = true;
 					scene.Remove( child );
 				}
@@ -299,7 +300,7 @@ namespace UnityEngine
 			obj.destroyed = true;
 		}
 
-		static void destroyComponent( Component c, bool active )
+		static void destroyComponent( Component c, bool active, bool mark = true )
 		{
 			MonoBehaviour mb = c as MonoBehaviour;
 			if ( mb != null && mb.awoken && !mb.destroyed )
@@ -309,7 +310,7 @@ namespace UnityEngine
 				mb.StopAllCoroutines();
 				call( mb, "OnDestroy", null );
 			}
-			c.destroyed = true;
+			c.destroyed |= mark;
 		}
 
 		// Builds an asset (a prefab): objects made inside are outside the scene and get no messages.

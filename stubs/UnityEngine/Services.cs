@@ -266,9 +266,10 @@ namespace UnityEngine
 			_prefabs.Remove( path );
 		}
 
+		// Untyped, as Unity: whatever asset is at the path (a text asset, else a prefab).
 		public static Object Load( string path )
 		{
-			return Load( path, typeof( GameObject ) );
+			return Load( path, typeof( TextAsset ) ) ?? Load( path, typeof( GameObject ) );
 		}
 
 		public static T Load<T>( string path ) where T : Object

@@ -25,8 +25,10 @@ public abstract class TestBase : IDisposable
 		FB.reset();
 	}
 
+	// The test's scene goes with its test (its OnDestroy messages run here, not in the next test).
 	public virtual void Dispose()
 	{
+		Engine.reset( dataPath );
 		if ( Directory.Exists( dataPath ) )
 			Directory.Delete( dataPath, true );
 	}

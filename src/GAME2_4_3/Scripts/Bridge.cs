@@ -98,7 +98,7 @@ public class Bridge : MonoBehaviour
                 {TD.y, -32f},
                 {TD.alpha, 0f}
             }, 2.5f).play();
-            _dropList[_bubbleIndex].play("default");
+            _dropList[_bubbleIndex % _dropList.Count].play("default");
 
             _bubbleIndex++;
             if (_bubbleIndex == bubbleList.Count)
