@@ -187,6 +187,30 @@ public class TweenTests : TestBase
 	}
 
 	[Fact]
+	public void ConditionPlaysTheStateOfEveryTargetWithAControllerFromItsDefaultToItsEnd()
+	{
+		Application.loadedLevelName = "Scene2_InGame";
+		GameObject start = Game.node( null, "Start_container" );
+		Game.node( null, "Title_container" );
+		Game.node( null, "For Parents" );
+		GameObject moreApp = new GameObject( "MoreApp" );
+		moreApp.transform.localPosition = new Vector3( 5, 5, 0 );
+		Game.boot( false );
+		int finished = 0;
+
+		AniManager.of.conditionPlay( "main_start", null, true, () => finished++ );
+		Assert.Equal( new Vector3( 683, -883, 0 ), start.transform.localPosition );
+		Game.run( 1f );
+		Assert.Equal( 0, finished );
+		Game.run( 3f );
+
+		Assert.Equal( 1, finished );
+		Assert.Equal( -466, start.transform.localPosition.y, 0.01 );
+		Assert.Equal( 1, start.transform.localScale.y, 0.01 );
+		Assert.Equal( new Vector3( 5, 5, 0 ), moreApp.transform.localPosition );
+	}
+
+	[Fact]
 	public void BrandIntroJumpsTheLettersInTurnSwingsTheFlaskAndCompletes()
 	{
 		GameObject bi = new GameObject( "BI" );

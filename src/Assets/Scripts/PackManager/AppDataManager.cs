@@ -228,11 +228,13 @@ public class AppDataManager {
 			data.loginCount = loginCount + 1;
 			EncryptedPlayerPrefs.SetInt("store_login_count", data.loginCount);
 		}
+		else data.loginCount = 100;
 
 		int playCount = EncryptedPlayerPrefs.GetInt("store_play_count", 0);
 		if(playCount < 100){
 			data.playCount = playCount;
 		}
+		else data.playCount = 100;
 
 		int rated = EncryptedPlayerPrefs.GetInt("store_rated", 0);
 		data.rated = (rated == 1);
