@@ -3,7 +3,8 @@
 // makes and sends its callbacks as the plug-in does, with UnitySendMessage to the object that holds
 // the project's native components (DataObject) on the next frame. Billing answers unpaid: restore
 // finds only what a test marked bought with AndroidPlugin.markBought, and a purchase ends without
-// payment. Mail, rating and push registration are logged. Twitter signs in whoever asks and records each
+// payment (or, when a test asks, cancelled by the user); a test may also make the next price query
+// fail. Mail, rating and push registration are logged. Twitter signs in whoever asks and records each
 // tweet (message, url, the image file's bytes) in AndroidPlugin.tweets; a test may remove the
 // Twitter app or make the next sign-in or tweet end cancelled or failed.
 using System;
@@ -21,6 +22,8 @@ public static class AndroidPlugin
 	public static bool amazon;
 	public static bool network = true;
 	public static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
+	public static bool purchaseCancelNext;
+	public static bool productsFailNext;
 	static readonly List<string> _bought = new List<string>();
 
 	// A tweet the plug-in sent.
@@ -43,6 +46,8 @@ public static class AndroidPlugin
 		amazon = false;
 		network = true;
 		prices.Clear();
+		purchaseCancelNext = false;
+		productsFailNext = false;
 		_bought.Clear();
 		twitterInstalled = true;
 		twitterLoggedIn = false;
@@ -123,6 +128,12 @@ public class AndroidJavaObject
 				AndroidPlugin.send( "iabEventHandler", "INITIALIZE_COMPLETE", "" );
 				return iab;
 			case "com.selrefen.android.IAB.getProducts":
+				if ( AndroidPlugin.productsFailNext )
+				{
+					AndroidPlugin.productsFailNext = false;
+					AndroidPlugin.send( "iabEventHandler", "GET_PRODUCT_FAILED", "failed" );
+					return null;
+				}
 				List<Dictionary<string, string>> skuList = new List<Dictionary<string, string>>();
 				foreach ( string sku in _skus )
 				{
@@ -141,8 +152,10 @@ public class AndroidJavaObject
 				AndroidPlugin.send( "iabEventHandler", "GET_RESTORE_SUCCESS", JsonSerializer.Serialize( new Dictionary<string, object>() { { "restore", restore } } ) );
 				return null;
 			case "com.selrefen.android.IAB.purchase":
-				Debug.Log( "[Android] purchase " + args[ 0 ] + ": no payment" );
-				AndroidPlugin.send( "iabEventHandler", "PURCHASE_FAILED", "no payment" );
+				bool cancel = AndroidPlugin.purchaseCancelNext;
+				AndroidPlugin.purchaseCancelNext = false;
+				Debug.Log( "[Android] purchase " + args[ 0 ] + ( cancel ? ": cancelled" : ": no payment" ) );
+				AndroidPlugin.send( "iabEventHandler", "PURCHASE_FAILED", cancel ? "-1005" : "no payment" );
 				return null;
 			case "com.selrefen.android.IAB.consume":
 				AndroidPlugin.send( "iabEventHandler", "CONSUME_FAILE", "not owned" );

@@ -108,7 +108,7 @@ public class IAPAmazon : SingleObject <IAPAmazon>, IIAP, INative {
 				TEvent<IAPEvent, List<IAPProductData>>.execute(IAPEvent.GET_PRODUCT_LIST_COMPLETE, list);
 				break;
 				
-			case "GET_PRODUCT_FAILED" : exceptionHandler(IAPEvent.INITIALIZE_FAIL, eventData); break;
+			case "GET_PRODUCT_FAILED" : exceptionHandler(IAPEvent.GET_PRODUCT_LIST_FAIL, eventData); break;
 			
 			case "VERIFY_COMPLETE" : 
 				break;

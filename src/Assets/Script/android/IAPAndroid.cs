@@ -112,7 +112,7 @@ public class IAPAndroid : SingleObject <IAPAndroid>, IIAP, INative {
 				TEvent<IAPEvent, List<IAPProductData>>.execute(IAPEvent.GET_PRODUCT_LIST_COMPLETE, list);
 				break;
 				
-			case "GET_PRODUCT_FAILED" : exceptionHandler(IAPEvent.INITIALIZE_FAIL, eventData); break;
+			case "GET_PRODUCT_FAILED" : exceptionHandler(IAPEvent.GET_PRODUCT_LIST_FAIL, eventData); break;
 			
 			case "VERIFY_COMPLETE" : 
 				

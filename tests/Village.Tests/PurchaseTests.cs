@@ -1,0 +1,171 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+// Tests of the screens for parents: they read what the game and the plug-in stand-in print
+// (Debug.Log: the plug-in's calls, Application.OpenURL) and the alert that shows.
+public abstract class ParentsTestBase : TestBase
+{
+	readonly TextWriter _console = Console.Out;
+	protected readonly StringWriter log = new StringWriter();
+
+	protected ParentsTestBase()
+	{
+		Console.SetOut( log );
+	}
+
+	public override void Dispose()
+	{
+		Console.SetOut( _console );
+		base.Dispose();
+	}
+
+	// The text of the alert on the screen (the one showing, or the first queued), or null.
+	protected static string alertShown()
+	{
+		GameObject go = GameObject.Find( "Alert" );
+		return go != null ? go.GetComponent<Alert>().labelContent.text : null;
+	}
+
+	protected static string label( string path )
+	{
+		return GameObject.Find( path ).GetComponent<UILabel>().text;
+	}
+
+	// The title, then the Info screen through its For Parents button.
+	protected static void openInfo()
+	{
+		Game.run( 1f );
+		Game.press( "For Parents" );
+		Game.run( 1f );
+	}
+
+	// The next start of the app on this device: the same PlayerPrefs and store account.
+	protected void restart()
+	{
+		Engine.reset( dataPath );
+		Statics.reset();
+		Game.boot();
+	}
+}
+
+public class PurchaseTests : ParentsTestBase
+{
+	[Fact]
+	public void BuyEndsUnpaidWithTheFailAlertAndUnlocksNothing()
+	{
+		Game.boot();
+		openInfo();
+
+		Game.press( "Buy_This_App" );
+		Assert.NotNull( GameObject.Find( "Loading" ) );
+		Assert.True( UIManager.of.cover.gameObject.activeSelf );
+		Game.run( 1.5f );
+
+		Assert.Contains( "[Android] purchase village002: no payment", log.ToString() );
+		Assert.Null( GameObject.Find( "Loading" ) );
+		Assert.Equal( "Oops! purchase failed. Please check network connection.", alertShown() );
+		Assert.False( Scene2_InGameManager.isPurchased );
+		Assert.Empty( SingleObject<IAPProxy>.of.boughtItemList );
+	}
+
+	[Fact]
+	public void ACancelledPurchaseClosesTheLoadingWithoutAlert()
+	{
+		Game.boot();
+		openInfo();
+		AndroidPlugin.purchaseCancelNext = true;
+
+		Game.press( "Buy_This_App" );
+		Game.run( 1.5f );
+
+		Assert.Contains( "[Android] purchase village002: cancelled", log.ToString() );
+		Assert.Null( GameObject.Find( "Loading" ) );
+		Assert.Null( alertShown() );
+		Assert.False( UIManager.of.cover.gameObject.activeSelf );
+		Assert.False( Scene2_InGameManager.isPurchased );
+	}
+
+	[Fact]
+	public void TheSilentRestoreAfterTheStoreStartsUnlocksWhatTheAccountBought()
+	{
+		AndroidPlugin.markBought( "village002" );
+		List<string> changed = new List<string>();
+		TEvent<BellezaNativeEvent, string>.add( BellezaNativeEvent.IAP_CHANGED, id => changed.Add( "changed" ) );
+
+		Game.boot();
+		Assert.False( Scene2_InGameManager.isPurchased );
+		Game.run( 1f );
+
+		Assert.True( Scene2_InGameManager.isPurchased );
+		Assert.Single( changed );
+		Assert.Equal( "[\"village002\"]", EncryptedPlayerPrefs.GetString( "store_iap" ) );
+		openInfo();
+		Assert.Null( GameObject.Find( "info_buy" ) );
+		Assert.Null( GameObject.Find( "Buy_This_App" ) );
+	}
+
+	// The store is the authority: what it no longer reports is locked again, and the Restore
+	// button then says there is nothing to restore.
+	[Fact]
+	public void WhenTheStoreAnswersNothingRestoreLocksAgainAndSaysSo()
+	{
+		AndroidPlugin.markBought( "village002" );
+		Game.boot();
+		Game.run( 1f );
+		Assert.True( Scene2_InGameManager.isPurchased );
+		AndroidPlugin.reset();
+		EncryptedPlayerPrefs.SetInt( "store_rated", 1 ); // no rate prompt at the next start
+
+		restart();
+		Game.run( 1f );
+		Assert.False( Scene2_InGameManager.isPurchased );
+		Assert.Equal( "[]", EncryptedPlayerPrefs.GetString( "store_iap" ) );
+
+		openInfo();
+		Game.press( "Restore" );
+		Assert.NotNull( GameObject.Find( "Loading" ) );
+		Game.run( 1.5f );
+		Assert.Null( GameObject.Find( "Loading" ) );
+		Assert.Equal( "No restore data remained", alertShown() );
+		Assert.False( Scene2_InGameManager.isPurchased );
+	}
+
+	[Fact]
+	public void TheInfoScreenShowsTheStoresPrice()
+	{
+		AndroidPlugin.prices[ "village002" ] = "$2.99";
+		Game.boot();
+		openInfo();
+
+		Assert.Equal( "$2.99", label( "Buy_This_App/currencyLabel" ) );
+		Assert.Equal( "Buy this app", label( "Buy_This_App/buyLabel" ) );
+		Assert.Equal( "$2.99", label( "info_buy/BuyButton/currencyLabel" ) );
+	}
+
+	// After a failed price query the proxy forgets its listeners: the next answer is handled once.
+	[Theory]
+	[InlineData( false )]
+	[InlineData( true )]
+	public void AfterAFailedPriceQueryTheNextAnswerCompletesOnce( bool amazon )
+	{
+		AndroidPlugin.amazon = amazon;
+		AndroidPlugin.prices[ "village002" ] = "$2.99";
+		AndroidPlugin.productsFailNext = true;
+		int completed = 0;
+		TEvent<BellezaNativeEvent>.add( BellezaNativeEvent.IAP_PRODUCT_LIST_COMPLETE, () => completed++ );
+		Game.boot();
+		openInfo();
+		Assert.Equal( "", label( "Buy_This_App/currencyLabel" ) );
+		Game.press( "Close" );
+		Game.run( 1f );
+
+		Game.press( "For Parents" );
+		Game.run( 1f );
+
+		Assert.Equal( "$2.99", label( "Buy_This_App/currencyLabel" ) );
+		Assert.Equal( 1, completed );
+	}
+}
