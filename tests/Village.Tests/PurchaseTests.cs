@@ -168,4 +168,42 @@ public class PurchaseTests : ParentsTestBase
 		Assert.Equal( "$2.99", label( "Buy_This_App/currencyLabel" ) );
 		Assert.Equal( 1, completed );
 	}
+
+	[Fact]
+	public void TheLaunchOfferComesAtTheSecondStartWithinThreeDays()
+	{
+		AndroidPlugin.prices[ "village001" ] = "$0.99";
+		AndroidPlugin.prices[ "village002" ] = "$2.99";
+		Game.boot();
+		Game.run( 5f );
+		Assert.Null( alertShown() );
+		Assert.Equal( AppDataManager.data.installDate.ToString(), EncryptedPlayerPrefs.GetString( "store_install_day" ) );
+
+		restart();
+		Game.run( 5f );
+
+		Assert.Equal( 2, AppDataManager.data.loginCount );
+		Assert.Equal( "Limited time only!  This pop up won't show up after close it.Don't miss the chance!", alertShown() );
+		Assert.Equal( "3day left!", label( "EventAlert/Title" ) );
+		Assert.Equal( "[s]$2.99[/s] ➜ $0.99", label( "EventAlert/Value" ) );
+		Assert.Equal( "Buy now", label( "Alert/Buttons/YesButton/Label" ) );
+	}
+
+	// Past the third day the offer is gone: the rate prompt comes in its place, and Yes rates.
+	[Fact]
+	public void AfterThreeDaysTheRatePromptComesInsteadOfTheOffer()
+	{
+		Game.boot();
+		Game.run( 1f );
+		EncryptedPlayerPrefs.SetString( "store_install_day", DateTime.Now.AddDays( -3.5 ).ToString() );
+
+		restart();
+		Game.run( 5f );
+
+		Assert.Equal( "Your valuable review will lead us to make a better app.Please rate us.", alertShown() );
+		Game.press( "Alert/Buttons/YesButton" );
+		Game.run( 0.5f );
+		Assert.Contains( "[Android] rate: the store page opens", log.ToString() );
+		Assert.Equal( 1, EncryptedPlayerPrefs.GetInt( "store_rated" ) );
+	}
 }

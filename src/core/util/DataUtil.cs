@@ -31,6 +31,6 @@ public class DataUtil{
 		DateTime now = DateTime.Now;
 
 		TimeSpan span = endDate - now;
-		return span.Days + 1;
+		return (int)Math.Floor(span.TotalDays) + 1;
 	}
 }

@@ -238,6 +238,7 @@ public class AppDataManager {
 		data.rated = (rated == 1);
 
 		string _installDate = EncryptedPlayerPrefs.GetString("store_install_day", DateTime.Now.ToString());
+		EncryptedPlayerPrefs.SetString("store_install_day", _installDate);
 		data.installDate = Convert.ToDateTime(_installDate);
 	}
 }
