@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -92,15 +91,15 @@ public class PurchaseTests : ParentsTestBase
 	public void TheSilentRestoreAfterTheStoreStartsUnlocksWhatTheAccountBought()
 	{
 		AndroidPlugin.markBought( "village002" );
-		List<string> changed = new List<string>();
-		TEvent<BellezaNativeEvent, string>.add( BellezaNativeEvent.IAP_CHANGED, id => changed.Add( "changed" ) );
+		int changed = 0;
+		TEvent<BellezaNativeEvent, string>.add( BellezaNativeEvent.IAP_CHANGED, id => changed++ );
 
 		Game.boot();
 		Assert.False( Scene2_InGameManager.isPurchased );
 		Game.run( 1f );
 
 		Assert.True( Scene2_InGameManager.isPurchased );
-		Assert.Single( changed );
+		Assert.Equal( 1, changed );
 		Assert.Equal( "[\"village002\"]", EncryptedPlayerPrefs.GetString( "store_iap" ) );
 		openInfo();
 		Assert.Null( GameObject.Find( "info_buy" ) );
