@@ -61,15 +61,24 @@ public class SNSProxy : MonoBehaviour
 	{
 		loginFacebookCompleteListener = listener;
 		TEvent<FacebookEvent, FacebookLoginData>.add (FacebookEvent.LOGIN_COMPLETE, loginFacebookComplete);
+		TEvent<FacebookEvent, string>.add (FacebookEvent.LOGIN_FAIL, loginFacebookFail);
 		Native.facebook.login ("publish_actions");
 	}
 
 	private void loginFacebookComplete (FacebookLoginData data)
 	{
 		TEvent<FacebookEvent, FacebookLoginData>.remove (FacebookEvent.LOGIN_COMPLETE, loginFacebookComplete);
+		TEvent<FacebookEvent, string>.remove (FacebookEvent.LOGIN_FAIL, loginFacebookFail);
 		if (loginFacebookCompleteListener != null) {
 			loginFacebookCompleteListener ();
 		}
+	}
+
+	private void loginFacebookFail (string fail)
+	{
+		TEvent<FacebookEvent, FacebookLoginData>.remove (FacebookEvent.LOGIN_COMPLETE, loginFacebookComplete);
+		TEvent<FacebookEvent, string>.remove (FacebookEvent.LOGIN_FAIL, loginFacebookFail);
+		this.facebookFail (fail);
 	}
 	
 	private void writeInFacebookCheckLogin (AlertResult result)
@@ -120,6 +129,7 @@ public class SNSProxy : MonoBehaviour
 			_data.resultCallback(Result.CANCEL);
 		}
 		_data = null;
+		this.removeFacebookEvent ();
 	}
 	
 	private void facebookFail (string fail)
@@ -186,6 +196,7 @@ public class SNSProxy : MonoBehaviour
 		if(success)
 		{
 			TEvent<TwitterEvent>.add (TwitterEvent.LOGIN_COMPLETE, loginTwitterComplete);
+			TEvent<TwitterEvent>.add (TwitterEvent.LOGIN_FAIL, loginTwitterFail);
 			Native.twitter.login ();
 		}
 		else
@@ -199,9 +210,17 @@ public class SNSProxy : MonoBehaviour
 	private void loginTwitterComplete ()
 	{
 		TEvent<TwitterEvent>.remove (TwitterEvent.LOGIN_COMPLETE, loginTwitterComplete);
+		TEvent<TwitterEvent>.remove (TwitterEvent.LOGIN_FAIL, loginTwitterFail);
 		if (loginTwitterCompleteListener != null) {
 			loginTwitterCompleteListener ();
 		}
+	}
+
+	private void loginTwitterFail ()
+	{
+		TEvent<TwitterEvent>.remove (TwitterEvent.LOGIN_COMPLETE, loginTwitterComplete);
+		TEvent<TwitterEvent>.remove (TwitterEvent.LOGIN_FAIL, loginTwitterFail);
+		this.shareTwitterFail ();
 	}
 	
 	
