@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using SmoothMoves;
 using UnityEngine;
 using Xunit;
 
-// Issue 6: sharing to Facebook and Twitter from the Info screen, support mail.
+// Issue 6: sharing to Facebook and Twitter from the Info screen, the end-of-day photo, support mail.
 public class ShareTests : TestBase
 {
 	const string shareText = "Belleza Village\nLet's travel 'Belleza village' together!Interact with cute character and enjoy their daily life!Belleza Village is for kid older than 3 years old.";
@@ -170,6 +171,45 @@ public class ShareTests : TestBase
 		Assert.Contains( "[Android] sendEmail to: support@studio.example subject: Send from [Android] Belleza Village body: To. Support Team.", log.ToString() );
 	}
 
+	// The day ends at home: the photo flashes in, shares behind the gate, and its close hands the
+	// day back to the scene (the home is tappable again, with its star).
+	[Fact]
+	public void EndOfDayPhotoSharesBehindTheGateAndHandsBack()
+	{
+		CaptureHandler capture = endOfDay();
+		Transform cont = capture.transform.Find( "photo_cont" );
+		Assert.Equal( new Vector3( 683, -330 ), capture.transform.localPosition );
+		Assert.Equal( 1f, capture.transform.localScale.x );
+		Assert.Equal( "Cover", cont.Find( "ScreenShot" ).GetComponent<SpriteRenderer>().sortingLayerName );
+		Assert.True( GameObject.Find( "camera1" ).GetComponent<AudioSource>().isPlaying );
+		BoxCollider home = GameObject.Find( "World" ).transform.Find( "Home_Part/Home" ).GetComponent<BoxCollider>();
+		Assert.False( home.enabled );
+
+		Game.press( cont.Find( "Facebook" ).gameObject );
+		Game.run( 1f );
+		Assert.False( cont.gameObject.activeSelf );
+		gate( true );
+		AlertShareExpender share = (AlertShareExpender)shown().expender;
+		Assert.Equal( "ScreenShot(Clone)", share.imageContainer.GetChild( 0 ).name );
+		answer( "YesButton" );
+		Assert.StartsWith( "Belleza Village\nI shop here today!", Assert.Single( FB.posts ).message );
+		Assert.EndsWith( "\nhttp://studio.example/village", FB.posts[ 0 ].message );
+		Assert.Equal( "Share successful!", answer( "CloseButton" ) );
+		answer( "CloseButton" );
+		Assert.True( cont.gameObject.activeSelf );
+
+		Game.press( cont.Find( "Twitter" ).gameObject );
+		Game.run( 2f );
+		Assert.Single( AndroidPlugin.tweets );
+		answer( "CloseButton" );
+
+		Game.press( cont.Find( "Close" ).gameObject );
+		Game.run( 1f );
+		Assert.Equal( new Vector3( 684, 3000 ), capture.transform.localPosition );
+		Assert.True( home.enabled );
+		Assert.Equal( "Star", home.GetComponentInChildren<BoneAnimation>().clip );
+	}
+
 	// The title, then the Info screen (For Parents).
 	static void openInfo()
 	{
@@ -177,6 +217,45 @@ public class ShareTests : TestBase
 		Game.run( 6f );
 		Game.press( "For Parents" );
 		Game.run( 1f );
+	}
+
+	// A day played to its end: the game started, then the walk home as World and the character's
+	// animation end it (END_GAME_MOVE_TO, END_GAME_ENTER_HOME), with the photo in the scene.
+	static CaptureHandler endOfDay()
+	{
+		Game.boot();
+		CaptureHandler capture = photo();
+		Game.run( 6f );
+		Game.press( "Start_button" );
+		Game.run( 20f );
+		TEvent<StartEvent, float>.execute( StartEvent.END_GAME_MOVE_TO, 90f );
+		TEvent<StartEvent>.execute( StartEvent.END_GAME_ENTER_HOME );
+		Game.run( 3f );
+		return capture;
+	}
+
+	// The photo as the scene holds it under Anchor UI: frame, white flash, watermark, and the
+	// Facebook, Twitter and close buttons that NGUI calls it through.
+	static CaptureHandler photo()
+	{
+		GameObject go = Game.node( null, "Capture" );
+		go.SetActive( false );
+		go.transform.SetParent( Game.scene.anchorUI.transform, false );
+		CaptureHandler capture = Game.add<CaptureHandler>( go );
+		Game.node( go, "photo_cont/photo_frame_cont", typeof( UISprite ) );
+		capture.whiteCover = Game.node( go, "white", typeof( UISprite ) );
+		capture.wartermark = Game.node( go, "watermark", typeof( UISprite ) );
+		capture.wartermark.SetActive( false );
+		button( go, "photo_cont/Facebook", capture.shareFacebook );
+		button( go, "photo_cont/Twitter", capture.shareTwitter );
+		button( go, "photo_cont/Close", capture.hide );
+		go.SetActive( true );
+		return capture;
+	}
+
+	static void button( GameObject parent, string path, EventDelegate.Callback callback )
+	{
+		Game.node( parent, path, typeof( UISprite ), typeof( UIButton ) ).GetComponent<UIButton>().onClick.Add( new EventDelegate( callback ) );
 	}
 
 	// The alert on screen (others wait behind it at scale 0), or null.

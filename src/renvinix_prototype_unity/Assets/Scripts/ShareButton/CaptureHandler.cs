@@ -53,6 +53,7 @@ public class CaptureHandler : MonoBehaviour
                                                DisplayObjectParameter.create( new Dictionary<TD, float>(){{TD.scaleX,1},{TD.scaleY,1}} ),
                                                .4f, Back.easeIn );
 		_tweenHide.onComplete = new StateListener(hideEnd);
+		TEvent<ScreenShotEvent>.add( ScreenShotEvent.Show, show );
 	}
 	public virtual void Destroy()
 	{}
@@ -195,6 +196,7 @@ public class CaptureHandler : MonoBehaviour
             _shareData.url = null;
             _shareData = null;    
         }
+        TEvent<ScreenShotEvent>.execute( ScreenShotEvent.HideEnd );
     }
     
 	public void shareFacebook(  )
