@@ -210,6 +210,20 @@ public class ShareTests : TestBase
 		Assert.Equal( "Star", home.GetComponentInChildren<BoneAnimation>().clip );
 	}
 
+	[Fact]
+	public void AWrongGateAnswerOnThePhotoSaysSoAndBringsThePhotoBack()
+	{
+		CaptureHandler capture = endOfDay();
+		Transform cont = capture.transform.Find( "photo_cont" );
+		Game.press( cont.Find( "Twitter" ).gameObject );
+		Game.run( 1f );
+		gate( false );
+		Assert.False( cont.gameObject.activeSelf );
+		Assert.Equal( "Oops! Wrong answer.", answer( "CloseButton" ) );
+		Assert.True( cont.gameObject.activeSelf );
+		Assert.Empty( AndroidPlugin.tweets );
+	}
+
 	// The title, then the Info screen (For Parents).
 	static void openInfo()
 	{
