@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// Issue 7: the village world. The ring of buildings and mountains, walking (holding, tapping a
+// spot), tapping things, the sky's day and night, the shops' idle animations.
+public class WorldTests : TestBase
+{
+	static Transform world { get { return GameObject.Find( "World" ).transform; } }
+
+	static float z { get { return world.localEulerAngles.z; } }
+
+	// The buildings of the ring (the intro's home and the NPCs aside).
+	static List<Building> ring()
+	{
+		return world.Cast<Transform>().Select( t => t.GetComponent<Building>() ).Where( b => b != null && b.buildInfo != null ).ToList();
+	}
+
+	// How far a ring degree is from the one at the top of the view.
+	static float fromView( float degree )
+	{
+		return Mathf.Abs( Mathf.DeltaAngle( degree, -z ) );
+	}
+
+	static void until( Func<bool> done, float seconds )
+	{
+		float end = Time.time + seconds;
+		while ( !done() && Time.time < end )
+			Engine.frame();
+		Assert.True( done(), "not within " + seconds + " s" );
+	}
+
+	// The game as a player starts it: the start button, the intro, the tap on the sleeping
+	// character; then free play.
+	static void play()
+	{
+		Game.boot();
+		Game.run( 5f );
+		bool home = false;
+		TEvent<StartEvent>.add( StartEvent.START_GAME_FOCUSED_HOME, () => home = true );
+		Game.press( Game.scene.anchorUI.transform.Find( "Main UI" ).GetComponent<MainUI>().startButton.gameObject );
+		until( () => home, 30f );
+		Game.run( 9f );
+		Game.tap( Game.screenPoint( Charactor.current.gameObject ) );
+		until( () => Scene2_InGameManager.gameStarted, 60f );
+	}
+
+	// A finger down at x (the middle of the screen's height) until done, then up.
+	static void hold( float x, Func<bool> done, float seconds )
+	{
+		Engine.touch( 0, x, 384, TouchPhase.Began );
+		Engine.frame();
+		until( done, seconds );
+		Engine.touch( 0, x, 384, TouchPhase.Ended );
+		Engine.frame();
+	}
+
+	// Where a point of the ground at a ring degree stands on the screen (a little under the
+	// ring's surface, where no building's collider reaches).
+	static Vector3 ground( float degree )
+	{
+		return Game.scene.cameraGame.WorldToScreenPoint( world.TransformPoint( MathSupporter.getDegreePositionVec3( 1950, degree ) ) );
+	}
+
+	[Fact]
+	public void TheRingHoldsEveryBuildingOnItsAngleAndMountainsVary()
+	{
+		Game.boot();
+		Game.run( 2f );
+
+		World w = world.GetComponent<World>();
+		List<Building> buildings = ring();
+		foreach ( Building b in buildings )
+		{
+			float d = b.buildInfo.degree;
+			Assert.Equal( -2000 * Mathf.Sin( d * Mathf.Deg2Rad ), b.transform.localPosition.x, 1 );
+			Assert.Equal( 2000 * Mathf.Cos( d * Mathf.Deg2Rad ), b.transform.localPosition.y, 1 );
+			Assert.Equal( 0, Mathf.DeltaAngle( d, b.transform.localEulerAngles.z ), 1 );
+			Assert.Equal( (b.buildInfo.isDummy ? w.buildDummyList : w.buildList)[ b.buildInfo.index ].name, b.name );
+		}
+		// The shops in their turn from the first, as many as the three sectors hold, with trees
+		// and lamps between; side by side, none over another.
+		List<string> shops = buildings.Where( b => !b.buildInfo.isDummy ).Select( b => b.name ).ToList();
+		int n = Math.Min( shops.Count, w.buildList.Count );
+		Assert.Equal( w.buildList.Take( n ).Select( p => p.name ), shops.Take( n ) );
+		Assert.Contains( buildings, b => b.buildInfo.isDummy );
+		for ( int i = 1; i < buildings.Count; i++ )
+			Assert.True( buildings[ i ].buildInfo.degree - buildings[ i - 1 ].buildInfo.degree >= (buildings[ i ].width + buildings[ i - 1 ].width) / 2 * 360 / (2 * Mathf.PI * 2000) - 0.01f );
+
+		// The mountains all around, each flipped, lowered and greyed at random.
+		List<Mountain> mountains = GameObject.Find( "World Background" ).GetComponentsInChildren<Mountain>().ToList();
+		Assert.InRange( mountains.Last().buildInfo.degree, 330, 370 );
+		List<Transform> art = mountains.Select( m => m.transform.Find( "mountain" ) ).ToList();
+		Assert.Contains( art, a => a.localScale.x == 1 );
+		Assert.Contains( art, a => a.localScale.x == -1 );
+		Assert.All( art, a => Assert.InRange( a.localPosition.y, -15, 0 ) );
+		Assert.True( art.Select( a => a.localPosition.y ).Distinct().Count() > 1 );
+		Assert.All( art, a => Assert.InRange( a.GetComponent<ControlSprite>().r, 0.9f, 1 ) );
+	}
+
+	[Fact]
+	public void HoldingTurnsTheWorldTappingASpotWalksThereAndAFarWalkMeetsAStreetEvent()
+	{
+		play();
+		Transform mountains = GameObject.Find( "World Background" ).transform;
+		float z0 = z, m0 = mountains.localEulerAngles.z;
+
+		// Held on the right half: past the 0.3 s of a tap, the world turns 10 degrees a second
+		// the way that brings what is on the right to the middle; the mountains follow at 0.8.
+		float start = 0;
+		hold( 1200, () => (start == 0 && z != z0 ? start = Time.time : start) > 0 && Time.time - start >= 2f, 5f );
+		float turned = Mathf.DeltaAngle( z0, z );
+		Assert.InRange( turned, 19.5f, 21.5f );
+		Assert.Equal( 0.8f * turned, Mathf.DeltaAngle( m0, mountains.localEulerAngles.z ), 1 );
+
+		// A spot of ground tapped 25 degrees to the right, across 0 from the top at 10: the player
+		// walks the short way until the spot is at the top.
+		bool arrived = false;
+		TEvent<GameEvent>.add( GameEvent.MOVE_TO_END, () => arrived = true );
+		float spot = -z - 25;
+		Game.tap( ground( spot ) );
+		until( () => arrived, 4f );
+		Assert.InRange( fromView( spot ), 0, 1.5f );
+
+		// Walking on and on: a street event comes after 180 to 250 degrees.
+		bool street = false;
+		TEvent<VehicleEvent>.add( VehicleEvent.EVENT_START, () => street = true );
+		hold( 100, () => street, 30f );
+		Assert.Equal( 0, Scene2_InGameManager.movedDist );
+	}
+
+	[Fact]
+	public void TheAngleWrapsPast180BothWaysWithoutAJumpAndTheViewKeepsItsBuildings()
+	{
+		play();
+
+		// From -30 to the left past -180 (where the angle wraps to +180) and back to the right:
+		// every frame turns by the speed; what is within 45 degrees of the view is shown, what is
+		// beyond 75 hidden.
+		List<float> speeds = new List<float>();
+		float last = z;
+		Func<bool> step = () =>
+		{
+			speeds.Add( Mathf.DeltaAngle( last, z ) / Time.deltaTime );
+			last = z;
+			Assert.All( ring(), b => Assert.Equal( b.gameObject.activeSelf, fromView( b.buildInfo.degree ) < 45 || (fromView( b.buildInfo.degree ) < 75 && b.gameObject.activeSelf) ) );
+			return false;
+		};
+		hold( 100, () => step() || z < 172, 20f );
+		hold( 1266, () => step() || z > 188, 5f );
+		Assert.Contains( speeds, s => s < 0 );
+		Assert.All( speeds.Where( s => s != 0 ), s => Assert.InRange( Mathf.Abs( s ), 9.9f, 10.1f ) );
+	}
+}
