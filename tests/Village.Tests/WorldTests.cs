@@ -57,6 +57,32 @@ public class WorldTests : TestBase
 		Engine.frame();
 	}
 
+	// Holds on the side where the ring degree lies until it is at the top of the view; a street
+	// event on the way (the world stops, touch is off for a while) is waited out.
+	static void walkTo( float degree )
+	{
+		float end = Time.time + 90;
+		while ( fromView( degree ) > 2 && Time.time < end )
+		{
+			until( () => Scene2_InGameManager.enableTouch, 30f );
+			float last = float.NaN, start = Time.time;
+			hold( Mathf.DeltaAngle( -z, degree ) > 0 ? 100 : 1266, () =>
+			{
+				bool stopped = z == last && Time.time - start > 0.5f;
+				last = z;
+				return fromView( degree ) <= 2 || stopped;
+			}, 60f );
+		}
+		Assert.InRange( fromView( degree ), 0, 2 );
+	}
+
+	// Well inside the screen, while the player may tap.
+	static bool onScreen( GameObject go )
+	{
+		Vector3 p = Game.screenPoint( go );
+		return Scene2_InGameManager.enableTouch && p.x > 150 && p.x < 1216 && p.y > 80 && p.y < 688;
+	}
+
 	// Where a point of the ground at a ring degree stands on the screen (a little under the
 	// ring's surface, where no building's collider reaches).
 	static Vector3 ground( float degree )
@@ -152,5 +178,53 @@ public class WorldTests : TestBase
 		hold( 1266, () => step() || z > 188, 5f );
 		Assert.Contains( speeds, s => s < 0 );
 		Assert.All( speeds.Where( s => s != 0 ), s => Assert.InRange( Mathf.Abs( s ), 9.9f, 10.1f ) );
+	}
+
+	[Fact]
+	public void TappedThingsReact()
+	{
+		play();
+
+		// A shop: it squashes and its tap effect plays; the player walks to it.
+		Building shop = ring().Where( b => !b.buildInfo.isDummy && b.enableStore && b.effect != null ).OrderBy( b => fromView( b.buildInfo.degree ) ).First();
+		Game.tap( Game.screenPoint( shop.gameObject ) );
+		Assert.True( shop.effect.activeSelf );
+		Game.run( 0.1f );
+		Assert.True( shop.transform.Find( "Body" ).localScale.y > 1.05f );
+
+		// A tree: leaves fall from it.
+		Building tree = ring().Where( b => b is Wood ).OrderBy( b => fromView( b.buildInfo.degree ) ).First();
+		walkTo( tree.buildInfo.degree + 15 );
+		Game.tap( Game.screenPoint( tree.gameObject ) );
+		Assert.NotNull( tree.transform.Find( "Body/Wood/FallingLeaves" ) );
+
+		// A rider: rides faster.
+		NPCWorld rider = null;
+		until( () => (rider = UnityEngine.Object.FindObjectsOfType( typeof( NPCWorld ) ).Cast<NPCWorld>().FirstOrDefault( n => onScreen( n.gameObject ) )) != null, 60f );
+		Game.tap( Game.screenPoint( rider.gameObject ) );
+		Assert.Contains( rider.boneAni.clip, new[] { "Bicycle_Run_Faster", "Skateboard_Run_faster" } );
+
+		// The air balloon: stars burst from it, the wind blows it off faster.
+		GameObject balloon = GameObject.Find( "Airballoon" );
+		until( () => onScreen( balloon ), 60f );
+		Game.tap( Game.screenPoint( balloon ) );
+		Assert.Equal( -200, Scene2_InGameManager.airballoonSpeed );
+		Assert.NotNull( balloon.transform.Find( "StarBurst" ) );
+		Assert.True( balloon.GetComponent<Airballoon>().windEffect.activeSelf );
+
+		// The bird: it flies off twenty times as fast.
+		GameObject bird = GameObject.Find( "Bird" );
+		until( () => onScreen( bird ), 90f );
+		Game.tap( Game.screenPoint( bird ) );
+		Assert.Equal( "Fly_touch", bird.GetComponent<SmoothMoves.BoneAnimation>().clip );
+		float x = bird.transform.localPosition.x;
+		Game.run( 0.5f );
+		Assert.InRange( Mathf.Abs( bird.transform.localPosition.x - x ), 90, 110 );
+
+		// The home: it squashes and its tap effect plays.
+		Building home = ring().First( b => b is Home );
+		walkTo( home.buildInfo.degree + 15 );
+		Game.tap( Game.screenPoint( home.gameObject ) );
+		Assert.True( home.effect.activeSelf );
 	}
 }

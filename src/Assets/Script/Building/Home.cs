@@ -12,6 +12,7 @@ public class Home : Building
 
  void Awake()
  {
+  Initialize();
   _signDic = new Dictionary<string, GameObject>();
 
   var trans = transform.FindChild("home_container").FindChild("home_sign_container");
