@@ -227,4 +227,71 @@ public class WorldTests : TestBase
 		Game.tap( Game.screenPoint( home.gameObject ) );
 		Assert.True( home.effect.activeSelf );
 	}
+
+	// The sky's skies (Background): the alpha of each.
+	static float[] skies()
+	{
+		Background background = GameObject.Find( "Background" ).GetComponent<Background>();
+		return background.list.Select( g => g.transform.GetChild( 0 ).GetComponent<SpriteRenderer>().color.a ).ToArray();
+	}
+
+	// Steps the day as a store visit does (Scene2_InGameManager.nextDayState) and lets the sky change.
+	static void next()
+	{
+		Scene2_InGameManager.nextDayState();
+		Game.run( Scene2_InGameManager.dayChangeDuration + 0.1f );
+	}
+
+	[Fact]
+	public void EachDayStateCrossFadesTheSkyMovesSunAndMoonAndNightBringsStarsAndFireworks()
+	{
+		play();
+		Enviroment sky = GameObject.Find( "Enviroment" ).GetComponent<Enviroment>();
+		Transform fireworks = sky.transform.Find( "fireworks_cont" );
+		Assert.Equal( 0, Scene2_InGameManager.dayState );
+		Assert.False( fireworks.gameObject.activeSelf );
+
+		for ( int state = 1; state < 4; state++ )
+		{
+			next();
+			Assert.Equal( Enumerable.Range( 0, 8 ).Select( i => i == state ? 1f : 0f ), skies() );
+			Assert.True( Mathf.Abs( sky.sun.transform.localPosition.x ) < Mathf.Abs( sky.moon.transform.localPosition.x ) );
+			Assert.False( sky.starContainer.activeSelf );
+			Assert.Equal( 0, fireworks.childCount );
+		}
+
+		// Nightfall: the night sky, the moon up and the sun down, the stars fade in, fireworks go up.
+		Vector3 moon = sky.moon.transform.localPosition;
+		Scene2_InGameManager.nextDayState();
+		Assert.True( fireworks.gameObject.activeSelf );
+		Assert.NotEqual( 0, fireworks.GetComponentsInChildren<Firework>().Length );
+		Game.run( Scene2_InGameManager.dayChangeDuration + 0.1f );
+		Assert.Equal( new[] { 0, 0, 0, 0, 1f, 0, 0, 0 }, skies() );
+		Assert.True( Mathf.Abs( sky.moon.transform.localPosition.x ) < Mathf.Abs( sky.sun.transform.localPosition.x ) );
+		Assert.NotEqual( moon, sky.moon.transform.localPosition );
+		Assert.True( sky.starContainer.activeSelf );
+		Assert.All( sky.starContainer.GetComponentsInChildren<SpriteRenderer>(), s => Assert.Equal( 1, s.color.a, 2 ) );
+
+		// The clouds made since the title drift the way the wind blows, 20 a second.
+		Cloud cloud = sky.GetComponentInChildren<Cloud>();
+		float x = cloud.transform.localPosition.x;
+		Game.run( 1f );
+		Assert.Equal( Enviroment.cloudIsRightMove ? 20 : -20, cloud.transform.localPosition.x - x, 0 );
+	}
+
+	[Fact]
+	public void TheDayWrapsFromSevenToZeroTheNightSkyFadesOutAndTheStarsGo()
+	{
+		play();
+		Enviroment sky = GameObject.Find( "Enviroment" ).GetComponent<Enviroment>();
+		for ( int state = 1; state <= 7; state++ )
+			next();
+		Assert.Equal( new[] { 0, 0, 0, 0, 0, 0, 0, 1f }, skies() );
+
+		next();
+		Assert.Equal( 0, Scene2_InGameManager.dayState );
+		Assert.Equal( new[] { 1f, 0, 0, 0, 0, 0, 0, 0 }, skies() );
+		Assert.False( sky.starContainer.activeSelf );
+		Assert.True( Mathf.Abs( sky.sun.transform.localPosition.x ) < Mathf.Abs( sky.moon.transform.localPosition.x ) );
+	}
 }

@@ -133,7 +133,7 @@ public class Background : MonoBehaviour
     int beforeDayState = currentDayState - 1;
     if (beforeDayState < 0)
     {
-      beforeDayState = Scene2_InGameManager.dayStateLength - 1;
+      beforeDayState = Scene2_InGameManager.dayStateLength;
     }
     GameObject before = list[beforeDayState];
     GameObject current = list[currentDayState];

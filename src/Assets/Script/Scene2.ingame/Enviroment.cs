@@ -216,6 +216,7 @@ public class Enviroment : MonoBehaviour {
             moon.transform.localPosition = tempSun;
         } else if (time == 4) {
             _fireworks.SetActive(true);
+            TEvent<EnviromentEvent>.execute(EnviromentEvent.START_FIREWORKS);
         }
         
         if (time < _sunMoonPosList.Count) {
