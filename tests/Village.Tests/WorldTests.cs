@@ -76,6 +76,24 @@ public class WorldTests : TestBase
 		Assert.InRange( fromView( degree ), 0, 2 );
 	}
 
+	// How far a value moves (max - min) over the given seconds of play.
+	static float range( Func<float> value, float seconds )
+	{
+		float min = value(), max = min, end = Time.time + seconds;
+		while ( Time.time < end )
+		{
+			Engine.frame();
+			min = Mathf.Min( min, value() );
+			max = Mathf.Max( max, value() );
+		}
+		return max - min;
+	}
+
+	static Building shop( string name )
+	{
+		return ring().First( b => b.name == name );
+	}
+
 	// Well inside the screen, while the player may tap.
 	static bool onScreen( GameObject go )
 	{
@@ -293,5 +311,70 @@ public class WorldTests : TestBase
 		Assert.Equal( new[] { 1f, 0, 0, 0, 0, 0, 0, 0 }, skies() );
 		Assert.False( sky.starContainer.activeSelf );
 		Assert.True( Mathf.Abs( sky.sun.transform.localPosition.x ) < Mathf.Abs( sky.moon.transform.localPosition.x ) );
+	}
+
+	[Fact]
+	public void ShownShopsPlayTheirIdleAnimations()
+	{
+		play();
+
+		// Each shop as it comes into view: its clerk, its idle tween or cross-fade on its parts.
+		Building flowers = shop( "Flowershop" );
+		walkTo( flowers.buildInfo.degree );
+		Assert.Equal( "Flowershop_Clerk_Idle", flowers.GetComponentInChildren<NPC>().boneAni.clip );
+		Transform sign = flowers.transform.Find( "Body/Flower_container/flower_sign2" );
+		Assert.InRange( range( () => Mathf.DeltaAngle( 0, sign.localEulerAngles.z ), 4.1f ), 10, 34 );
+
+		Transform cart = shop( "Ballooncart" ).transform.Find( "Body/ballooncart_body" );
+		walkTo( shop( "Ballooncart" ).buildInfo.degree );
+		Assert.InRange( range( () => cart.localPosition.y, 6f ), 5, 12 );
+
+		Building ferris = shop( "Ferriswheel" );
+		walkTo( ferris.buildInfo.degree );
+		Transform car = ferris.transform.Find( "Body/ferris_car_cont/ferris_car" );
+		Vector3 at = car.localPosition;
+		Game.run( 1f );
+		Assert.InRange( Vector3.Distance( at, car.localPosition ), 30, 60 );
+		Assert.Equal( 6, car.parent.childCount );
+
+		Building puppy = shop( "Puppy" );
+		walkTo( puppy.buildInfo.degree );
+		SpriteRenderer light = puppy.transform.Find( "Body/puppy_light_on_cont/puppy_light1" ).GetComponent<SpriteRenderer>();
+		Assert.Equal( 1, range( () => light.color.a, 6f ) );
+
+		Building home = shop( "Home" );
+		walkTo( home.buildInfo.degree );
+		Transform windmill = home.transform.Find( "home_windmill" ), scope = home.transform.Find( "home_scope" );
+		Assert.True( range( () => windmill.localEulerAngles.z, 2f ) > 300 );
+		Assert.InRange( range( () => Mathf.DeltaAngle( 0, scope.localEulerAngles.z ), 4f ), 15, 21 );
+
+		// The bridge under the ring: the water sways, bubbles rise.
+		Bridge bridge = world.GetComponentInChildren<Bridge>();
+		Assert.True( range( () => bridge.water.transform.localEulerAngles.z, 4f ) > 5 );
+		Assert.True( range( () => bridge.bubbleList[ 2 ].transform.localPosition.y, 4.6f ) > 50 );
+	}
+
+	[Fact]
+	public void AShopShownAgainIsAsBeforeTheLockStaysAndTheWheelKeepsSixCars()
+	{
+		play();
+
+		// A shop not bought, out of view since the start: shown, it still shows its lock.
+		Building locked = ring().First( b => !b.enableStore && b.lockImage != null && fromView( b.buildInfo.degree ) > 90 );
+		walkTo( locked.buildInfo.degree );
+		Assert.True( locked.lockImage.activeSelf );
+
+		// The wheel shown, hidden, shown again: six cars go round.
+		Building ferris = shop( "Ferriswheel" );
+		walkTo( ferris.buildInfo.degree );
+		walkTo( ferris.buildInfo.degree + 80 );
+		Assert.False( ferris.gameObject.activeSelf );
+		walkTo( ferris.buildInfo.degree );
+		Game.run( 1f );
+		List<Transform> cars = ferris.transform.Find( "Body/ferris_car_cont" ).Cast<Transform>().ToList();
+		Assert.Equal( 6, cars.Count );
+		List<Vector3> at = cars.Select( c => c.localPosition ).ToList();
+		Game.run( 1f );
+		Assert.All( cars, c => Assert.InRange( Vector3.Distance( at[ cars.IndexOf( c ) ], c.localPosition ), 30, 60 ) );
 	}
 }

@@ -122,7 +122,8 @@ public class Ferris : Building
  private IEnumerator startFerris()
  {
   yield return new WaitForSeconds(0.5f);
-  Initialize();
+  if(_carList == null) Initialize();
+  else StartCoroutine("rotate");
  }
 
  private void startMain()

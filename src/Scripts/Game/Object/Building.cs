@@ -141,7 +141,8 @@ public class Building : Tappable {
 	}
 	
 	void OnEnable() {
-		Initialize();
+		if(_body == null)
+			Initialize();
 	}
 	
 	void OnDisable() {
