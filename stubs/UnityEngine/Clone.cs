@@ -115,6 +115,13 @@ namespace UnityEngine
 					array.SetValue( copyValue( array.GetValue( i ), map ), i );
 				return array;
 			}
+			if ( value is IDictionary && value.GetType().IsGenericType )
+			{
+				IDictionary dictionary = (IDictionary)Activator.CreateInstance( value.GetType() );
+				foreach ( DictionaryEntry entry in (IDictionary)value )
+					dictionary.Add( entry.Key, copyValue( entry.Value, map ) );
+				return dictionary;
+			}
 			if ( value is IList && value.GetType().IsGenericType )
 			{
 				IList list = (IList)Activator.CreateInstance( value.GetType() );
