@@ -1,0 +1,236 @@
+using System;
+using System.Collections.Generic;
+using SmoothMoves;
+using UnityEngine;
+using Xunit;
+
+// The player's day (issue 8): title, start, shops, end of day, the Home button.
+public class DayTests : TestBase
+{
+	[Fact]
+	public void TitleShowsTheMainUIAndTodaysAnimal()
+	{
+		Game.boot();
+		Game.run( 5f );
+
+		Transform ui = Game.scene.anchorUI.transform;
+		Assert.True( ui.Find( "Main UI" ).gameObject.activeSelf );
+		Assert.False( ui.Find( "Game UI" ).gameObject.activeSelf );
+		Assert.Equal( GameState.Main, Scene2_InGameManager.currentGameState );
+		Assert.True( GameObject.Find( "village_title_bgm" ).GetComponent<AudioSource>().isPlaying );
+		Assert.Equal( "bear", Single<CharactorPool>.of.charactorType );
+	}
+
+	// Dog and fox only when bought, the rabbit when bought or shared; never the same animal two days running.
+	[Theory]
+	[InlineData( false, false, "bear" )]
+	[InlineData( false, true, "bear rabbit" )]
+	[InlineData( true, false, "bear dog fox rabbit" )]
+	public void AnimalsOfTheDayFollowPurchaseAndSharing( bool bought, bool shared, string open )
+	{
+		UnityEngine.Random.seed = 8;
+		if ( bought )
+			AndroidPlugin.markBought( "village002" );
+		Game.boot();
+		Game.run( 2f );
+		Scene2_InGameManager.isSNSset |= shared;
+
+		SortedSet<string> seen = new SortedSet<string>();
+		string last = null;
+		for ( int day = 0; day < 12; day++ )
+		{
+			Game.scene.startMain();
+			Game.run( 0.5f );
+			string animal = Single<CharactorPool>.of.charactorType;
+			if ( open != "bear" )
+				Assert.NotEqual( last, animal );
+			seen.Add( last = animal );
+		}
+		Assert.Equal( open, string.Join( " ", seen ) );
+	}
+
+	[Fact]
+	public void StartRunsTheIntroUntilATapWakesTheAnimal()
+	{
+		Game.boot();
+		Game.run( 5f );
+		Game.press( "Start_button" );
+
+		Assert.True( Day.until( () => Scene2_InGameManager.currentGameState == GameState.InGame, 5f ) );
+		Transform ui = Game.scene.anchorUI.transform;
+		Assert.True( ui.Find( "Game UI" ).gameObject.activeSelf );
+		Assert.False( ui.Find( "Main UI" ).gameObject.activeSelf );
+		Assert.Equal( 0.4f, Scene2_InGameManager.dayChangeDuration );
+
+		Assert.True( Day.until( () => Day.player != null && Day.chara.clip == "Sleep_Walk", 60f ) );
+		Assert.Equal( "Home", GameObject.Find( "Home_Part" ).transform.GetChild( 0 ).name );
+		Assert.False( Scene2_InGameManager.gameStarted );
+		Game.run( 2.5f );
+		Game.tap( Game.screenPoint( Day.player ) );
+		Assert.Equal( "Wake_Up", Day.chara.clip );
+
+		Assert.True( Day.until( () => Scene2_InGameManager.gameStarted, 60f ) );
+		Assert.True( Scene2_InGameManager.enableTouch );
+		Assert.Equal( 0, Scene2_InGameManager.dayState );
+	}
+
+	[Fact]
+	public void EnterButtonTakesThePlayerIntoTheShop()
+	{
+		Day.play();
+		List<StoreType> entered = new List<StoreType>();
+		TEvent<UIEvent, StoreType>.add( UIEvent.ENTER_STORE, entered.Add );
+		bool dayEnded = false;
+		TEvent<GameEvent>.add( GameEvent.END_GAME, () => dayEnded = true );
+
+		Day.walkTo( "Clothshop" );
+		Assert.True( Day.enter.activeSelf );
+		Game.press( Day.enter );
+
+		Assert.Equal( new[] { StoreType.Clothshop }, entered );
+		Assert.False( Day.enter.activeSelf );
+		Assert.Equal( 1, Scene2_InGameManager.dayState );
+		Assert.True( Day.until( () => Day.chara.swaps.ContainsValue( "Cloth/cloth4" ) || Day.chara.swaps.ContainsValue( "Cloth/cloth5" ), 10f ) );
+		Assert.True( Day.until( () => Scene2_InGameManager.enableTouch, 30f ) );
+		Game.run( 3f );
+		Assert.False( dayEnded );
+	}
+
+	[Fact]
+	public void EnterButtonShowsOnlyInFrontOfAShop()
+	{
+		Day.play();
+		Day.walkTo( "Fruitscart" );
+		Assert.True( Day.enter.activeSelf );
+
+		Game.tap( 683, 700 );
+		Assert.False( Day.enter.activeSelf );
+
+		Day.walkTo( "Wood" );
+		Assert.False( Day.enter.activeSelf );
+	}
+
+	[Theory]
+	[InlineData( false )]
+	[InlineData( true )]
+	public void LockedShopAsksToBuyAndABoughtOneOpens( bool bought )
+	{
+		if ( bought )
+			AndroidPlugin.markBought( "village002" );
+		Day.play();
+		Day.walkTo( "Donut" );
+
+		Assert.Equal( bought, Day.enter.activeSelf );
+		Assert.Equal( bought, Day.chara.clip != "Buy_App" );
+		Assert.Equal( bought, Scene2_InGameManager.enableTouch );
+		if ( bought )
+			return;
+		Day.chara.fireUserTrigger( "buy_app_end" );
+		Game.run( 1f );
+		Assert.True( InfoManager.isShow );
+		Assert.NotEqual( 0f, GameObject.Find( "Scroll View" ).GetComponent<UIPanel>().clipOffset.y );
+	}
+
+	// The photo is the sharing issue's: the test closes it (ScreenShotEvent.HideEnd) where the photo would.
+	[Fact]
+	public void LastShopOfTheDaySendsThePlayerHomeAndATapOnTheHomeStartsANewDay()
+	{
+		Day.play();
+		List<string> heard = new List<string>();
+		TEvent<GameEvent>.add( GameEvent.END_GAME, () => heard.Add( "END_GAME" ) );
+		TEvent<GameEvent>.add( GameEvent.RESTART, () => heard.Add( "RESTART" ) );
+		TEvent<StartEvent>.add( StartEvent.END_GAME_ENTER_HOME, () => heard.Add( "ENTER_HOME" ) );
+		TEvent<ScreenShotEvent>.add( ScreenShotEvent.Show, () => heard.Add( "PHOTO" ) );
+
+		Day.walkTo( "Clothshop" );
+		Scene2_InGameManager.dayState = 6;
+		Game.press( Day.enter );
+		Assert.True( Day.until( () => heard.Contains( "END_GAME" ), 40f ) );
+		Game.run( 1f );
+		Assert.Equal( "Yawn", Day.chara.clip );
+		Assert.True( Day.until( () => heard.Contains( "PHOTO" ), 30f ) );
+		Assert.Equal( new[] { "END_GAME", "ENTER_HOME", "PHOTO" }, heard );
+		Assert.Equal( 1, AppDataManager.data.playCount );
+
+		TEvent<ScreenShotEvent>.execute( ScreenShotEvent.HideEnd );
+		Game.tap( Game.screenPoint( GameObject.Find( "Home_Part" ).transform.Find( "Home" ).gameObject ) );
+		Assert.Equal( "RESTART", heard[ heard.Count - 1 ] );
+		Assert.True( Day.until( () => Day.chara.clip == "Sleep_Walk", 10f ) );
+		Assert.Equal( 0, Scene2_InGameManager.dayState );
+	}
+
+	[Fact]
+	public void HomeButtonTakesThePlayerBackToTheTitle()
+	{
+		Day.play();
+		Game.press( "Home_deactive" );
+		Game.press( "Home_active" );
+		Game.run( 2f );
+
+		Transform ui = Game.scene.anchorUI.transform;
+		Assert.Equal( GameState.Main, Scene2_InGameManager.currentGameState );
+		Assert.True( ui.Find( "Main UI" ).gameObject.activeSelf );
+		Assert.False( ui.Find( "Game UI" ).gameObject.activeSelf );
+		Assert.Null( Day.player );
+		Assert.True( GameObject.Find( "village_title_bgm" ).GetComponent<AudioSource>().isPlaying );
+	}
+}
+
+// What a player does in the day, and what a test looks at.
+static class Day
+{
+	public static GameObject player { get { return GameObject.Find( "Main Charactor" ); } }
+	public static BoneAnimation chara { get { return player.GetComponent<BoneAnimation>(); } }
+	public static GameObject enter { get { return GameUI.current.enterButton.gameObject; } }
+
+	// Runs frames until done holds, at most the given seconds; whether it holds.
+	public static bool until( Func<bool> done, float seconds )
+	{
+		for ( float t = 0; t < seconds && !done(); t += 0.25f )
+			Game.run( 0.25f );
+		return done();
+	}
+
+	// Boots, presses Start, taps the sleep-walker awake and waits for free play.
+	public static void play()
+	{
+		Game.boot();
+		Game.run( 5f );
+		Game.press( "Start_button" );
+		Assert.True( until( () => player != null && chara.clip == "Sleep_Walk", 60f ) );
+		Game.run( 2.5f );
+		Game.tap( Game.screenPoint( player ) );
+		Assert.True( until( () => Scene2_InGameManager.gameStarted, 60f ) );
+	}
+
+	// Walks to the nearest building of that name: a finger held on the sky on its side turns the
+	// world until it stands near the middle, then a tap on it walks there.
+	public static Building walkTo( string name )
+	{
+		Transform world = GameObject.Find( "World" ).transform;
+		for ( int i = 0; i < 60; i++ )
+		{
+			float view = -world.localEulerAngles.z;
+			Building near = null;
+			foreach ( Transform t in world )
+			{
+				Building b = t.GetComponent<Building>();
+				if ( t.name == name && ( near == null || Mathf.Abs( Mathf.DeltaAngle( view, b.buildInfo.degree ) ) < Mathf.Abs( Mathf.DeltaAngle( view, near.buildInfo.degree ) ) ) )
+					near = b;
+			}
+			float delta = Mathf.DeltaAngle( view, near.buildInfo.degree );
+			if ( Mathf.Abs( delta ) < 12 && Scene2_InGameManager.enableTouch )
+			{
+				Game.tap( Game.scene.cameraGame.WorldToScreenPoint( near.transform.TransformPoint( new Vector3( 0, 420 ) ) ) );
+				Game.run( 3f );
+				return near;
+			}
+			float x = delta > 0 ? 100 : 1266;
+			Engine.touch( 0, x, 700, TouchPhase.Began );
+			Game.run( 1f );
+			Engine.touch( 0, x, 700, TouchPhase.Ended );
+			Game.run( 1f );
+		}
+		throw new InvalidOperationException( "did not reach " + name );
+	}
+}
