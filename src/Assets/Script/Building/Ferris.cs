@@ -265,6 +265,7 @@ public class Ferris : Building
 
   TouchEvent.addBegin(touchBegin, 0);
   TEvent<VehicleEvent>.execute(VehicleEvent.FERRIS_START);
+  _alarm0 = Alarm<VehicleEvent>.start(TEvent<VehicleEvent>.execute, VehicleEvent.FERRIS_END, VehicleConstants.balloonPlayTime, false);
 
   StartCoroutine("coroutineTurnCharactor");
  }

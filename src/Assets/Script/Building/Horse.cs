@@ -3,6 +3,7 @@ using UnityEngine;
 public class Horse : Building
 {
  private TweenController _tween;
+ private AlarmObject _alarm0;
  public GameObject smile;
  public GameObject hurt;
 
@@ -11,12 +12,23 @@ public class Horse : Building
   base.Initialize();
   _tween = transform.FindChild("Body").FindChild("Horse Container").GetComponent<TweenController>();
   TEvent<VehicleEvent>.add(VehicleEvent.HORSE_END, horseEnd);
+  TEvent<GameEvent>.add(GameEvent.START_MAIN, initAlarm);
  }
 
  public override void Destroy()
  {
   TEvent<VehicleEvent>.remove(VehicleEvent.HORSE_END, horseEnd);
+  TEvent<GameEvent>.remove(GameEvent.START_MAIN, initAlarm);
   base.Destroy();
+ }
+
+ private void initAlarm()
+ {
+  if(_alarm0 != null)
+  {
+   _alarm0.stop(true);
+   _alarm0 = null;
+  }
  }
 
  private void touchBeginHandler(TouchData data)
@@ -113,5 +125,6 @@ public class Horse : Building
   startIdle();
 
   TEvent<VehicleEvent>.execute(VehicleEvent.HORSE_START);
+  _alarm0 = Alarm<VehicleEvent>.start(TEvent<VehicleEvent>.execute, VehicleEvent.HORSE_END, VehicleConstants.balloonPlayTime, false);
  }
 }

@@ -16,6 +16,7 @@ public class Vehicle : MonoBehaviour
 	private IAni _tw1;
 	private IAni _twBalloon;
 	private int _eventStep = 0;
+	private AlarmObject _alarmEnd;
 
 	public static Vehicle instance { get { return _instance; } }
 
@@ -131,6 +132,7 @@ public class Vehicle : MonoBehaviour
 		tw.play();
 
 		TEvent<ActionEvent, ActionType>.execute (ActionEvent.FIRED, ActionType.IDLE_NO_BLEND);
+		_alarmEnd = Alarm<VehicleEvent>.start (TEvent<VehicleEvent>.execute, VehicleEvent.BALLOON_END, VehicleConstants.balloonPlayTime, false);
 	}
 
 	private void balloonIdle()
@@ -429,5 +431,10 @@ public class Vehicle : MonoBehaviour
 
 		initializeTween ();
 		initializeIdleTween ();
+
+		if (_alarmEnd != null) {
+			_alarmEnd.stop ();
+			_alarmEnd = null;
+		}
 	}
 }

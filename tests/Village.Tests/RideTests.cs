@@ -1,0 +1,155 @@
+using System.Collections.Generic;
+using SmoothMoves;
+using UnityEngine;
+using Xunit;
+
+// The player's day (issue 8): rides, street events, characters and neighbours, sound.
+public class RideTests : TestBase
+{
+	// A ride lasts VehicleConstants.balloonPlayTime; then the player gets off and walks on.
+	[Theory]
+	[InlineData( "Balloonbase", "balloon", VehicleEvent.BALLOON_END )]
+	[InlineData( "Ferriswheel", "ferris", VehicleEvent.FERRIS_END )]
+	[InlineData( "Horse", "horse", VehicleEvent.HORSE_END )]
+	public void RidesEndAfterTheirPlayTime( string ride, string vehicle, VehicleEvent end )
+	{
+		AndroidPlugin.markBought( "village002" );
+		Day.play();
+		bool ended = false;
+		TEvent<VehicleEvent>.add( end, () => ended = true );
+		Day.walkTo( ride );
+		Game.press( Day.enter );
+		Assert.Equal( vehicle, Vehicle.currentVehicle );
+
+		Game.run( 19f );
+		Assert.False( ended );
+		Assert.True( Day.until( () => ended, 10f ) );
+		Assert.True( Day.until( () => Vehicle.currentVehicle == "none" && Scene2_InGameManager.enableTouch, 20f ) );
+		Assert.Equal( "Vehicle", Day.player.transform.parent.name );
+		Assert.True( Day.player.GetComponent<BoxCollider>().enabled );
+		foreach ( Building shop in Object.FindObjectsOfType( typeof( Building ) ) )
+			if ( shop.charactor != null )
+				Assert.Equal( shop.charactorPos, shop.charactor.transform.localPosition );
+	}
+
+	[Theory]
+	[InlineData( "Balloonbase", VehicleEvent.BALLOON_END )]
+	[InlineData( "Ferriswheel", VehicleEvent.FERRIS_END )]
+	[InlineData( "Horse", VehicleEvent.HORSE_END )]
+	public void HomeDuringARideLeavesTheTitleAlone( string ride, VehicleEvent end )
+	{
+		AndroidPlugin.markBought( "village002" );
+		Day.play();
+		Day.walkTo( ride );
+		Game.press( Day.enter );
+		Game.run( 8f );
+		bool ended = false;
+		TEvent<VehicleEvent>.add( end, () => ended = true );
+
+		Game.press( "Home_deactive" );
+		Game.press( "Home_active" );
+		Game.run( 25f );
+		Transform world = GameObject.Find( "World" ).transform;
+		float angle = world.localEulerAngles.z;
+		Game.run( 1f );
+
+		Assert.False( ended );
+		Assert.Equal( GameState.Main, Scene2_InGameManager.currentGameState );
+		Assert.Equal( "none", Vehicle.currentVehicle );
+		Assert.NotEqual( angle, world.localEulerAngles.z );
+	}
+
+	[Fact]
+	public void WalkingFarStartsTheBallTrick()
+	{
+		Day.play();
+		bool started = false;
+		TEvent<VehicleEvent>.add( VehicleEvent.EVENT_START, () => started = true );
+
+		Engine.touch( 0, 1266, 700, TouchPhase.Began );
+		Assert.True( Day.until( () => started, 40f ) );
+		Engine.touch( 0, 1266, 700, TouchPhase.Ended );
+		Game.run( 1f );
+
+		Assert.Equal( "Ball_Event_2", Day.chara.clip );
+		Assert.False( Scene2_InGameManager.enableTouch );
+		Assert.False( GameObject.Find( "ufo" ).GetComponent<AudioSource>().isPlaying );
+		Assert.True( Day.until( () => Scene2_InGameManager.enableTouch, 12f ) );
+	}
+
+	// Not bought, a street event is always the ball trick (the test above); bought, the UFO may come.
+	[Fact]
+	public void BoughtTheUFOComesAndBringsThePlayerBack()
+	{
+		UnityEngine.Random.seed = 8;
+		AndroidPlugin.markBought( "village002" );
+		Day.play();
+		AudioSource ufo = GameObject.Find( "ufo" ).GetComponent<AudioSource>();
+		for ( int i = 0; i < 10 && !ufo.isPlaying; i++ )
+		{
+			Day.until( () => Scene2_InGameManager.enableTouch, 12f );
+			TEvent<VehicleEvent>.execute( VehicleEvent.EVENT_START );
+		}
+		Assert.True( ufo.isPlaying );
+		Assert.False( Scene2_InGameManager.enableTouch );
+
+		Assert.True( Day.until( () => Scene2_InGameManager.enableTouch, 40f ) );
+		Assert.False( ufo.isPlaying );
+		Assert.False( Scene2_InGameManager.ufoMove );
+	}
+
+	[Fact]
+	public void NeighboursWanderAndThePetFollowsOnItsLeash()
+	{
+		AndroidPlugin.markBought( "village002" );
+		Day.play();
+		List<Transform> riders = new List<Transform>();
+		foreach ( NPCWorld npc in Object.FindObjectsOfType( typeof( NPCWorld ) ) )
+			riders.Add( npc.transform.parent );
+		foreach ( ButterflyWorld butterfly in Object.FindObjectsOfType( typeof( ButterflyWorld ) ) )
+			riders.Add( butterfly.transform.parent );
+		Assert.Equal( 6, riders.Count );
+		List<float> angles = riders.ConvertAll( t => t.localEulerAngles.z );
+		Game.run( 2f );
+		for ( int i = 0; i < riders.Count; i++ )
+			Assert.NotEqual( angles[ i ], riders[ i ].localEulerAngles.z );
+
+		Day.walkTo( "Puppy" );
+		Game.press( Day.enter );
+		Assert.True( Day.until( () => Pet.current != null && Scene2_InGameManager.enableTouch, 30f ) );
+		Engine.touch( 0, 100, 700, TouchPhase.Began );
+		Game.run( 1f );
+		Assert.EndsWith( "_Walk", Pet.current.GetComponent<BoneAnimation>().clip );
+		Engine.touch( 0, 100, 700, TouchPhase.Ended );
+		Game.run( 3f );
+		LineRenderer leash = GameObject.Find( "Chains Holder" ).GetComponent<LineRenderer>();
+		Assert.True( leash.GetComponent<UseLineRenderer>().enabled );
+		Assert.Equal( "Item L", GameObject.Find( "Strap Hand" ).transform.parent.name );
+		Assert.Equal( GameObject.Find( "Strap Hand" ).transform.position, leash.positions[ 0 ] );
+		Assert.Equal( GameObject.Find( "Strap Pet" ).transform.position, leash.positions[ 1 ] );
+	}
+
+	[Fact]
+	public void EffectsPlayByClipNameAndTheMusicCrossFades()
+	{
+		Game.boot();
+		Game.run( 5f );
+		AudioSource title = GameObject.Find( "village_title_bgm" ).GetComponent<AudioSource>();
+		AudioSource game = GameObject.Find( "village_in_game_bgm" ).GetComponent<AudioSource>();
+		Game.press( "Start_button" );
+		Assert.True( Day.until( () => game.isPlaying, 60f ) );
+		Game.run( 1f );
+		Assert.True( title.isPlaying );
+		Assert.InRange( title.volume, 0.1f, 0.9f );
+		Assert.InRange( game.volume, 0.1f, 0.9f );
+		Game.run( 1.5f );
+		Assert.False( title.isPlaying );
+		Assert.Equal( 1f, game.volume );
+
+		Day.chara.fireUserTrigger( "fx_horn" );
+		Day.chara.fireUserTrigger( "fx_horn" );
+		List<AudioSource> horns = new List<AudioSource>( SoundManager.of.GetComponentsInChildren<AudioSource>() ).FindAll( s => s.clip.name == "horn" );
+		Assert.Equal( 2, horns.Count );
+		Assert.True( horns.TrueForAll( s => s.isPlaying ) );
+	}
+}
