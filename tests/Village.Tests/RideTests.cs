@@ -98,6 +98,25 @@ public class RideTests : TestBase
 		Assert.False( Scene2_InGameManager.ufoMove );
 	}
 
+	// A girl (the rabbit, open once shared) wears a skirt and girls' shoes from the start.
+	[Fact]
+	public void GirlsGetTheirClothes()
+	{
+		Game.boot();
+		Game.run( 2f );
+		Scene2_InGameManager.isSNSset = true;
+		Game.scene.startMain();
+		Assert.Equal( "rabbit", Single<CharactorPool>.of.charactorType );
+		Game.run( 5f );
+		Game.press( "Start_button" );
+		Assert.True( Day.until( () => Day.player != null, 60f ) );
+
+		Dictionary<string, string> swaps = Day.chara.swaps;
+		Assert.Equal( "Cloth/girl_cloth1", swaps[ "Stand/Cloth/cloth1" ] );
+		Assert.Equal( "Cloth/girl_skirt1", swaps[ "Stand/Pants/pants1" ] );
+		Assert.Equal( "Cloth/girl_shoes_l1", swaps[ "Stand/Shoes L/shoes_l1" ] );
+	}
+
 	[Fact]
 	public void NeighboursWanderAndThePetFollowsOnItsLeash()
 	{

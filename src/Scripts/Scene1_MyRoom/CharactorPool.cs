@@ -190,8 +190,8 @@ public class CharactorPool : Single<CharactorPool>
 		// 여자 주인공일 시에 스커트, 여성 구두 처리
 		if(!isMale)
 		{
-			player.changeCloth(1);
-			player.changeShoes(1);
+			player.changeCloth(1,true);
+			player.changeShoes(1,true);
 		}
 		
 		return charactor;
