@@ -12,7 +12,8 @@ using Xunit;
 [assembly: CollectionBehavior( DisableTestParallelization = true )]
 
 // Each test starts as a new start of the game would: an empty scene, the game's static state as
-// at load (singletons, event listeners, flags), the stand-ins reset, its own PlayerPrefs folder.
+// at load (singletons, event listeners, flags), the stand-ins reset, its own PlayerPrefs folder,
+// and a seeded Random, so that a run is the same each time.
 public abstract class TestBase : IDisposable
 {
 	protected readonly string dataPath = Path.Combine( Path.GetTempPath(), "village-tests", Guid.NewGuid().ToString( "N" ) );
@@ -20,6 +21,7 @@ public abstract class TestBase : IDisposable
 	protected TestBase()
 	{
 		Engine.reset( dataPath );
+		UnityEngine.Random.seed = 7;
 		Statics.reset();
 		AndroidPlugin.reset();
 		FB.reset();
