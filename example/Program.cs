@@ -13,22 +13,7 @@ public static class Program
 	public static void Main()
 	{
 		Engine.reset( Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.LocalApplicationData ), "BellezaVillage" ) );
-		Application.loadedLevelName = "Scene2_InGame";
-
-		GameObject splash = new GameObject( "Splash" );
-		GameObject splashCamera = new GameObject( "[Camera] Splash UI" );
-		splashCamera.AddComponent<Camera>();
-		splashCamera.transform.parent = splash.transform;
-		new GameObject( "Splash Anchor UI" ).transform.parent = splashCamera.transform;
-		splash.AddComponent<SplashManager>();
-
-		GameObject app = new GameObject( "Application" );
-		app.SetActive( false );
-		AppManager manager = app.AddComponent<AppManager>();
-		manager.horizontal = true;
-		manager.sliceBoth = true;
-		manager.splash = splash;
-		app.SetActive( true );
+		createFirstScene();
 
 		Engine.run( 1f );
 		string line;
@@ -66,6 +51,28 @@ public static class Program
 					break;
 			}
 		}
+	}
+
+	// What Unity loads at launch: the Application object with AppManager (landscape, cut left and
+	// right, as the app description says) and its Splash object with SplashManager.
+	public static void createFirstScene()
+	{
+		Application.loadedLevelName = "Scene2_InGame";
+
+		GameObject splash = new GameObject( "Splash" );
+		GameObject splashCamera = new GameObject( "[Camera] Splash UI" );
+		splashCamera.AddComponent<Camera>();
+		splashCamera.transform.parent = splash.transform;
+		new GameObject( "Splash Anchor UI" ).transform.parent = splashCamera.transform;
+		splash.AddComponent<SplashManager>();
+
+		GameObject app = new GameObject( "Application" );
+		app.SetActive( false );
+		AppManager manager = app.AddComponent<AppManager>();
+		manager.horizontal = true;
+		manager.sliceBoth = true;
+		manager.splash = splash;
+		app.SetActive( true );
 	}
 
 	static float number( string s )

@@ -12,8 +12,8 @@ public static class Game
 
 	public static Scene2_InGameManager scene { get { return (Scene2_InGameManager)SceneBase.self; } }
 
-	// Hands in the prefabs (Prefabs.hand), creates the Application and Splash objects exactly as
-	// example/Program.cs does and runs frames until the boot fires SCENE_LOAD_INIT. With scene, the
+	// Hands in the prefabs (Prefabs.hand), creates the Application and Splash objects through
+	// example/Program.cs and runs frames until the boot fires SCENE_LOAD_INIT. With scene, the
 	// in-game scene's objects exist first (their Awake runs once Application exists, before
 	// AppManager.Start, as Unity loads a scene), so SCENE_LOAD_INIT reaches
 	// Scene2_InGameManager.started(); without, the boot ends there as the example's does.
@@ -23,20 +23,7 @@ public static class Game
 		Prefabs.hand();
 		container = scene ? InGameScene.build() : null;
 
-		GameObject splash = new GameObject( "Splash" );
-		GameObject splashCamera = new GameObject( "[Camera] Splash UI" );
-		splashCamera.AddComponent<Camera>();
-		splashCamera.transform.parent = splash.transform;
-		new GameObject( "Splash Anchor UI" ).transform.parent = splashCamera.transform;
-		splash.AddComponent<SplashManager>();
-
-		GameObject app = new GameObject( "Application" );
-		app.SetActive( false );
-		AppManager manager = app.AddComponent<AppManager>();
-		manager.horizontal = true;
-		manager.sliceBoth = true;
-		manager.splash = splash;
-		app.SetActive( true );
+		Program.createFirstScene();
 
 		if ( container != null )
 			container.SetActive( true );
