@@ -175,11 +175,9 @@ namespace UnityEngine
 		internal static void activeChanged( GameObject go, bool active )
 		{
 			List<GameObject> list = new List<GameObject>();
-			hierarchy( go.transform, list );
+			hierarchy( go.transform, list, true );
 			foreach ( GameObject child in list )
 			{
-				if ( !child.activeSelf && child != go )
-					continue;
 				foreach ( Component c in child.components.ToArray() )
 				{
 					MonoBehaviour mb = c as MonoBehaviour;
@@ -202,11 +200,13 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void hierarchy( Transform t, List<GameObject> list )
+		// The object and its children; activeOnly leaves out inactive children with theirs.
+		internal static void hierarchy( Transform t, List<GameObject> list, bool activeOnly = false )
 		{
 			list.Add( t.gameObject );
 			foreach ( Transform child in t.children.ToArray() )
-				hierarchy( child, list );
+				if ( !activeOnly || child.gameObject.activeSelf )
+					hierarchy( child, list, activeOnly );
 		}
 
 		internal static Coroutine startCoroutine( MonoBehaviour owner, IEnumerator routine, string methodName )
