@@ -144,6 +144,10 @@ namespace UnityEngine
 			this.height = height;
 		}
 
+		// The renderer is not rebuilt: the screen reads as blank pixels.
+		public void ReadPixels( Rect source, int destX, int destY ) { }
+		public void Apply() { }
+
 		// Art is a blank placeholder: one white pixel as a PNG.
 		public byte[] EncodeToPNG()
 		{

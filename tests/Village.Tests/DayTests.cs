@@ -131,7 +131,8 @@ public class DayTests : TestBase
 		Assert.NotEqual( 0f, GameObject.Find( "Scroll View" ).GetComponent<UIPanel>().clipOffset.y );
 	}
 
-	// The photo is the sharing issue's: the test closes it (ScreenShotEvent.HideEnd) where the photo would.
+	// The day's photo closed, the home has its star and a tap on it starts a new day; a second
+	// photo taken at home adds no second star.
 	[Fact]
 	public void LastShopOfTheDaySendsThePlayerHomeAndATapOnTheHomeStartsANewDay()
 	{
@@ -152,8 +153,17 @@ public class DayTests : TestBase
 		Assert.Equal( new[] { "END_GAME", "ENTER_HOME", "PHOTO" }, heard );
 		Assert.Equal( 1, AppDataManager.data.playCount );
 
-		TEvent<ScreenShotEvent>.execute( ScreenShotEvent.HideEnd );
-		Game.tap( Game.screenPoint( GameObject.Find( "Home_Part" ).transform.Find( "Home" ).gameObject ) );
+		Game.run( 2f );
+		Game.press( "Capture/photo_cont/Close" );
+		Game.run( 1f );
+		Game.press( GameUI.current.shareButton.gameObject );
+		Game.run( 2f );
+		Game.press( "Capture/photo_cont/Close" );
+		Game.run( 1f );
+		Transform home = GameObject.Find( "Home_Part" ).transform.Find( "Home" );
+		Assert.Single( home.GetComponentsInChildren<BoneAnimation>(), b => b.clip == "Star" );
+		Assert.Equal( 1, AppDataManager.data.playCount );
+		Game.tap( Game.screenPoint( home.gameObject ) );
 		Assert.Equal( "RESTART", heard[ heard.Count - 1 ] );
 		Assert.True( Day.until( () => Day.chara.clip == "Sleep_Walk", 10f ) );
 		Assert.Equal( 0, Scene2_InGameManager.dayState );

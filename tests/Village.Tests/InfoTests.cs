@@ -20,9 +20,9 @@ public class InfoTests : ParentsTestBase
 		Assert.Equal( 1, EncryptedPlayerPrefs.GetInt( "store_rated" ) );
 		Assert.Contains( "[Application] OpenURL http://studio.example/privacy", log.ToString() );
 		Assert.Contains( "[Application] OpenURL https://play.google.com/store/apps/details?id=com.example.other", log.ToString() );
-		Assert.Contains( "[Android] sendEmail to: support@studio.example subject: Send from [Android] Belleza Village", log.ToString() );
+		Assert.Contains( "[Android] sendEmail to: support@studio.example subject: Send from [Android] Belleza Village body: To. Support Team.", log.ToString() );
 
-		Game.press( "Close" );
+		Game.press( "2_Center/Container/Close" );
 		Game.run( 1f );
 		Assert.False( InfoManager.isShow );
 		Assert.Equal( 0f, GameObject.Find( "Main UI" ).transform.localPosition.y );
@@ -39,7 +39,7 @@ public class InfoTests : ParentsTestBase
 		Game.press( "MoreApp" );
 		Game.run( 1f );
 		Assert.Equal( -GameObject.Find( "info_other_app" ).GetComponent<InfoContentItem>().indexY, panel.clipOffset.y );
-		Game.press( "Close" );
+		Game.press( "2_Center/Container/Close" );
 		Game.run( 1f );
 
 		Game.scene.showInfoForBuy( true );

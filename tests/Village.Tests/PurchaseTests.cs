@@ -158,7 +158,7 @@ public class PurchaseTests : ParentsTestBase
 		Game.boot();
 		openInfo();
 		Assert.Equal( "", label( "Buy_This_App/currencyLabel" ) );
-		Game.press( "Close" );
+		Game.press( "2_Center/Container/Close" );
 		Game.run( 1f );
 
 		Game.press( "For Parents" );
@@ -168,8 +168,10 @@ public class PurchaseTests : ParentsTestBase
 		Assert.Equal( 1, completed );
 	}
 
+	// Its Buy now asks the parental gate: a wrong answer brings the offer back, a right one buys
+	// the offer's product (the purchase ends unpaid).
 	[Fact]
-	public void TheLaunchOfferComesAtTheSecondStartWithinThreeDays()
+	public void TheLaunchOfferComesAtTheSecondStartWithinThreeDaysAndBuyNowAsksTheGate()
 	{
 		AndroidPlugin.prices[ "village001" ] = "$0.99";
 		AndroidPlugin.prices[ "village002" ] = "$2.99";
@@ -186,6 +188,16 @@ public class PurchaseTests : ParentsTestBase
 		Assert.Equal( "3day left!", label( "EventAlert/Title" ) );
 		Assert.Equal( "[s]$2.99[/s] ➜ $0.99", label( "EventAlert/Value" ) );
 		Assert.Equal( "Buy now", label( "Alert/Buttons/YesButton/Label" ) );
+
+		Game.press( "Alert/Buttons/YesButton" );
+		Game.run( 1f );
+		Game.gate( false );
+		Assert.Equal( "3day left!", label( "EventAlert/Title" ) );
+		Game.press( "Alert/Buttons/YesButton" );
+		Game.run( 1f );
+		Game.gate( true );
+		Assert.Contains( "[Android] purchase village001: no payment", log.ToString() );
+		Assert.Equal( "Oops! purchase failed. Please check network connection.", alertShown() );
 	}
 
 	// Past the third day the offer is gone: the rate prompt comes in its place, and Yes rates.

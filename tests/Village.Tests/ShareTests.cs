@@ -108,13 +108,13 @@ public class ShareTests : TestBase
 		SNSShareData data = new SNSShareData() { imageByte = new byte[] { 1, 2, 3 }, message = "m", url = "u", needKidCheck = true, resultCallback = results.Add };
 		SNSProxy.current.shareTwitter( data );
 		Game.run( 1f );
-		gate( false );
+		Game.gate( false );
 		Assert.Equal( new[] { Result.CANCEL }, results );
 		Assert.False( AndroidPlugin.twitterLoggedIn );
 
 		SNSProxy.current.shareTwitter( data );
 		Game.run( 1f );
-		gate( true );
+		Game.gate( true );
 		Assert.Equal( new[] { Result.CANCEL, Result.SUCCESS }, results );
 		Assert.Equal( new byte[] { 1, 2, 3 }, Assert.Single( AndroidPlugin.tweets ).image );
 	}
@@ -153,24 +153,6 @@ public class ShareTests : TestBase
 		Assert.Single( AndroidPlugin.tweets );
 	}
 
-	[Fact]
-	public void SupportMailFromInfoGoesToThePlugin()
-	{
-		openInfo();
-		StringWriter log = new StringWriter();
-		TextWriter console = Console.Out;
-		Console.SetOut( log );
-		try
-		{
-			Game.press( "mail" );
-		}
-		finally
-		{
-			Console.SetOut( console );
-		}
-		Assert.Contains( "[Android] sendEmail to: support@studio.example subject: Send from [Android] Belleza Village body: To. Support Team.", log.ToString() );
-	}
-
 	// The day ends at home: the photo flashes in, shares behind the gate, and its close hands the
 	// day back to the scene (the home is tappable again, with its star).
 	[Fact]
@@ -188,7 +170,7 @@ public class ShareTests : TestBase
 		Game.press( cont.Find( "Facebook" ).gameObject );
 		Game.run( 1f );
 		Assert.False( cont.gameObject.activeSelf );
-		gate( true );
+		Game.gate( true );
 		AlertShareExpender share = (AlertShareExpender)shown().expender;
 		Assert.Equal( "ScreenShot(Clone)", share.imageContainer.GetChild( 0 ).name );
 		answer( "YesButton" );
@@ -210,6 +192,25 @@ public class ShareTests : TestBase
 		Assert.Equal( "Star", home.GetComponentInChildren<BoneAnimation>().clip );
 	}
 
+	// During the day the share button takes a photo; closed, the day goes on (the day's end is not counted).
+	[Fact]
+	public void APhotoDuringTheDayClosesAndTheDayGoesOn()
+	{
+		Day.play();
+		Game.press( GameUI.current.shareButton.gameObject );
+		Game.run( 2f );
+		Transform capture = GameObject.Find( "Capture" ).transform;
+		Assert.Equal( new Vector3( 683, -330 ), capture.localPosition );
+
+		Game.press( capture.Find( "photo_cont/Close" ).gameObject );
+		Game.run( 1f );
+		Assert.Equal( new Vector3( 684, 3000 ), capture.localPosition );
+		Assert.Equal( 0, AppDataManager.data.playCount );
+		Assert.DoesNotContain( UnityEngine.Object.FindObjectsOfType( typeof( BoneAnimation ) ), b => ((BoneAnimation)b).clip == "Star" );
+		Day.walkTo( "Clothshop" );
+		Assert.True( Day.enter.activeSelf );
+	}
+
 	[Fact]
 	public void AWrongGateAnswerOnThePhotoSaysSoAndBringsThePhotoBack()
 	{
@@ -217,7 +218,7 @@ public class ShareTests : TestBase
 		Transform cont = capture.transform.Find( "photo_cont" );
 		Game.press( cont.Find( "Twitter" ).gameObject );
 		Game.run( 1f );
-		gate( false );
+		Game.gate( false );
 		Assert.False( cont.gameObject.activeSelf );
 		Assert.Equal( "Oops! Wrong answer.", answer( "CloseButton" ) );
 		Assert.True( cont.gameObject.activeSelf );
@@ -233,43 +234,18 @@ public class ShareTests : TestBase
 		Game.run( 1f );
 	}
 
-	// A day played to its end: the game started, then the walk home as World and the character's
-	// animation end it (END_GAME_MOVE_TO, END_GAME_ENTER_HOME), with the photo in the scene.
+	// A day played to its end: the last shop of the day, the walk home, the photo up.
 	static CaptureHandler endOfDay()
 	{
-		Game.boot();
-		CaptureHandler capture = photo();
-		Game.run( 6f );
-		Game.press( "Start_button" );
-		Game.run( 20f );
-		TEvent<StartEvent, float>.execute( StartEvent.END_GAME_MOVE_TO, 90f );
-		TEvent<StartEvent>.execute( StartEvent.END_GAME_ENTER_HOME );
-		Game.run( 3f );
-		return capture;
-	}
-
-	// The photo as the scene holds it under Anchor UI: frame, white flash, watermark, and the
-	// Facebook, Twitter and close buttons that NGUI calls it through.
-	static CaptureHandler photo()
-	{
-		GameObject go = Game.node( null, "Capture" );
-		go.SetActive( false );
-		go.transform.SetParent( Game.scene.anchorUI.transform, false );
-		CaptureHandler capture = Game.add<CaptureHandler>( go );
-		Game.node( go, "photo_cont/photo_frame_cont", typeof( UISprite ) );
-		capture.whiteCover = Game.node( go, "white", typeof( UISprite ) );
-		capture.wartermark = Game.node( go, "watermark", typeof( UISprite ) );
-		capture.wartermark.SetActive( false );
-		button( go, "photo_cont/Facebook", capture.shareFacebook );
-		button( go, "photo_cont/Twitter", capture.shareTwitter );
-		button( go, "photo_cont/Close", capture.hide );
-		go.SetActive( true );
-		return capture;
-	}
-
-	static void button( GameObject parent, string path, EventDelegate.Callback callback )
-	{
-		Game.node( parent, path, typeof( UISprite ), typeof( UIButton ) ).GetComponent<UIButton>().onClick.Add( new EventDelegate( callback ) );
+		Day.play();
+		bool photo = false;
+		TEvent<ScreenShotEvent>.add( ScreenShotEvent.Show, () => photo = true );
+		Day.walkTo( "Clothshop" );
+		Scene2_InGameManager.dayState = 6;
+		Game.press( Day.enter );
+		Assert.True( Day.until( () => photo, 90f ) );
+		Game.run( 2f );
+		return GameObject.Find( "Capture" ).GetComponent<CaptureHandler>();
 	}
 
 	// The alert on screen (others wait behind it at scale 0), or null.
@@ -290,22 +266,5 @@ public class ShareTests : TestBase
 		Game.press( button == "CloseButton" ? alert.closeButton : alert.buttonCont.transform.Find( button ).gameObject );
 		Game.run( 2f );
 		return text;
-	}
-
-	// Answers the parental gate on screen with the right key or a wrong one.
-	static void gate( bool right )
-	{
-		KidChecker checker = (KidChecker)UnityEngine.Object.FindObjectOfType( typeof( KidChecker ) );
-		string[] question = checker.transform.Find( "QuestionLabel" ).GetComponent<UILabel>().text.Split( ' ' );
-		string result = ( int.Parse( question[ 0 ] ) - int.Parse( question[ 2 ] ) ).ToString();
-		foreach ( KeyButton key in checker.GetComponentsInChildren<KeyButton>() )
-		{
-			if ( ( key.GetComponentInChildren<UILabel>().text == result ) == right )
-			{
-				Game.press( key.gameObject );
-				break;
-			}
-		}
-		Game.run( 2f );
 	}
 }

@@ -246,6 +246,17 @@ public class WorldTests : TestBase
 		Assert.True( home.effect.activeSelf );
 	}
 
+	// After the intro the air balloon drifts at its speed.
+	[Fact]
+	public void TheAirBalloonDriftsAtItsSpeedAfterTheIntro()
+	{
+		play();
+		Transform balloon = GameObject.Find( "Airballoon" ).transform;
+		float x = balloon.localPosition.x;
+		Game.run( 1f );
+		Assert.Equal( Scene2_InGameManager.airballoonSpeed, balloon.localPosition.x - x, 0 );
+	}
+
 	// The sky's skies (Background): the alpha of each.
 	static float[] skies()
 	{

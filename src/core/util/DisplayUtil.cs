@@ -38,11 +38,12 @@ public class DisplayUtil{
 		return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 	}
 
-	// The screen with the watermark on it, as a sprite object and PNG bytes. The renderer is not
-	// here (the stand-in's texture is blank), so the picture is a placeholder of the screen's size.
+	// The screen with the watermark on it, as a sprite object and PNG bytes.
 	public static void captureScreenShotForShare(Listener<GameObject, byte[]> complete, GameObject watermark){
 		if(watermark != null) watermark.SetActive(true);
 		Texture2D texture = new Texture2D(Screen.width, Screen.height);
+		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
+		texture.Apply();
 		if(watermark != null) watermark.SetActive(false);
 
 		GameObject image = new GameObject("ScreenShot");

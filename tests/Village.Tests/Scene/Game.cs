@@ -85,6 +85,23 @@ public static class Game
 		press( button );
 	}
 
+	// Answers the parental gate on screen with the right key or a wrong one.
+	public static void gate( bool right )
+	{
+		KidChecker checker = (KidChecker)UnityEngine.Object.FindObjectOfType( typeof( KidChecker ) );
+		string[] question = checker.transform.Find( "QuestionLabel" ).GetComponent<UILabel>().text.Split( ' ' );
+		string result = ( int.Parse( question[ 0 ] ) - int.Parse( question[ 2 ] ) ).ToString();
+		foreach ( KeyButton key in checker.GetComponentsInChildren<KeyButton>() )
+		{
+			if ( ( key.GetComponentInChildren<UILabel>().text == result ) == right )
+			{
+				press( key.gameObject );
+				break;
+			}
+		}
+		run( 2f );
+	}
+
 	// The child at path under parent ('/' between names), made where missing, with components added
 	// to it. A new object named after a target of the scene's tween data gets its TweenController,
 	// as every target in the scene and the prefabs carries one.

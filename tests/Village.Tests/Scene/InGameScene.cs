@@ -11,7 +11,8 @@ using static Game;
 //     Container Game   Sky: Background (8 day skies), Enviroment (sun, moon, stars, air balloon,
 //                      fireworks_cont) | World Container (ring centre): World Background, World
 //                      (parts, buildings) | Vehicle (Balloon, Pet Container) | Chains Holder | UFO
-//   Root UI (far right, NGUI scale)  [Camera] UI  Anchor UI (ContainerUI): Cover, Game UI, Main UI
+//   Root UI (far right, NGUI scale)  [Camera] UI  Anchor UI (ContainerUI): Cover, Game UI, Main UI,
+//                                    Capture (the photo)
 //   SNSProxy | SoundManager (one AudioSource per clip)
 public static class InGameScene
 {
@@ -258,5 +259,18 @@ public static class InGameScene
 		main.startButton = node( mainUI, "2_Center/Start_container/Start_button", typeof( UISprite ), typeof( UIButton ) ).GetComponent<UIButton>();
 		main.infoButton = node( mainUI, "2_Center/For Parents", typeof( UISprite ), typeof( UIButton ) ).GetComponent<UIButton>();
 		main.moreAppButton = node( mainUI, "2_Center/MoreApp", typeof( UISprite ), typeof( UIButton ) ).GetComponent<UIButton>();
+
+		// The photo (CaptureHandler): frame, white flash, watermark, and its Facebook, Twitter and
+		// Close buttons; the share button opens it.
+		GameObject photo = node( anchor, "Capture" );
+		CaptureHandler capture = add<CaptureHandler>( photo );
+		node( photo, "photo_cont/photo_frame_cont", typeof( UISprite ) );
+		capture.whiteCover = node( photo, "white", typeof( UISprite ) );
+		capture.wartermark = node( photo, "watermark", typeof( UISprite ) );
+		capture.wartermark.SetActive( false );
+		Prefabs.click( node( photo, "photo_cont/Facebook", typeof( UISprite ), typeof( UIButton ) ), capture.shareFacebook );
+		Prefabs.click( node( photo, "photo_cont/Twitter", typeof( UISprite ), typeof( UIButton ) ), capture.shareTwitter );
+		Prefabs.click( node( photo, "photo_cont/Close", typeof( UISprite ), typeof( UIButton ) ), capture.hide );
+		Prefabs.click( game.shareButton.gameObject, capture.show );
 	}
 }

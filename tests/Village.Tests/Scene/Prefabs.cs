@@ -114,7 +114,7 @@ public static class Prefabs
 		return go;
 	}
 
-	static void click( GameObject button, EventDelegate.Callback callback )
+	public static void click( GameObject button, EventDelegate.Callback callback )
 	{
 		button.GetComponent<UIButton>().onClick.Add( new EventDelegate( callback ) );
 	}

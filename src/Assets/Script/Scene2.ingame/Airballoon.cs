@@ -40,6 +40,7 @@ public class Airballoon : Tappable {
         StartCoroutine("coroutineMove");
         StartCoroutine("coroutinePlayIdle");
         TEvent<GameEvent>.add(GameEvent.START_GAME, startGame);
+        TEvent<GameEvent>.add(GameEvent.START_GAME_END, startGameEnd);
         TEvent<StartEvent>.add(StartEvent.START_GAME_ALL_ANIMATION_END, startGameMoveEnd);
     }
     

@@ -1226,7 +1226,7 @@ public class Scene2_InGameManager : SceneBase
 	{
 		if (result == AlertResult.Yes)
 		{
-			showEventAlert();
+			UIManager.of.showKidCheck(buyEventKidChecked);
 		}
 	}
 

@@ -12,6 +12,7 @@ public class CaptureHandler : MonoBehaviour
     Transform _photoCont;
     Transform _frameCont;
     bool _isKidChecked;
+    bool _isDayEnd;
     Listener<SNSShareData> _shareListener;
 
     public GameObject wartermark;
@@ -53,7 +54,7 @@ public class CaptureHandler : MonoBehaviour
                                                DisplayObjectParameter.create( new Dictionary<TD, float>(){{TD.scaleX,1},{TD.scaleY,1}} ),
                                                .4f, Back.easeIn );
 		_tweenHide.onComplete = new StateListener(hideEnd);
-		TEvent<ScreenShotEvent>.add( ScreenShotEvent.Show, show );
+		TEvent<ScreenShotEvent>.add( ScreenShotEvent.Show, showDayEnd );
 	}
 	public virtual void Destroy()
 	{}
@@ -171,6 +172,12 @@ public class CaptureHandler : MonoBehaviour
         DisplayUtil.captureScreenShotForShare( captureComplete, wartermark );
     }
 
+    void showDayEnd( )
+    {
+        _isDayEnd = true;
+        show();
+    }
+
     public void hide()
     {
         _photoCont.gameObject.SetActive( true );
@@ -196,7 +203,11 @@ public class CaptureHandler : MonoBehaviour
             _shareData.url = null;
             _shareData = null;    
         }
-        TEvent<ScreenShotEvent>.execute( ScreenShotEvent.HideEnd );
+        if( _isDayEnd )
+        {
+            _isDayEnd = false;
+            TEvent<ScreenShotEvent>.execute( ScreenShotEvent.HideEnd );
+        }
     }
     
 	public void shareFacebook(  )
