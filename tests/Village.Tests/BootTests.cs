@@ -70,10 +70,15 @@ public class BootTests : TestBase
 		Game.boot( false );
 
 		AppDataManager.of.addPlayCount();
-
 		Assert.Equal( 100, EncryptedPlayerPrefs.GetInt( "store_login_count", 0 ) );
 		Assert.Equal( 100, AppDataManager.data.loginCount );
-		Assert.True( EncryptedPlayerPrefs.GetInt( "store_play_count", 0 ) >= 100 );
+
+		// The next start reads both at their cap.
+		Engine.reset( dataPath );
+		Statics.reset();
+		Game.boot( false );
+		Assert.Equal( 100, AppDataManager.data.loginCount );
+		Assert.Equal( 100, AppDataManager.data.playCount );
 	}
 
 	[Fact]

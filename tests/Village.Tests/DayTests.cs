@@ -7,20 +7,6 @@ using Xunit;
 // The player's day (issue 8): title, start, shops, end of day, the Home button.
 public class DayTests : TestBase
 {
-	[Fact]
-	public void TitleShowsTheMainUIAndTodaysAnimal()
-	{
-		Game.boot();
-		Game.run( 5f );
-
-		Transform ui = Game.scene.anchorUI.transform;
-		Assert.True( ui.Find( "Main UI" ).gameObject.activeSelf );
-		Assert.False( ui.Find( "Game UI" ).gameObject.activeSelf );
-		Assert.Equal( GameState.Main, Scene2_InGameManager.currentGameState );
-		Assert.True( GameObject.Find( "village_title_bgm" ).GetComponent<AudioSource>().isPlaying );
-		Assert.Equal( "bear", Single<CharactorPool>.of.charactorType );
-	}
-
 	// Dog and fox only when bought, the rabbit when bought or shared; never the same animal two days running.
 	[Theory]
 	[InlineData( false, false, "bear" )]
@@ -118,8 +104,9 @@ public class DayTests : TestBase
 		if ( bought )
 			AndroidPlugin.markBought( "village002" );
 		Day.play();
-		Day.walkTo( "Donut" );
+		Building donut = Day.walkTo( "Donut" );
 
+		Assert.Equal( !bought, donut.lockImage.activeSelf );
 		Assert.Equal( bought, Day.enter.activeSelf );
 		Assert.Equal( bought, Day.chara.clip != "Buy_App" );
 		Assert.Equal( bought, Scene2_InGameManager.enableTouch );
@@ -128,6 +115,7 @@ public class DayTests : TestBase
 		Day.chara.fireUserTrigger( "buy_app_end" );
 		Game.run( 1f );
 		Assert.True( InfoManager.isShow );
+		Assert.Equal( -GameObject.Find( "info_buy" ).GetComponent<InfoContentItem>().indexY, GameObject.Find( "Scroll View" ).GetComponent<UIPanel>().clipOffset.y );
 		Assert.NotEqual( 0f, GameObject.Find( "Scroll View" ).GetComponent<UIPanel>().clipOffset.y );
 	}
 
@@ -192,13 +180,33 @@ static class Day
 	public static GameObject player { get { return GameObject.Find( "Main Charactor" ); } }
 	public static BoneAnimation chara { get { return player.GetComponent<BoneAnimation>(); } }
 	public static GameObject enter { get { return GameUI.current.enterButton.gameObject; } }
+	public static Transform world { get { return GameObject.Find( "World" ).transform; } }
+	public static float z { get { return world.localEulerAngles.z; } }
+
+	// How far a ring degree is from the one at the top of the view.
+	public static float fromView( float degree )
+	{
+		return Mathf.Abs( Mathf.DeltaAngle( degree, -z ) );
+	}
 
 	// Runs frames until done holds, at most the given seconds; whether it holds.
 	public static bool until( Func<bool> done, float seconds )
 	{
-		for ( float t = 0; t < seconds && !done(); t += 0.25f )
-			Game.run( 0.25f );
+		float end = Time.time + seconds;
+		while ( !done() && Time.time < end )
+			Engine.frame();
 		return done();
+	}
+
+	// A finger down at x (the middle of the screen's height) until done, then up; whether done held.
+	public static bool hold( float x, Func<bool> done, float seconds )
+	{
+		Engine.touch( 0, x, 384, TouchPhase.Began );
+		Engine.frame();
+		bool held = until( done, seconds );
+		Engine.touch( 0, x, 384, TouchPhase.Ended );
+		Engine.frame();
+		return held;
 	}
 
 	// Boots, presses Start, taps the sleep-walker awake and waits for free play.
@@ -213,34 +221,39 @@ static class Day
 		Assert.True( until( () => Scene2_InGameManager.gameStarted, 60f ) );
 	}
 
-	// Walks to the nearest building of that name: a finger held on the sky on its side turns the
-	// world until it stands near the middle, then a tap on it walks there.
+	// Holds on the side where the ring degree lies until it is at the top of the view; a street
+	// event on the way (the world stops, touch is off for a while) is waited out.
+	public static void walkTo( float degree )
+	{
+		float end = Time.time + 90;
+		while ( fromView( degree ) > 2 && Time.time < end )
+		{
+			Assert.True( until( () => Scene2_InGameManager.enableTouch, 30f ) );
+			float last = float.NaN, start = Time.time;
+			hold( Mathf.DeltaAngle( -z, degree ) > 0 ? 100 : 1266, () =>
+			{
+				bool stopped = z == last && Time.time - start > 0.5f;
+				last = z;
+				return fromView( degree ) <= 2 || stopped;
+			}, 60f );
+		}
+		Assert.InRange( fromView( degree ), 0, 2 );
+	}
+
+	// Walks to the nearest building of that name, then taps it: the player goes to its door.
 	public static Building walkTo( string name )
 	{
-		Transform world = GameObject.Find( "World" ).transform;
-		for ( int i = 0; i < 60; i++ )
+		Building near = null;
+		foreach ( Transform t in world )
 		{
-			float view = -world.localEulerAngles.z;
-			Building near = null;
-			foreach ( Transform t in world )
-			{
-				Building b = t.GetComponent<Building>();
-				if ( t.name == name && ( near == null || Mathf.Abs( Mathf.DeltaAngle( view, b.buildInfo.degree ) ) < Mathf.Abs( Mathf.DeltaAngle( view, near.buildInfo.degree ) ) ) )
-					near = b;
-			}
-			float delta = Mathf.DeltaAngle( view, near.buildInfo.degree );
-			if ( Mathf.Abs( delta ) < 12 && Scene2_InGameManager.enableTouch )
-			{
-				Game.tap( Game.scene.cameraGame.WorldToScreenPoint( near.transform.TransformPoint( new Vector3( 0, 420 ) ) ) );
-				Game.run( 3f );
-				return near;
-			}
-			float x = delta > 0 ? 100 : 1266;
-			Engine.touch( 0, x, 700, TouchPhase.Began );
-			Game.run( 1f );
-			Engine.touch( 0, x, 700, TouchPhase.Ended );
-			Game.run( 1f );
+			Building b = t.GetComponent<Building>();
+			if ( t.name == name && ( near == null || fromView( b.buildInfo.degree ) < fromView( near.buildInfo.degree ) ) )
+				near = b;
 		}
-		throw new InvalidOperationException( "did not reach " + name );
+		walkTo( near.buildInfo.degree );
+		Assert.True( until( () => Scene2_InGameManager.enableTouch, 30f ) );
+		Game.tap( Game.scene.cameraGame.WorldToScreenPoint( near.transform.TransformPoint( new Vector3( 0, 420 ) ) ) );
+		Game.run( 3f );
+		return near;
 	}
 }

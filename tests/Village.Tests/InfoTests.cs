@@ -28,9 +28,9 @@ public class InfoTests : ParentsTestBase
 		Assert.Equal( 0f, GameObject.Find( "Main UI" ).transform.localPosition.y );
 	}
 
-	// More apps opens the list at the other apps, the call for buying at the buy item.
+	// More apps opens the list at the other apps (a locked shop opens it at the buy item: DayTests).
 	[Fact]
-	public void MoreAppsAndBuyOpenTheInfoScreenAtTheirItem()
+	public void MoreAppsOpensTheInfoScreenAtTheOtherAppsItem()
 	{
 		Game.boot();
 		Game.run( 1f );
@@ -39,12 +39,5 @@ public class InfoTests : ParentsTestBase
 		Game.press( "MoreApp" );
 		Game.run( 1f );
 		Assert.Equal( -GameObject.Find( "info_other_app" ).GetComponent<InfoContentItem>().indexY, panel.clipOffset.y );
-		Game.press( "2_Center/Container/Close" );
-		Game.run( 1f );
-
-		Game.scene.showInfoForBuy( true );
-		Game.run( 1f );
-		Assert.Equal( -GameObject.Find( "info_buy" ).GetComponent<InfoContentItem>().indexY, panel.clipOffset.y );
-		Assert.NotEqual( 0f, panel.clipOffset.y );
 	}
 }

@@ -27,9 +27,12 @@ public class RideTests : TestBase
 		Assert.True( Day.until( () => Vehicle.currentVehicle == "none" && Scene2_InGameManager.enableTouch, 20f ) );
 		Assert.Equal( "Vehicle", Day.player.transform.parent.name );
 		Assert.True( Day.player.GetComponent<BoxCollider>().enabled );
+		List<Building> clerks = new List<Building>();
 		foreach ( Building shop in Object.FindObjectsOfType( typeof( Building ) ) )
 			if ( shop.charactor != null )
-				Assert.Equal( shop.charactorPos, shop.charactor.transform.localPosition );
+				clerks.Add( shop );
+		Assert.NotEmpty( clerks );
+		Assert.All( clerks, shop => Assert.Equal( shop.charactorPos, shop.charactor.transform.localPosition ) );
 	}
 
 	[Theory]
@@ -59,36 +62,20 @@ public class RideTests : TestBase
 		Assert.NotEqual( angle, world.localEulerAngles.z );
 	}
 
-	[Fact]
-	public void WalkingFarStartsTheBallTrick()
-	{
-		Day.play();
-		bool started = false;
-		TEvent<VehicleEvent>.add( VehicleEvent.EVENT_START, () => started = true );
-
-		Engine.touch( 0, 1266, 700, TouchPhase.Began );
-		Assert.True( Day.until( () => started, 40f ) );
-		Engine.touch( 0, 1266, 700, TouchPhase.Ended );
-		Game.run( 1f );
-
-		Assert.Equal( "Ball_Event_2", Day.chara.clip );
-		Assert.False( Scene2_InGameManager.enableTouch );
-		Assert.False( GameObject.Find( "ufo" ).GetComponent<AudioSource>().isPlaying );
-		Assert.True( Day.until( () => Scene2_InGameManager.enableTouch, 12f ) );
-	}
-
-	// Not bought, a street event is always the ball trick (the test above); bought, the UFO may come.
+	// Not bought, a street event is always the ball trick (WorldTests); bought, the UFO may come.
 	[Fact]
 	public void BoughtTheUFOComesAndBringsThePlayerBack()
 	{
-		UnityEngine.Random.seed = 8;
 		AndroidPlugin.markBought( "village002" );
 		Day.play();
 		AudioSource ufo = GameObject.Find( "ufo" ).GetComponent<AudioSource>();
-		for ( int i = 0; i < 10 && !ufo.isPlaying; i++ )
+		int events = 0;
+		TEvent<VehicleEvent>.add( VehicleEvent.EVENT_START, () => events++ );
+		for ( int i = 0; i < 6 && !ufo.isPlaying; i++ )
 		{
-			Day.until( () => Scene2_InGameManager.enableTouch, 12f );
-			TEvent<VehicleEvent>.execute( VehicleEvent.EVENT_START );
+			Assert.True( Day.until( () => Scene2_InGameManager.enableTouch, 20f ) );
+			int before = events;
+			Assert.True( Day.hold( 1266, () => events > before, 40f ) );
 		}
 		Assert.True( ufo.isPlaying );
 		Assert.False( Scene2_InGameManager.enableTouch );

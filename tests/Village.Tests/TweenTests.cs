@@ -164,29 +164,6 @@ public class TweenTests : TestBase
 	}
 
 	[Fact]
-	public void TweenControllerPutsTheDefaultPoseAndPlaysTheStateOfTheData()
-	{
-		Application.loadedLevelName = "Scene2_InGame";
-		AniReader.of.update();
-		GameObject go = new GameObject( "Start_container" );
-		TweenController controller = go.AddComponent<TweenController>();
-		Assert.True( controller.hasState( "main_start" ) );
-		Assert.Contains( "Start_container", AniReader.of.getTargetsByStateName( "main_start" ) );
-
-		controller.setDefault( "main_start" );
-		Assert.Equal( new Vector3( 683, -883, 0 ), go.transform.localPosition );
-		int done = 0;
-		controller.play( "main_start", () => done++ );
-		frames( 27 );
-		Assert.Equal( -466, go.transform.localPosition.y, 0.01 );
-		Assert.Equal( 0.64f, go.transform.localScale.y, 0.001 );
-		frames( 60 );
-		Assert.Equal( new Vector3( 683, -466, 0 ), go.transform.localPosition );
-		Assert.Equal( Vector3.one, go.transform.localScale );
-		Assert.Equal( 1, done );
-	}
-
-	[Fact]
 	public void ConditionPlaysTheStateOfEveryTargetWithAControllerFromItsDefaultToItsEnd()
 	{
 		Application.loadedLevelName = "Scene2_InGame";

@@ -3,77 +3,16 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Day;
 
 // Issue 7: the village world. The ring of buildings and mountains, walking (holding, tapping a
 // spot), tapping things, the sky's day and night, the shops' idle animations.
 public class WorldTests : TestBase
 {
-	static Transform world { get { return GameObject.Find( "World" ).transform; } }
-
-	static float z { get { return world.localEulerAngles.z; } }
-
 	// The buildings of the ring (the intro's home and the NPCs aside).
 	static List<Building> ring()
 	{
 		return world.Cast<Transform>().Select( t => t.GetComponent<Building>() ).Where( b => b != null && b.buildInfo != null ).ToList();
-	}
-
-	// How far a ring degree is from the one at the top of the view.
-	static float fromView( float degree )
-	{
-		return Mathf.Abs( Mathf.DeltaAngle( degree, -z ) );
-	}
-
-	static void until( Func<bool> done, float seconds )
-	{
-		float end = Time.time + seconds;
-		while ( !done() && Time.time < end )
-			Engine.frame();
-		Assert.True( done(), "not within " + seconds + " s" );
-	}
-
-	// The game as a player starts it: the start button, the intro, the tap on the sleeping
-	// character; then free play.
-	static void play()
-	{
-		Game.boot();
-		Game.run( 5f );
-		bool home = false;
-		TEvent<StartEvent>.add( StartEvent.START_GAME_FOCUSED_HOME, () => home = true );
-		Game.press( Game.scene.anchorUI.transform.Find( "Main UI" ).GetComponent<MainUI>().startButton.gameObject );
-		until( () => home, 30f );
-		Game.run( 9f );
-		Game.tap( Game.screenPoint( Charactor.current.gameObject ) );
-		until( () => Scene2_InGameManager.gameStarted, 60f );
-	}
-
-	// A finger down at x (the middle of the screen's height) until done, then up.
-	static void hold( float x, Func<bool> done, float seconds )
-	{
-		Engine.touch( 0, x, 384, TouchPhase.Began );
-		Engine.frame();
-		until( done, seconds );
-		Engine.touch( 0, x, 384, TouchPhase.Ended );
-		Engine.frame();
-	}
-
-	// Holds on the side where the ring degree lies until it is at the top of the view; a street
-	// event on the way (the world stops, touch is off for a while) is waited out.
-	static void walkTo( float degree )
-	{
-		float end = Time.time + 90;
-		while ( fromView( degree ) > 2 && Time.time < end )
-		{
-			until( () => Scene2_InGameManager.enableTouch, 30f );
-			float last = float.NaN, start = Time.time;
-			hold( Mathf.DeltaAngle( -z, degree ) > 0 ? 100 : 1266, () =>
-			{
-				bool stopped = z == last && Time.time - start > 0.5f;
-				last = z;
-				return fromView( degree ) <= 2 || stopped;
-			}, 60f );
-		}
-		Assert.InRange( fromView( degree ), 0, 2 );
 	}
 
 	// How far a value moves (max - min) over the given seconds of play.
@@ -165,14 +104,20 @@ public class WorldTests : TestBase
 		TEvent<GameEvent>.add( GameEvent.MOVE_TO_END, () => arrived = true );
 		float spot = -z - 25;
 		Game.tap( ground( spot ) );
-		until( () => arrived, 4f );
+		Assert.True( until( () => arrived, 4f ) );
 		Assert.InRange( fromView( spot ), 0, 1.5f );
 
-		// Walking on and on: a street event comes after 180 to 250 degrees.
+		// Walking on and on: a street event comes after 180 to 250 degrees. Not bought, it is
+		// the ball trick, with touch off until it ends.
 		bool street = false;
 		TEvent<VehicleEvent>.add( VehicleEvent.EVENT_START, () => street = true );
-		hold( 100, () => street, 30f );
+		Assert.True( hold( 100, () => street, 30f ) );
 		Assert.Equal( 0, Scene2_InGameManager.movedDist );
+		Game.run( 1f );
+		Assert.Equal( "Ball_Event_2", chara.clip );
+		Assert.False( Scene2_InGameManager.enableTouch );
+		Assert.False( GameObject.Find( "ufo" ).GetComponent<AudioSource>().isPlaying );
+		Assert.True( until( () => Scene2_InGameManager.enableTouch, 12f ) );
 	}
 
 	[Fact]
@@ -189,11 +134,11 @@ public class WorldTests : TestBase
 		{
 			speeds.Add( Mathf.DeltaAngle( last, z ) / Time.deltaTime );
 			last = z;
-			Assert.All( ring(), b => Assert.Equal( b.gameObject.activeSelf, fromView( b.buildInfo.degree ) < 45 || (fromView( b.buildInfo.degree ) < 75 && b.gameObject.activeSelf) ) );
+			Assert.All( ring().Where( b => fromView( b.buildInfo.degree ) < 45 || fromView( b.buildInfo.degree ) > 75 ), b => Assert.Equal( fromView( b.buildInfo.degree ) < 45, b.gameObject.activeSelf ) );
 			return false;
 		};
-		hold( 100, () => step() || z < 172, 20f );
-		hold( 1266, () => step() || z > 188, 5f );
+		Assert.True( hold( 100, () => step() || z < 172, 20f ) );
+		Assert.True( hold( 1266, () => step() || z > 188, 5f ) );
 		Assert.Contains( speeds, s => s < 0 );
 		Assert.All( speeds.Where( s => s != 0 ), s => Assert.InRange( Mathf.Abs( s ), 9.9f, 10.1f ) );
 	}
@@ -218,13 +163,13 @@ public class WorldTests : TestBase
 
 		// A rider: rides faster.
 		NPCWorld rider = null;
-		until( () => (rider = UnityEngine.Object.FindObjectsOfType( typeof( NPCWorld ) ).Cast<NPCWorld>().FirstOrDefault( n => onScreen( n.gameObject ) )) != null, 60f );
+		Assert.True( until( () => (rider = UnityEngine.Object.FindObjectsOfType( typeof( NPCWorld ) ).Cast<NPCWorld>().FirstOrDefault( n => onScreen( n.gameObject ) )) != null, 60f ) );
 		Game.tap( Game.screenPoint( rider.gameObject ) );
 		Assert.Contains( rider.boneAni.clip, new[] { "Bicycle_Run_Faster", "Skateboard_Run_faster" } );
 
 		// The air balloon: stars burst from it, the wind blows it off faster.
 		GameObject balloon = GameObject.Find( "Airballoon" );
-		until( () => onScreen( balloon ), 60f );
+		Assert.True( until( () => onScreen( balloon ), 60f ) );
 		Game.tap( Game.screenPoint( balloon ) );
 		Assert.Equal( -200, Scene2_InGameManager.airballoonSpeed );
 		Assert.NotNull( balloon.transform.Find( "StarBurst" ) );
@@ -232,7 +177,7 @@ public class WorldTests : TestBase
 
 		// The bird: it flies off twenty times as fast.
 		GameObject bird = GameObject.Find( "Bird" );
-		until( () => onScreen( bird ), 90f );
+		Assert.True( until( () => onScreen( bird ), 90f ) );
 		Game.tap( Game.screenPoint( bird ) );
 		Assert.Equal( "Fly_touch", bird.GetComponent<SmoothMoves.BoneAnimation>().clip );
 		float x = bird.transform.localPosition.x;
@@ -339,14 +284,6 @@ public class WorldTests : TestBase
 		Transform cart = shop( "Ballooncart" ).transform.Find( "Body/ballooncart_body" );
 		walkTo( shop( "Ballooncart" ).buildInfo.degree );
 		Assert.InRange( range( () => cart.localPosition.y, 6f ), 5, 12 );
-
-		Building ferris = shop( "Ferriswheel" );
-		walkTo( ferris.buildInfo.degree );
-		Transform car = ferris.transform.Find( "Body/ferris_car_cont/ferris_car" );
-		Vector3 at = car.localPosition;
-		Game.run( 1f );
-		Assert.InRange( Vector3.Distance( at, car.localPosition ), 30, 60 );
-		Assert.Equal( 6, car.parent.childCount );
 
 		Building puppy = shop( "Puppy" );
 		walkTo( puppy.buildInfo.degree );

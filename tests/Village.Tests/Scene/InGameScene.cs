@@ -163,7 +163,7 @@ public static class InGameScene
 	}
 
 	// A building of the ring from its row of _shops: its script with the store's data, a collider
-	// as wide as the building, a door, the lock shown while a paid store is locked, the tap effect.
+	// as wide as the building, a door, the lock of every shop but Home, the tap effect.
 	public static GameObject building( object[] shop )
 	{
 		GameObject go = node( null, (string)shop[ 0 ] );
@@ -187,7 +187,7 @@ public static class InGameScene
 		b.door = sprite( go, "door" );
 		b.effect = node( go, "effect", typeof( ParticleSystem ) );
 		b.effect.SetActive( false );
-		if ( !new List<StoreType> { StoreType.Flowershop, StoreType.Ballooncart, StoreType.Clothshop, StoreType.Fruitscart, StoreType.Ferriswheel, StoreType.Hatshop, StoreType.Wood, StoreType.Apartment }.Contains( b.storeType ) )
+		if ( !(b is Home || b is Wood) )
 			b.lockImage = sprite( go, "lock" );
 
 		Transform body = go.transform.Find( "Body" );

@@ -16,6 +16,7 @@ public class SceneTests : TestBase
 		Assert.Equal( GameState.Main, Scene2_InGameManager.currentGameState );
 		Assert.True( GameObject.Find( "village_title_bgm" ).GetComponent<AudioSource>().isPlaying );
 		Assert.NotNull( UIManager.of.info );
+		Assert.Equal( "bear", Single<CharactorPool>.of.charactorType );
 
 		Transform world = GameObject.Find( "World" ).transform;
 		Transform mountains = GameObject.Find( "World Background" ).transform;
@@ -27,6 +28,6 @@ public class SceneTests : TestBase
 		Assert.InRange( mountains.localEulerAngles.z, 24f, 32f );
 		Assert.NotEqual( day, Scene2_InGameManager.dayState );
 		Assert.Equal( "Fly", GameObject.Find( "Bird" ).GetComponent<BoneAnimation>().clip );
-		Assert.NotEqual( Vector3.zero, GameObject.Find( "Start_container" ).transform.localPosition );
+		Assert.Equal( new Vector3( 683, -466, 0 ), GameObject.Find( "Start_container" ).transform.localPosition );
 	}
 }
