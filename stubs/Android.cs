@@ -157,9 +157,6 @@ public class AndroidJavaObject
 				Debug.Log( "[Android] purchase " + args[ 0 ] + ( cancel ? ": cancelled" : ": no payment" ) );
 				AndroidPlugin.send( "iabEventHandler", "PURCHASE_FAILED", cancel ? "-1005" : "no payment" );
 				return null;
-			case "com.selrefen.android.IAB.consume":
-				AndroidPlugin.send( "iabEventHandler", "CONSUME_FAILE", "not owned" );
-				return null;
 			case "com.selrefen.android.Application.initializeTwitter":
 				Debug.Log( "[Android] Twitter key " + args[ 0 ] );
 				return new AndroidJavaObject( "com.selrefen.android.Twitter" );

@@ -91,12 +91,11 @@ public delegate void FacebookDelegate( FBResult result );
 
 public sealed class FB
 {
-	// A post the service took: where, its message and link, and the uploaded image.
+	// A post the service took: where, its message and the uploaded image.
 	public class Post
 	{
 		public string query;
 		public string message;
-		public string link;
 		public byte[] image;
 	}
 
@@ -175,7 +174,7 @@ public sealed class FB
 		answer( callback, "{\"id\":\"" + ( posts.Count + 1 ) + "\"}", () =>
 		{
 			Debug.Log( "[Facebook] post to " + query + ": " + message + " " + link + ( image != null ? " (" + image.Length + " bytes)" : "" ) );
-			posts.Add( new Post() { query = query, message = message, link = link, image = image } );
+			posts.Add( new Post() { query = query, message = message, image = image } );
 		} );
 	}
 

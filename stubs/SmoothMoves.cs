@@ -1,6 +1,6 @@
 // Stand-in for SmoothMoves (the bone animation renderer). Plain: a BoneAnimation keeps the clip
-// that plays, the texture swaps and bone colours set on it, and the user trigger delegates the code
-// registers; a test may fire a trigger as the animation data would (fireUserTrigger). Nothing is drawn.
+// that plays, the texture swaps set on it and the user trigger delegates the code registers; a test
+// may fire a trigger as the animation data would (fireUserTrigger). Nothing is drawn.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -47,25 +47,14 @@ namespace SmoothMoves
 		public AnimationData animationData = new AnimationData();
 		public TextureAtlas[] textureAtlases = new TextureAtlas[ 0 ];
 		public string clip;
-		public readonly List<string> queued = new List<string>();
 		public readonly Dictionary<string, string> swaps = new Dictionary<string, string>();
-		public readonly Dictionary<string, Color> boneColors = new Dictionary<string, Color>();
 
-		public void Play( string clipName )
-		{
-			clip = clipName;
-			queued.Clear();
-		}
+		public void Play( string clipName ) { clip = clipName; }
 
 		public void CrossFade( string clipName, float fadeLength ) { Play( clipName ); }
-		public void PlayQueued( string clipName ) { queued.Add( clipName ); }
-		public void CrossFadeQueued( string clipName, float fadeLength ) { PlayQueued( clipName ); }
-
-		public void Stop()
-		{
-			clip = null;
-			queued.Clear();
-		}
+		public void PlayQueued( string clipName ) { }
+		public void CrossFadeQueued( string clipName, float fadeLength ) { }
+		public void Stop() { clip = null; }
 
 		public void RegisterUserTriggerDelegate( UserTriggerDelegate handler ) { _triggers += handler; }
 		public void UnregisterUserTriggerDelegate( UserTriggerDelegate handler ) { _triggers -= handler; }
@@ -88,6 +77,6 @@ namespace SmoothMoves
 		}
 
 		public void RestoreTextures() { swaps.Clear(); }
-		public void SetBoneColor( string boneName, Color color, float blendWeight ) { boneColors[ boneName ] = color; }
+		public void SetBoneColor( string boneName, Color color, float blendWeight ) { }
 	}
 }

@@ -44,7 +44,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject( original.name );
 			copy.layer = original.layer;
-			copy.tag = original.tag;
 			if ( !original.activeSelf )
 				copy.SetActive( false );
 			map[ original ] = copy;

@@ -1,7 +1,8 @@
 // Stand-in for UnityEngine's built-in components: Camera (orthographic screen/world mapping),
-// Physics.Raycast against BoxColliders, and renderers, audio, particles and animators as plain
-// holders of what the code sets; WWWForm holds its fields. Unity is a host engine and is not rebuilt;
-// nothing is drawn or heard.
+// Physics.Raycast against BoxColliders (a hit gives its collider), renderers and audio as plain
+// holders of what the code sets (a line keeps its points, not its colours), particles and animators
+// that take their calls and keep nothing, blank textures and sprites; WWWForm holds its fields.
+// Unity is a host engine and is not rebuilt; nothing is drawn or heard.
 using System;
 using System.Collections.Generic;
 
@@ -61,9 +62,6 @@ namespace UnityEngine
 	public struct RaycastHit
 	{
 		public Collider collider { get; internal set; }
-		public Vector3 point { get; internal set; }
-		public float distance { get; internal set; }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public class Collider : Component
@@ -104,7 +102,7 @@ namespace UnityEngine
 				if ( distance < best )
 				{
 					best = distance;
-					hit = new RaycastHit() { collider = box, point = world, distance = distance };
+					hit = new RaycastHit() { collider = box };
 				}
 			}
 			return hit.collider != null;
@@ -184,16 +182,9 @@ namespace UnityEngine
 	public class LineRenderer : Renderer
 	{
 		public readonly Dictionary<int, Vector3> positions = new Dictionary<int, Vector3>();
-		public Color startColor = Color.white;
-		public Color endColor = Color.white;
 
 		public void SetPosition( int index, Vector3 position ) { positions[ index ] = position; }
-
-		public void SetColors( Color start, Color end )
-		{
-			startColor = start;
-			endColor = end;
-		}
+		public void SetColors( Color start, Color end ) { }
 	}
 
 	public class AudioClip : Object
@@ -205,7 +196,6 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume = 1f;
 		public bool playOnAwake = true;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 
 		public void Play()
@@ -219,9 +209,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
-		public void Stop() { isPlaying = false; }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public class Animation : Behaviour
@@ -230,8 +219,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		public string state { get; private set; }
-		public void Play( string stateName ) { state = stateName; }
+		public void Play( string stateName ) { }
 	}
 
 	public class WWWForm

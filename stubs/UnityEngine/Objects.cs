@@ -33,12 +33,11 @@ namespace UnityEngine
 		}
 
 		public static bool operator !=( Object a, Object b ) { return !(a == b); }
-		public static implicit operator bool( Object o ) { return alive( o ); }
 		public override bool Equals( object other ) { return other is Object ? this == (Object)other : (other == null && !alive( this )); }
 		public override int GetHashCode() { return System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode( this ); }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-		public static void Destroy( Object obj, float t = 0 )
+		public static void Destroy( Object obj )
 		{
 			if ( alive( obj ) )
 				Engine.destroyLater( obj );
@@ -95,7 +94,6 @@ namespace UnityEngine
 		bool _active = true;
 
 		public int layer;
-		public string tag = "Untagged";
 
 		public GameObject() : this( "New Game Object" )
 		{
@@ -111,7 +109,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return (Transform)components[ 0 ]; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return _active; } }
 
 		public bool activeInHierarchy
@@ -175,26 +172,18 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return transform.GetComponent<T>(); }
 		public Component GetComponent( Type type ) { return transform.GetComponent( type ); }
-		public T[] GetComponents<T>() { return transform.GetComponents<T>(); }
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>( bool includeInactive = false ) { return transform.GetComponentsInChildren<T>( includeInactive ); }
-		public T GetComponentInParent<T>() { return transform.GetComponentInParent<T>(); }
 
-		public void SendMessage( string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver )
+		public void SendMessage( string methodName, object value = null )
 		{
 			bool received = false;
 			foreach ( Component c in components.ToArray() )
 				if ( c is MonoBehaviour && !c.destroyed )
 					received |= Engine.call( c, methodName, value );
-			if ( !received && options == SendMessageOptions.RequireReceiver )
+			if ( !received )
 				Debug.LogError( "SendMessage " + methodName + " has no receiver on " + name );
 		}
-	}
-
-	public enum SendMessageOptions
-	{
-		RequireReceiver,
-		DontRequireReceiver,
 	}
 
 	public class Component : Object

@@ -46,7 +46,6 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Escape,
 	}
 
@@ -106,8 +105,6 @@ namespace UnityEngine
 
 	public enum ScreenOrientation
 	{
-		Portrait,
-		LandscapeLeft,
 		AutoRotation,
 	}
 
@@ -251,7 +248,7 @@ namespace UnityEngine
 		static Dictionary<string, Func<GameObject>> _builders = new Dictionary<string, Func<GameObject>>();
 		static Dictionary<string, GameObject> _prefabs = new Dictionary<string, GameObject>();
 
-		public static string folder = Path.Combine( AppContext.BaseDirectory, "Resources" );
+		static string _folder = Path.Combine( AppContext.BaseDirectory, "Resources" );
 
 		internal static void reset()
 		{
@@ -284,7 +281,7 @@ namespace UnityEngine
 			{
 				foreach ( string ext in new string[] { ".xml", ".json", ".txt" } )
 				{
-					string file = Path.Combine( folder, path + ext );
+					string file = Path.Combine( _folder, path + ext );
 					if ( File.Exists( file ) )
 						return new TextAsset() { name = name, text = File.ReadAllText( file ) };
 				}

@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine's value types (Vector2, Vector3, Color, Rect, Mathf, Random) and the
-// rotation maths the transforms need. Unity is a host engine and is not rebuilt: this holds only
-// what Belleza Village calls.
+// Stand-in for UnityEngine's value types (Vector2, Vector3, Color, Rect), Mathf and Random. Unity is
+// a host engine and is not rebuilt: this holds what Belleza Village calls, and the vector and rotation
+// maths the transforms, the camera and the raycast need.
 using System;
 
 namespace UnityEngine
@@ -17,15 +17,10 @@ namespace UnityEngine
 		}
 
 		public static Vector2 zero { get { return new Vector2( 0, 0 ); } }
-		public float magnitude { get { return (float)Math.Sqrt( x * x + y * y ); } }
 
-		public static Vector2 operator +( Vector2 a, Vector2 b ) { return new Vector2( a.x + b.x, a.y + b.y ); }
-		public static Vector2 operator -( Vector2 a, Vector2 b ) { return new Vector2( a.x - b.x, a.y - b.y ); }
-		public static Vector2 operator *( Vector2 a, float d ) { return new Vector2( a.x * d, a.y * d ); }
 		public static bool operator ==( Vector2 a, Vector2 b ) { return a.x == b.x && a.y == b.y; }
 		public static bool operator !=( Vector2 a, Vector2 b ) { return !(a == b); }
 		public static implicit operator Vector3( Vector2 v ) { return new Vector3( v.x, v.y, 0 ); }
-		public static implicit operator Vector2( Vector3 v ) { return new Vector2( v.x, v.y ); }
 
 		public override bool Equals( object other ) { return other is Vector2 && this == (Vector2)other; }
 		public override int GetHashCode() { return x.GetHashCode() ^ (y.GetHashCode() << 2); }
@@ -178,7 +173,6 @@ namespace UnityEngine
 		public static float Sin( float f ) { return (float)Math.Sin( f ); }
 		public static float Cos( float f ) { return (float)Math.Cos( f ); }
 		public static float Atan2( float y, float x ) { return (float)Math.Atan2( y, x ); }
-		public static float Sqrt( float f ) { return (float)Math.Sqrt( f ); }
 		public static int FloorToInt( float f ) { return (int)Math.Floor( f ); }
 		public static float Repeat( float t, float length ) { return t - (float)Math.Floor( t / length ) * length; }
 
@@ -200,6 +194,5 @@ namespace UnityEngine
 		public static int Range( int min, int max ) { return max <= min ? min : _random.Next( min, max ); }
 		// Floats: both ends inclusive.
 		public static float Range( float min, float max ) { return min + (float)_random.NextDouble() * (max - min); }
-		public static float value { get { return (float)_random.NextDouble(); } }
 	}
 }
