@@ -78,9 +78,11 @@ public class UIButton : MonoBehaviour
 {
 	public List<EventDelegate> onClick = new List<EventDelegate>();
 
+	// A press reaches the button only while it and its collider, where it has one, are enabled.
 	void OnClick()
 	{
-		if ( enabled )
+		Collider box = GetComponent<Collider>();
+		if ( enabled && (box == null || box.enabled) )
 			EventDelegate.Execute( onClick );
 	}
 }

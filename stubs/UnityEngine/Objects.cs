@@ -175,8 +175,11 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return transform.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>( bool includeInactive = false ) { return transform.GetComponentsInChildren<T>( includeInactive ); }
 
+		// An inactive object takes no message, as in Unity.
 		public void SendMessage( string methodName, object value = null )
 		{
+			if ( !activeInHierarchy )
+				return;
 			bool received = false;
 			foreach ( Component c in components.ToArray() )
 				if ( c is MonoBehaviour && !c.destroyed )
@@ -235,9 +238,14 @@ namespace UnityEngine
 			return all.Length > 0 ? all[ 0 ] : default( T );
 		}
 
+		// Without inactive ones, nothing under an inactive parent (a prefab asset counts as active).
 		public T[] GetComponentsInChildren<T>( bool includeInactive = false )
 		{
 			List<T> list = new List<T>();
+			if ( !includeInactive )
+				for ( Transform t = transform.parentRaw; t != null; t = t.parentRaw )
+					if ( !t.gameObject.activeSelf )
+						return list.ToArray();
 			collect( transform, list, includeInactive );
 			return list.ToArray();
 		}
