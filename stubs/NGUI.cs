@@ -47,6 +47,7 @@ public class UIFont : MonoBehaviour
 	public bool isDynamic;
 }
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();

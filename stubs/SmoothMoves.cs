@@ -18,17 +18,20 @@ namespace SmoothMoves
 		public List<string> textureNames = new List<string>();
 	}
 
+	[System.Serializable]
 	public class AnimationClipSourceAsset
 	{
 		public float length;
 	}
 
+	[System.Serializable]
 	public class AnimationClipSM
 	{
 		public string animationName;
 		public int fps = 30;
 	}
 
+	[System.Serializable]
 	public class AnimationData
 	{
 		public List<AnimationClipSM> animationClips = new List<AnimationClipSM>();
@@ -46,7 +49,7 @@ namespace SmoothMoves
 
 		public AnimationData animationData = new AnimationData();
 		public TextureAtlas[] textureAtlases = new TextureAtlas[ 0 ];
-		public string clip;
+		public string clip { get; private set; }
 		public readonly Dictionary<string, string> swaps = new Dictionary<string, string>();
 
 		public void Play( string clipName ) { clip = clipName; }

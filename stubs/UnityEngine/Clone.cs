@@ -1,6 +1,6 @@
 // Stand-in for Unity's Instantiate: copies a GameObject hierarchy and what Unity would serialize
-// of its components (public fields of the project's scripts, the whole state of the stand-in
-// components), pointing references inside the copied hierarchy at their copies (NGUI button
+// of its components (public fields of serializable types and whether they are enabled, not their
+// runtime state), pointing references inside the copied hierarchy at their copies (NGUI button
 // delegates too, as NGUI serializes their target). Unity is a host engine and is not rebuilt.
 using System;
 using System.Collections;
@@ -73,20 +73,15 @@ namespace UnityEngine
 		static void copyFields( Component from, Component to, Dictionary<Object, Object> map )
 		{
 			for ( Type type = from.GetType(); type != typeof( MonoBehaviour ) && type != typeof( Behaviour ) && type != typeof( Component ); type = type.BaseType )
-			{
-				bool standIn = type.Assembly == typeof( Clone ).Assembly;
-				foreach ( FieldInfo f in type.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly ) )
-				{
-					if ( !standIn && (!f.IsPublic || !serialized( f.FieldType )) )
-						continue;
-					f.SetValue( to, copyValue( f.GetValue( from ), map ) );
-				}
-			}
+				foreach ( FieldInfo f in type.GetFields( BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly ) )
+					if ( serialized( f.FieldType ) )
+						f.SetValue( to, copyValue( f.GetValue( from ), map ) );
 			if ( from is Behaviour )
 				((Behaviour)to).enabled = ((Behaviour)from).enabled;
 		}
 
-		// What Unity serializes: values, strings, enums, structs, objects, and lists or arrays of them.
+		// What Unity serializes: values, strings, enums, structs, objects, [Serializable] classes that are
+		// not generic (not a Dictionary), and lists or arrays of them.
 		static bool serialized( Type type )
 		{
 			if ( type.IsArray )
@@ -95,7 +90,7 @@ namespace UnityEngine
 				return serialized( type.GetGenericArguments()[ 0 ] );
 			return type.IsPrimitive || type.IsEnum || type == typeof( string ) || typeof( Object ).IsAssignableFrom( type )
 				|| (type.IsValueType && type.Namespace == "UnityEngine")
-				|| (type.IsClass && type.IsDefined( typeof( SerializableAttribute ), false ) && !typeof( Delegate ).IsAssignableFrom( type ));
+				|| (type.IsClass && !type.IsGenericType && type.IsDefined( typeof( SerializableAttribute ), false ) && !typeof( Delegate ).IsAssignableFrom( type ));
 		}
 
 		static object copyValue( object value, Dictionary<Object, Object> map )
@@ -113,13 +108,6 @@ namespace UnityEngine
 				for ( int i = 0; i < array.Length; i++ )
 					array.SetValue( copyValue( array.GetValue( i ), map ), i );
 				return array;
-			}
-			if ( value is IDictionary && value.GetType().IsGenericType )
-			{
-				IDictionary dictionary = (IDictionary)Activator.CreateInstance( value.GetType() );
-				foreach ( DictionaryEntry entry in (IDictionary)value )
-					dictionary.Add( entry.Key, copyValue( entry.Value, map ) );
-				return dictionary;
 			}
 			if ( value is IList && value.GetType().IsGenericType )
 			{
