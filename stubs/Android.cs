@@ -4,9 +4,10 @@
 // the project's native components (DataObject) on the next frame. Billing answers unpaid: restore
 // finds only what a test marked bought with AndroidPlugin.markBought, and a purchase ends without
 // payment (or, when a test asks, cancelled by the user); a test may also make the next price query
-// fail. Mail, rating and push registration are logged. Twitter signs in whoever asks and records each
-// tweet (message, url, the image file's bytes) in AndroidPlugin.tweets; a test may remove the
-// Twitter app or make the next sign-in or tweet end cancelled or failed.
+// or the next restore (restoreFailNext) fail. Mail, rating and push registration are logged.
+// Twitter signs in whoever asks and records each tweet (message, url, the image file's bytes) in
+// AndroidPlugin.tweets; a test may remove the Twitter app or make the next sign-in or tweet end
+// cancelled or failed.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,7 @@ public static class AndroidPlugin
 	public static readonly Dictionary<string, string> prices = new Dictionary<string, string>();
 	public static bool purchaseCancelNext;
 	public static bool productsFailNext;
+	public static bool restoreFailNext;
 	static readonly List<string> _bought = new List<string>();
 
 	// A tweet the plug-in sent.
@@ -48,6 +50,7 @@ public static class AndroidPlugin
 		prices.Clear();
 		purchaseCancelNext = false;
 		productsFailNext = false;
+		restoreFailNext = false;
 		_bought.Clear();
 		twitterInstalled = true;
 		twitterLoggedIn = false;
@@ -146,6 +149,12 @@ public class AndroidJavaObject
 				return null;
 			case "com.selrefen.android.IAB.getRestore":
 			case "com.selrefen.android.IAB.restore":
+				if ( AndroidPlugin.restoreFailNext )
+				{
+					AndroidPlugin.restoreFailNext = false;
+					AndroidPlugin.send( "iabEventHandler", "GET_RESTORE_FAILED", "failed" );
+					return null;
+				}
 				List<Dictionary<string, string>> restore = new List<Dictionary<string, string>>();
 				foreach ( string sku in AndroidPlugin.bought )
 					restore.Add( purchase( sku ) );

@@ -205,4 +205,21 @@ public class PurchaseTests : ParentsTestBase
 		Assert.Contains( "[Android] rate: the store page opens", log.ToString() );
 		Assert.Equal( 1, EncryptedPlayerPrefs.GetInt( "store_rated" ) );
 	}
+
+	// A restore the store fails says so and unlocks nothing, though the account has bought.
+	[Fact]
+	public void WhenTheStoreFailsARestoreItSaysSoAndUnlocksNothing()
+	{
+		Game.boot();
+		openInfo();
+		AndroidPlugin.markBought( "village002" );
+		AndroidPlugin.restoreFailNext = true;
+
+		Game.press( "Restore" );
+		Game.run( 1.5f );
+		Assert.Null( GameObject.Find( "Loading" ) );
+		Assert.Equal( "Oops! Restore failed.Please check network connection.", alertShown() );
+		Assert.False( Scene2_InGameManager.isPurchased );
+		Assert.Empty( SingleObject<IAPProxy>.of.boughtItemList );
+	}
 }
