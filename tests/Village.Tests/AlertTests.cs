@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -57,13 +56,13 @@ public class AlertTests : ParentsTestBase
 			GameObject gate = GameObject.Find( "KidChecker" );
 			string[] question = gate.transform.Find( "QuestionLabel" ).GetComponent<UILabel>().text.Split( ' ' );
 			Assert.Equal( "= ?", question[ 3 ] + " " + question[ 4 ] );
-			string answer = ( int.Parse( question[ 0 ] ) - int.Parse( question[ 2 ] ) ).ToString();
-			KeyButton[] keys = gate.GetComponentsInChildren<KeyButton>();
 			if ( choice == "close" )
+			{
 				Game.press( gate.transform.Find( "CloseButton" ).gameObject );
+				Game.run( 1f );
+			}
 			else
-				Game.press( Array.Find( keys, k => ( k.GetComponentInChildren<UILabel>().text == answer ) == ( choice == "right" ) ).gameObject );
-			Game.run( 1f );
+				Game.gate( choice == "right" );
 			Assert.Null( GameObject.Find( "KidChecker" ) );
 		}
 

@@ -115,8 +115,9 @@ public class DayTests : TestBase
 		Day.chara.fireUserTrigger( "buy_app_end" );
 		Game.run( 1f );
 		Assert.True( InfoManager.isShow );
-		Assert.Equal( -GameObject.Find( "info_buy" ).GetComponent<InfoContentItem>().indexY, GameObject.Find( "Scroll View" ).GetComponent<UIPanel>().clipOffset.y );
-		Assert.NotEqual( 0f, GameObject.Find( "Scroll View" ).GetComponent<UIPanel>().clipOffset.y );
+		float offset = GameObject.Find( "Scroll View" ).GetComponent<UIPanel>().clipOffset.y;
+		Assert.Equal( -GameObject.Find( "info_buy" ).GetComponent<InfoContentItem>().indexY, offset );
+		Assert.NotEqual( 0f, offset );
 	}
 
 	// The day's photo closed, the home has its star and a tap on it starts a new day; a second
