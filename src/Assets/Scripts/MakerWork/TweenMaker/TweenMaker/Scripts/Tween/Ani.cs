@@ -8,7 +8,7 @@ using UnityEngine;
 * tweens it holds with update(time). Playing from the start resets the tweens held, so they
 * read the current values again when they begin.
 *---------------------------------------------------*/
-public abstract class AniBase : IIAni
+public abstract class AniBase : IAni
 {
 	private const float EPSILON = 0.0001f;
 
@@ -58,11 +58,6 @@ public abstract class AniBase : IIAni
 		}
 	}
 
-	public ITimer ticker
-	{
-		get { return AniTicker.of; }
-	}
-
 	public void play()
 	{
 		if(_isPlaying) return;
@@ -98,19 +93,19 @@ public abstract class AniBase : IIAni
 		update(Math.Max(0, Math.Min(position, _duration)));
 	}
 
-	public void startPlay()
+	private void startPlay()
 	{
 		if(_isPlaying) return;
 		_isPlaying = true;
-		ticker.addTimer(tick);
+		AniTicker.of.addTimer(tick);
 		if(onPlay != null) onPlay.call();
 	}
 
-	public void startStop()
+	private void startStop()
 	{
 		if(!_isPlaying) return;
 		_isPlaying = false;
-		ticker.removeTimer(tick);
+		AniTicker.of.removeTimer(tick);
 	}
 
 	// Moves to a time of this tween; completes when it reaches the end.
@@ -162,18 +157,7 @@ public abstract class AniBase : IIAni
 
 	private void advance(float time)
 	{
-		if(time > _duration - EPSILON)
-		{
-			if(_stopOnComplete)
-			{
-				startStop();
-			}
-			else
-			{
-				update(_duration);
-				time = _duration > 0 ? time % _duration : 0;
-			}
-		}
+		if(time > _duration - EPSILON && _stopOnComplete) startStop();
 		update(time);
 	}
 }
@@ -182,39 +166,31 @@ public abstract class AniBase : IIAni
 * ObjectTween
 * Moves the TD values of one object.
 *---------------------------------------------------*/
-public class ObjectTween : AniBase, IIObjectTween
+public class ObjectTween : AniBase
 {
 	private ObjectUpdater _updater;
+	private IEasing _easing;
 
 	public ObjectTween(ObjectUpdater updater, float time, IEasing easing)
 	{
 		_updater = updater;
 		_duration = time;
-		this.easing = easing;
+		_easing = easing;
 	}
 
-	public float time
-	{
-		get { return _duration; }
-		set { _duration = value; }
-	}
-
-	public IEasing easing { get; set; }
-
-	public IUpdater updater
+	public ObjectUpdater updater
 	{
 		get { return _updater; }
-		set { _updater = (ObjectUpdater)value; }
 	}
 
 	public override IAni clone()
 	{
-		return copy(new ObjectTween((ObjectUpdater)_updater.clone(), _duration, easing));
+		return copy(new ObjectTween(_updater.clone(), _duration, _easing));
 	}
 
 	protected override void internalUpdate(float last, float time)
 	{
-		_updater.update(factor(easing, time));
+		_updater.update(factor(_easing, time));
 	}
 
 	protected override void retarget(Dictionary<string, GameObject> findDic)
@@ -239,7 +215,7 @@ public class ObjectTween : AniBase, IIObjectTween
 * goes from or to the value the object has when the tween begins; relative destinations are
 * added to the start.
 *---------------------------------------------------*/
-public class ObjectUpdater : IUpdater
+public class ObjectUpdater
 {
 	public Dictionary<TD, List<float>> controlPoints;
 
@@ -270,27 +246,6 @@ public class ObjectUpdater : IUpdater
 		set { _destination = new Dictionary<TD, float>(value.values); }
 	}
 
-	// isRelative: by the value the object has now.
-	public void setSourceValue(string propertyName, float value, bool isRelative = false)
-	{
-		put(_source, propertyName, value, isRelative);
-	}
-
-	public void setDestinationValue(string propertyName, float value, bool isRelative = false)
-	{
-		put(_destination, propertyName, value, isRelative);
-	}
-
-	public object getObject(string propertyName)
-	{
-		return TweenMakerUtil.getValue(target, parse(propertyName));
-	}
-
-	public void setObject(string propertyName, object value)
-	{
-		TweenMakerUtil.setValues(target, new Dictionary<TD, float>{{ parse(propertyName), Convert.ToSingle(value) }});
-	}
-
 	public void update(float factor)
 	{
 		GameObject go = target;
@@ -319,7 +274,7 @@ public class ObjectUpdater : IUpdater
 		_from = null;
 	}
 
-	public IUpdater clone()
+	public ObjectUpdater clone()
 	{
 		ObjectUpdater updater = new ObjectUpdater(target, null, null);
 		updater.targetName = targetName;
@@ -343,17 +298,6 @@ public class ObjectUpdater : IUpdater
 		{
 			if(!_to.ContainsKey(key)) _to[key] = TweenMakerUtil.getValue(go, key);
 		}
-	}
-
-	private void put(Dictionary<TD, float> dic, string propertyName, float value, bool isRelative)
-	{
-		TD key = parse(propertyName);
-		dic[key] = isRelative ? TweenMakerUtil.getValue(target, key) + value : value;
-	}
-
-	private static TD parse(string propertyName)
-	{
-		return (TD)Enum.Parse(typeof(TD), propertyName);
 	}
 
 	// Exact at both ends.

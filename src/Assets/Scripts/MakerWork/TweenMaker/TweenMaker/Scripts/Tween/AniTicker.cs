@@ -6,12 +6,11 @@ using UnityEngine;
 * The frame clock of the playing tweens: each frame it hands them the frame's time.
 * Lives on the DataObject.
 *---------------------------------------------------*/
-public class AniTicker : MonoBehaviour, ITimer
+public class AniTicker : MonoBehaviour
 {
 	private static AniTicker _instance;
 
 	private List<TimerListener> _listeners = new List<TimerListener>();
-	private float _time;
 
 	public static AniTicker of
 	{
@@ -20,22 +19,6 @@ public class AniTicker : MonoBehaviour, ITimer
 			if(_instance == null) _instance = DataObject.of.add<AniTicker>();
 			return _instance;
 		}
-	}
-
-	public float time
-	{
-		get { return _time; }
-		set { _time = value; }
-	}
-
-	public void start()
-	{
-		enabled = true;
-	}
-
-	public void stop()
-	{
-		enabled = false;
 	}
 
 	public void addTimer(TimerListener listener)
@@ -50,7 +33,6 @@ public class AniTicker : MonoBehaviour, ITimer
 
 	void Update()
 	{
-		_time += Time.deltaTime;
 		foreach(TimerListener listener in _listeners.ToArray()) listener(Time.deltaTime);
 	}
 }
