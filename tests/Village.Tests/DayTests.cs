@@ -132,9 +132,7 @@ public class DayTests : TestBase
 		TEvent<StartEvent>.add( StartEvent.END_GAME_ENTER_HOME, () => heard.Add( "ENTER_HOME" ) );
 		TEvent<ScreenShotEvent>.add( ScreenShotEvent.Show, () => heard.Add( "PHOTO" ) );
 
-		Day.walkTo( "Clothshop" );
-		Scene2_InGameManager.dayState = 6;
-		Game.press( Day.enter );
+		Day.enterLastShop();
 		Assert.True( Day.until( () => heard.Contains( "END_GAME" ), 40f ) );
 		Game.run( 1f );
 		Assert.Equal( "Yawn", Day.chara.clip );
@@ -239,6 +237,14 @@ static class Day
 			}, 60f );
 		}
 		Assert.InRange( fromView( degree ), 0, 2 );
+	}
+
+	// Enters the Clothshop at the day's last state: the day ends and the player walks home.
+	public static void enterLastShop()
+	{
+		walkTo( "Clothshop" );
+		Scene2_InGameManager.dayState = 6;
+		Game.press( enter );
 	}
 
 	// Walks to the nearest building of that name, then taps it: the player goes to its door.

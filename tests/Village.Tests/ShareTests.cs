@@ -240,9 +240,7 @@ public class ShareTests : TestBase
 		Day.play();
 		bool photo = false;
 		TEvent<ScreenShotEvent>.add( ScreenShotEvent.Show, () => photo = true );
-		Day.walkTo( "Clothshop" );
-		Scene2_InGameManager.dayState = 6;
-		Game.press( Day.enter );
+		Day.enterLastShop();
 		Assert.True( Day.until( () => photo, 90f ) );
 		Game.run( 2f );
 		return GameObject.Find( "Capture" ).GetComponent<CaptureHandler>();
