@@ -7,7 +7,7 @@ public class InfoTests : ParentsTestBase
 	public void TheInfoScreenOffersBuyRateLinksAndMail()
 	{
 		Game.boot();
-		openInfo();
+		Game.openInfo();
 
 		Assert.True( InfoManager.isShow );
 		Assert.NotNull( GameObject.Find( "info_buy" ) );

@@ -33,14 +33,6 @@ public abstract class ParentsTestBase : TestBase
 		return GameObject.Find( path ).GetComponent<UILabel>().text;
 	}
 
-	// The title, then the Info screen through its For Parents button.
-	protected static void openInfo()
-	{
-		Game.run( 1f );
-		Game.press( "For Parents" );
-		Game.run( 1f );
-	}
-
 	// The next start of the app on this device: the same PlayerPrefs and store account.
 	protected void restart()
 	{
@@ -56,7 +48,7 @@ public class PurchaseTests : ParentsTestBase
 	public void BuyEndsUnpaidWithTheFailAlertAndUnlocksNothing()
 	{
 		Game.boot();
-		openInfo();
+		Game.openInfo();
 
 		Game.press( "Buy_This_App" );
 		Assert.NotNull( GameObject.Find( "Loading" ) );
@@ -74,7 +66,7 @@ public class PurchaseTests : ParentsTestBase
 	public void ACancelledPurchaseClosesTheLoadingWithoutAlert()
 	{
 		Game.boot();
-		openInfo();
+		Game.openInfo();
 		AndroidPlugin.purchaseCancelNext = true;
 
 		Game.press( "Buy_This_App" );
@@ -101,7 +93,7 @@ public class PurchaseTests : ParentsTestBase
 		Assert.True( Scene2_InGameManager.isPurchased );
 		Assert.Equal( 1, changed );
 		Assert.Equal( "[\"village002\"]", EncryptedPlayerPrefs.GetString( "store_iap" ) );
-		openInfo();
+		Game.openInfo();
 		Assert.Null( GameObject.Find( "info_buy" ) );
 		Assert.Null( GameObject.Find( "Buy_This_App" ) );
 	}
@@ -123,7 +115,7 @@ public class PurchaseTests : ParentsTestBase
 		Assert.False( Scene2_InGameManager.isPurchased );
 		Assert.Equal( "[]", EncryptedPlayerPrefs.GetString( "store_iap" ) );
 
-		openInfo();
+		Game.openInfo();
 		Game.press( "Restore" );
 		Assert.NotNull( GameObject.Find( "Loading" ) );
 		Game.run( 1.5f );
@@ -137,7 +129,7 @@ public class PurchaseTests : ParentsTestBase
 	{
 		AndroidPlugin.prices[ "village002" ] = "$2.99";
 		Game.boot();
-		openInfo();
+		Game.openInfo();
 
 		Assert.Equal( "$2.99", label( "Buy_This_App/currencyLabel" ) );
 		Assert.Equal( "Buy this app", label( "Buy_This_App/buyLabel" ) );
@@ -156,7 +148,7 @@ public class PurchaseTests : ParentsTestBase
 		int completed = 0;
 		TEvent<BellezaNativeEvent>.add( BellezaNativeEvent.IAP_PRODUCT_LIST_COMPLETE, () => completed++ );
 		Game.boot();
-		openInfo();
+		Game.openInfo();
 		Assert.Equal( "", label( "Buy_This_App/currencyLabel" ) );
 		Game.press( "2_Center/Container/Close" );
 		Game.run( 1f );
@@ -223,7 +215,7 @@ public class PurchaseTests : ParentsTestBase
 	public void WhenTheStoreFailsARestoreItSaysSoAndUnlocksNothing()
 	{
 		Game.boot();
-		openInfo();
+		Game.openInfo();
 		AndroidPlugin.markBought( "village002" );
 		AndroidPlugin.restoreFailNext = true;
 

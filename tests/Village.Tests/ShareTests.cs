@@ -13,7 +13,8 @@ public class ShareTests : TestBase
 	[Fact]
 	public void FacebookShareFromInfoPostsTheEditedTextAndUnlocksTheRabbit()
 	{
-		openInfo();
+		Game.boot();
+		Game.openInfo();
 		Assert.Equal( "bear", Single<CharactorPool>.of.charactorType );
 		Game.press( "facebook" );
 		Game.run( 1f );
@@ -41,7 +42,8 @@ public class ShareTests : TestBase
 	[Fact]
 	public void FacebookCancelsAndFailuresEndWithoutRewardAndTheNextSharePostsOnce()
 	{
-		openInfo();
+		Game.boot();
+		Game.openInfo();
 		Game.press( "facebook" );
 		Game.run( 1f );
 		answer( "NoButton" );
@@ -85,7 +87,8 @@ public class ShareTests : TestBase
 	[Fact]
 	public void TwitterShareFromInfoSignsInWritesThePngAndTweets()
 	{
-		openInfo();
+		Game.boot();
+		Game.openInfo();
 		Game.press( "twitter" );
 		Game.run( 1f );
 
@@ -103,7 +106,8 @@ public class ShareTests : TestBase
 	[Fact]
 	public void TwitterAsksTheGateWhenTheDataSaysSo()
 	{
-		openInfo();
+		Game.boot();
+		Game.openInfo();
 		List<Result> results = new List<Result>();
 		SNSShareData data = new SNSShareData() { imageByte = new byte[] { 1, 2, 3 }, message = "m", url = "u", needKidCheck = true, resultCallback = results.Add };
 		SNSProxy.current.shareTwitter( data );
@@ -123,7 +127,8 @@ public class ShareTests : TestBase
 	[Fact]
 	public void TwitterFailuresEndWithoutRewardAndTheNextShareTweetsOnce()
 	{
-		openInfo();
+		Game.boot();
+		Game.openInfo();
 		AndroidPlugin.twitterInstalled = false;
 		Game.press( "twitter" );
 		Game.run( 1f );
@@ -223,15 +228,6 @@ public class ShareTests : TestBase
 		Assert.Equal( "Oops! Wrong answer.", answer( "CloseButton" ) );
 		Assert.True( cont.gameObject.activeSelf );
 		Assert.Empty( AndroidPlugin.tweets );
-	}
-
-	// The title, then the Info screen (For Parents).
-	static void openInfo()
-	{
-		Game.boot();
-		Game.run( 6f );
-		Game.press( "For Parents" );
-		Game.run( 1f );
 	}
 
 	// A day played to its end: the last shop of the day, the walk home, the photo up.

@@ -34,12 +34,6 @@ public abstract class TestBase : IDisposable
 		if ( Directory.Exists( dataPath ) )
 			Directory.Delete( dataPath, true );
 	}
-
-	// Runs frames for the given seconds of game time.
-	protected static void run( float seconds )
-	{
-		Engine.run( seconds );
-	}
 }
 
 // Puts the static fields of the game's types back as they are at load: every type of the game,

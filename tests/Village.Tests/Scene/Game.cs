@@ -85,6 +85,14 @@ public static class Game
 		press( button );
 	}
 
+	// The title, then the Info screen through its For Parents button.
+	public static void openInfo()
+	{
+		run( 1f );
+		press( "For Parents" );
+		run( 1f );
+	}
+
 	// Answers the parental gate on screen with the right key or a wrong one.
 	public static void gate( bool right )
 	{
