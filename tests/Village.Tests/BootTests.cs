@@ -165,6 +165,8 @@ public class BootTests : TestBase
 		TEvent<BellezaEvent, float>.add( BellezaEvent.SCENE_LOAD_PROGRESS, p => progress++ );
 		Camera cover = GameObject.Find( "[Camera] Splash UI" ).GetComponent<Camera>();
 		Loader loader = new Loader();
+		// A load of the old scene still under way is dropped with it.
+		AssetManager.of.regist( "pending", new List<string>( System.Linq.Enumerable.Repeat( "Prefabs/UI/title_en", 20 ) ) );
 
 		AppManager.of.loadScene( "Scene2_InGame", loader );
 		Game.run( 0.2f );
@@ -177,6 +179,28 @@ public class BootTests : TestBase
 		Assert.Equal( new[] { "SCENE_LOAD_INIT", "COVER_HIDE_COMPLETE" }, heard );
 		Assert.False( cover.enabled );
 		Assert.True( SplashManager.ready && AniManager.ready && LocaleManager.ready && CustomLoadManager.ready );
+	}
+
+	// Portrait: cut top and bottom, the screen area is 1280 high; cut left and right, the game scales to the screen's shape.
+	[Fact]
+	public void APortraitAppFitsItsScreenArea()
+	{
+		Game.boot( false );
+		GameObject coverCamera = new GameObject( "[Camera] Cover UI" );
+		coverCamera.AddComponent<Camera>();
+		UnityEngine.Object.DontDestroyOnLoad( coverCamera );
+		Screen.width = 768;
+		Screen.height = 1366;
+		AppManager.of.horizontal = false;
+		AppManager.of.sliceBoth = true;
+		AppManager.of.loadScene( "Scene2_InGame" );
+		Game.run( 3f );
+		Assert.Equal( 1280f, AppManager.of.screenRect.height );
+
+		AppManager.of.sliceBoth = false;
+		AppManager.of.loadScene( "Scene2_InGame" );
+		Game.run( 3f );
+		Assert.Equal( 1f, coverCamera.GetComponent<Camera>().orthographicSize, 0.001 );
 	}
 
 	[Serializable]

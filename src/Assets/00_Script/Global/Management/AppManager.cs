@@ -373,8 +373,8 @@ public class AppManager : MonoBehaviour {
 	// ------------------------------------------------------------------------
 	private void				setScreenHalf()
 	{
-		screenHorizontalHalf				= Screen.width / 2;
-		screenVerticalHalf					= Screen.height / 2;
+		screenHorizontalHalf				= Screen.width / 2f;
+		screenVerticalHalf					= Screen.height / 2f;
 	}
 
 	// ------------------------------------------------------------------------
@@ -481,12 +481,12 @@ public class AppManager : MonoBehaviour {
 					pos.x			= inset;
 				}
 
-				screenRect			= new Rect( -inset, 0, wScale, 768f );
+				screenRect			= new Rect( -inset, 0, wScale, 1280f );
 			}
 			else						// crop width
 			{
 				scale				= 1.7786459f;
-				wScale				= height * scale;
+				wScale				= width * scale;
 				zoom				= wScale / height;
 				if( haveContainer )
 				{

@@ -103,6 +103,10 @@ public class AssetManager
 	// 세션 초기화
 	public void destroy()
 	{
+		foreach( ResourceLoader loader in _loaderDic.Values )
+		{
+			loader.destroyThis();
+		}
 		_loaderDic	= new Dictionary<string, ResourceLoader>();
 
 		string[] pathes	= new string[ _resultDic.Keys.Count ];
