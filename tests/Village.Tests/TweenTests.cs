@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -57,6 +58,14 @@ public class TweenTests : TestBase
 		Assert.Equal( new Vector3( 10, 0, 0 ), b.transform.localPosition );
 		frames( 5 );
 		Assert.Equal( new[] { "move 30", "ax 50", "bx 65", "all 65" }, heard );
+
+		// A tween of no time sets its end values at once and completes once.
+		IAni set = XTween.to( a, new Dictionary<TD, float> { { TD.x, 7 } }, 0f );
+		set.onComplete = log( heard, "set" );
+		set.play();
+		frames( 2 );
+		Assert.Equal( 7, a.transform.localPosition.x );
+		Assert.Equal( new[] { "move 30", "ax 50", "bx 65", "all 65", "set 70" }, heard );
 	}
 
 	[Fact]
@@ -166,6 +175,9 @@ public class TweenTests : TestBase
 	[Fact]
 	public void ConditionPlaysTheStateOfEveryTargetWithAControllerFromItsDefaultToItsEnd()
 	{
+		// The data's times read the same where a comma is the decimal point.
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo( "de-DE" );
 		Application.loadedLevelName = "Scene2_InGame";
 		GameObject start = Game.node( null, "Start_container" );
 		Game.node( null, "Title_container" );
@@ -185,6 +197,16 @@ public class TweenTests : TestBase
 		Assert.Equal( -466, start.transform.localPosition.y, 0.01 );
 		Assert.Equal( 1, start.transform.localScale.y, 0.01 );
 		Assert.Equal( new Vector3( 5, 5, 0 ), moreApp.transform.localPosition );
+
+		// Stopped, the playing condition goes no further and doesn't finish.
+		AniManager.of.conditionPlay( "main_start", null, true, () => finished++ );
+		Game.run( 1f );
+		AniManager.of.conditionStop( "main_start", 0 );
+		float y = start.transform.localPosition.y;
+		Game.run( 3f );
+		Assert.Equal( 1, finished );
+		Assert.Equal( y, start.transform.localPosition.y );
+		CultureInfo.CurrentCulture = culture;
 	}
 
 	[Fact]

@@ -161,6 +161,9 @@ public class AniType {
 				case "Slice":
 					result = Type.Slice;
 					break;
+				case "Bezier":
+					result = Type.Bezier;
+					break;
 				}
 				return result;
 		}

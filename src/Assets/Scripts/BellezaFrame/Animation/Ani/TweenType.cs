@@ -99,6 +99,9 @@ public class TweenType {
 		case "Slice":
 			result = Type.Slice;
 			break;
+		case "Bezier":
+			result = Type.Bezier;
+			break;
 		}
 		return result;
 	}

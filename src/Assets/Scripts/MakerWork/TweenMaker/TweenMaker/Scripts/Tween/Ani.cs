@@ -15,6 +15,7 @@ public abstract class AniBase : IAni
 	protected float _duration;
 	protected float _position;
 	protected bool _isPlaying;
+	private bool _restarted;
 	protected List<AniBase> _tweens = new List<AniBase>();
 
 	private bool _stopOnComplete = true;
@@ -113,10 +114,12 @@ public abstract class AniBase : IAni
 	{
 		if(time > _duration - EPSILON) time = _duration;
 		float last = _position;
+		bool restarted = _restarted;
+		_restarted = false;
 		_position = time;
 		internalUpdate(last, time);
 		if(onUpdate != null) onUpdate.call();
-		if(last < _duration && time >= _duration && onComplete != null) onComplete.call();
+		if((last < _duration || restarted) && time >= _duration && onComplete != null) onComplete.call();
 	}
 
 	public abstract IAni clone();
@@ -130,6 +133,7 @@ public abstract class AniBase : IAni
 	protected virtual void reset()
 	{
 		_position = 0;
+		_restarted = true;
 		foreach(AniBase ani in _tweens) ani.reset();
 	}
 
@@ -145,8 +149,8 @@ public abstract class AniBase : IAni
 
 	protected float factor(IEasing easing, float time)
 	{
-		if(time <= 0) return 0;
 		if(time >= _duration) return 1;
+		if(time <= 0) return 0;
 		return (easing != null ? easing : Linear.linear).calculate(time, 0, 1, _duration);
 	}
 

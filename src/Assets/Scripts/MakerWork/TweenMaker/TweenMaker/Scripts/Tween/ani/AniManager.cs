@@ -33,6 +33,7 @@ public class AniManager{
 	private string _condition;
 
 	private Dictionary<string, IAni> _dic = new Dictionary<string, IAni>();
+	private Dictionary<string, IAni> _playDic = new Dictionary<string, IAni>();
 	
 	public static AniManager of{
 		get{
@@ -92,7 +93,7 @@ public class AniManager{
 						if(ani != null){
 							ani.onComplete = new StateListener<string, string>(finish, targetName, conditionName);
 
-							ani = XTween.delay(ani, float.Parse(keyData.Attribute("time").Value), 0);
+							ani = XTween.delay(ani, float.Parse(keyData.Attribute("time").Value, System.Globalization.CultureInfo.InvariantCulture), 0);
 							tweens.Add(ani);
 						}
 					}
@@ -234,6 +235,7 @@ public class AniManager{
 		if(_dic.ContainsKey(conditionName)){
 			ani = _dic[conditionName].clone();
 			if(finish != null) ani.onComplete = new StateListener(finish);
+			_playDic[conditionName] = ani;
 			
 			if(defaultSet){
 				conditionPutDefault(conditionName);
@@ -271,8 +273,8 @@ public class AniManager{
 	public IAni conditionStop(string conditionName, float time){
 		IAni ani = null;
 		
-		if(_dic.ContainsKey(conditionName)){
-			ani = _dic[conditionName].clone();
+		if(_playDic.ContainsKey(conditionName)){
+			ani = _playDic[conditionName];
 			ani.stop();
 		}
 		
