@@ -152,6 +152,15 @@ public class RideTests : TestBase
 		Assert.False( title.isPlaying );
 		Assert.Equal( 1f, game.volume );
 
+		// A new fade before the last one ends: the track fading out stops, and the next fades in whole.
+		AudioSource ufo = GameObject.Find( "ufo" ).GetComponent<AudioSource>();
+		SoundManager.of.playBGM( "village_title_bgm", 2f );
+		Game.run( 1f );
+		SoundManager.of.playBGM( "ufo", 2f );
+		Game.run( 2.5f );
+		Assert.False( game.isPlaying || title.isPlaying );
+		Assert.Equal( 1f, ufo.volume );
+
 		Day.chara.fireUserTrigger( "fx_horn" );
 		Day.chara.fireUserTrigger( "fx_horn" );
 		List<AudioSource> horns = new List<AudioSource>( SoundManager.of.GetComponentsInChildren<AudioSource>() ).FindAll( s => s.clip.name == "horn" );

@@ -130,11 +130,14 @@ public class SoundManager : MonoBehaviour {
 		if(_bgmCurrent == next)
 			return;		
 		
+		if(_tweenFade != null)
+			changeCompleteHandler();
+		
 		if(fadeTime == 0) {
 			stopBGM();
 			
 			_bgmCurrent = next;		
-			_bgmCurrent.volume = _bgmCurrent.volume;	
+			_bgmCurrent.source.volume = _bgmCurrent.volume;	
 			_bgmCurrent.source.Play();			
 		}
 		else {	
