@@ -56,8 +56,6 @@ public class Alert : MonoBehaviour {
 	}
 
 	public virtual void Initialize(){
-		TEvent<BellezaUIEvent>.add(BellezaUIEvent.COVER_PRESSED, closeHandler);
-
 		Transform container = transform.FindChild("Container");
 
 		_closeCollider = closeButton.GetComponent<BoxCollider>();
@@ -217,6 +215,7 @@ public class Alert : MonoBehaviour {
 	}
 
 	public void showNow(){
+		TEvent<BellezaUIEvent>.add(BellezaUIEvent.COVER_PRESSED, closeHandler);
 		UIManager.of.showCover ();
 		_tweenShow.gotoAndPlay(0);
 	}
@@ -231,6 +230,7 @@ public class Alert : MonoBehaviour {
 	}
 
 	public void close(){
+		TEvent<BellezaUIEvent>.remove (BellezaUIEvent.COVER_PRESSED, closeHandler);
 		_closeCollider.enabled = false;
 		_tweenHide.gotoAndPlay(0);
 		UIManager.of.hideCover();
