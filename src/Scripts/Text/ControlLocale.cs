@@ -96,7 +96,7 @@ public class ControlLocale : MonoBehaviour
 		string id = languageID == null || languageID == string.Empty ? name : languageID;
 		
 		UILabel label = GetComponent<UILabel>();
-		if ( LocaleManager.dictionary.ContainsKey(id) )
+		if ( forceSetText == string.Empty && LocaleManager.dictionary.ContainsKey(id) )
 		{
 			if ( singleLine == false )
 			{

@@ -144,7 +144,7 @@ public class LocaleManager
 	private void loadFont()
 	{
 		string url								= fontUrl;
-		if( url == null )
+		if( url == null || url == string.Empty )
 		{
 			initializeAppComplete( null );
 			return;
@@ -335,7 +335,7 @@ public class LocaleManager
 		{
 			LocaleImageData data	= imageDic[ id ];
 
-			if( data != null )
+			if( data != null && data.imageGameObject != null )
 			{
 				go					= (GameObject)GameObject.Instantiate( data.imageGameObject );
 
