@@ -428,6 +428,11 @@ namespace UnityEngine
 	{
 	}
 
+	// The frame is drawn between frames here: a coroutine waiting for its end goes on at the next one.
+	public class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
 	public class WaitForSeconds : YieldInstruction
 	{
 		internal float seconds;

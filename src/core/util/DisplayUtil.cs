@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using System.Collections.Generic;
 
 public class DisplayUtil{
@@ -38,9 +39,10 @@ public class DisplayUtil{
 		return new Color(r / 255f, g / 255f, b / 255f, a / 255f);
 	}
 
-	// The screen with the watermark on it, as a sprite object and PNG bytes.
-	public static void captureScreenShotForShare(Listener<GameObject, byte[]> complete, GameObject watermark){
+	// The screen with the watermark on it, as a sprite object and PNG bytes: read once the frame with the watermark is drawn.
+	public static IEnumerator captureScreenShotForShare(Listener<GameObject, byte[]> complete, GameObject watermark){
 		if(watermark != null) watermark.SetActive(true);
+		yield return new WaitForEndOfFrame();
 		Texture2D texture = new Texture2D(Screen.width, Screen.height);
 		texture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 		texture.Apply();

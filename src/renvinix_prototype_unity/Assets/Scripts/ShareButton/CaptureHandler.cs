@@ -169,7 +169,7 @@ public class CaptureHandler : MonoBehaviour
         _isKidChecked = false;
 		transform.localPosition = new Vector3( 683f, -330f );
 		transform.localScale = Vector3.zero;
-        DisplayUtil.captureScreenShotForShare( captureComplete, wartermark );
+        StartCoroutine( DisplayUtil.captureScreenShotForShare( captureComplete, wartermark ) );
     }
 
     void showDayEnd( )
