@@ -31,6 +31,7 @@ public class AlarmEditor:SingleObject<AlarmEditor>{
 		foreach(Target target in _removeList){
 			_list.Remove(target);
 		}
+		_removeList.Clear();
 
 		if(_list.Count == 0){
 			_addedUpdate = false;

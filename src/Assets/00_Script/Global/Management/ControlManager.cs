@@ -121,6 +121,7 @@ public class ControlManager : SingleObject<ControlManager>
 	// 특정 시간을 지정하여 컨트롤러 드랍시키기.
 	public void disalbeTime( float time )
 	{
+		disableStop();
 		enable			= false;
 		_disableAlarm	= Alarm.start( disableEndHandler, time, false );
 	}

@@ -291,7 +291,7 @@ public class SingleObject<Type> : MonoBehaviour where Type : MonoBehaviour
 		}
 	}
 
-	public void OnDestory ()
+	public void OnDestroy ()
 	{
 		_isQuitting = true;
 	}
