@@ -76,7 +76,7 @@ public class CaptureHandler : MonoBehaviour
 	}
 	void OnDestroy()
 	{
-		
+		TEvent<ScreenShotEvent>.remove( ScreenShotEvent.Show, showDayEnd );
 	}
 	
 #region private method
