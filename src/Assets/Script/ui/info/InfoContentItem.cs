@@ -71,7 +71,7 @@ public class InfoContentItem : MonoBehaviour {
 		}
 		
 		float paddingTop = (float)Single<StyleManager>.of.getStyle("info-content-item", StyleProperty.paddingTop);
-		float paddingBottom = (float)Single<StyleManager>.of.getStyle("info-content-item", StyleProperty.paddingTop);
+		float paddingBottom = (float)Single<StyleManager>.of.getStyle("info-content-item", StyleProperty.paddingBottom);
 		
 		_background.height = (int)(maxHeight + paddingTop + paddingBottom);
 		
