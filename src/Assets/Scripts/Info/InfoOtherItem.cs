@@ -27,7 +27,6 @@ public class InfoOtherItem:InfoContentItem{
 
 		if(url != string.Empty){
 			SystemUtil.openURL(url);
-			Application.OpenURL(url);
 		}
 	}
 }
