@@ -68,11 +68,10 @@ public class InfoContentContainer : MonoBehaviour {
 		}
 		
 		len = _itemList.Count;
+		_itemLength = _itemList.Count;
 		for (int i = 0; i < len; i++) {
 			_itemList[i].initialize();
 		}
-		
-		_itemLength = _itemList.Count;
 	}
 	
 	private void layoutUpdate() {
