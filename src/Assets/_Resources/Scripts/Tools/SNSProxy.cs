@@ -27,6 +27,7 @@ public class SNSProxy : MonoBehaviour
 	
 	public virtual void Destroy ()
 	{
+		TEvent<BellezaEvent>.remove (BellezaEvent.SCENE_LOAD_COMPLETE, sceneCompleteHandler);
 	}
 
 	void Awake ()
