@@ -64,7 +64,7 @@ public class TopButton : MonoBehaviour {
 	}
 
 	public void hideNow(){
-		_isShowed = true;
+		_isShowed = false;
 		transform.localPosition = new Vector3(60,60);
 	}
 
