@@ -65,7 +65,7 @@ public class TopButton : MonoBehaviour {
 
 	public void hideNow(){
 		_isShowed = false;
-		transform.localPosition = new Vector3(60,60);
+		transform.localPosition = layout == UILayout.left ? new Vector3(60,60) : new Vector3(-60,60);
 	}
 
 	public virtual void hide(int index = 0){
