@@ -24,13 +24,13 @@ public static class Program
 				continue;
 			switch ( w[ 0 ] )
 			{
-				case "tap":
+				case "tap" when numbers( w, 2 ):
 					Engine.touch( 0, number( w[ 1 ] ), number( w[ 2 ] ), TouchPhase.Began );
 					Engine.frame();
 					Engine.touch( 0, number( w[ 1 ] ), number( w[ 2 ] ), TouchPhase.Ended );
 					Engine.frame();
 					break;
-				case "hold":
+				case "hold" when numbers( w, 3 ):
 					Engine.touch( 0, number( w[ 1 ] ), number( w[ 2 ] ), TouchPhase.Began );
 					Engine.run( number( w[ 3 ] ) );
 					Engine.touch( 0, number( w[ 1 ] ), number( w[ 2 ] ), TouchPhase.Ended );
@@ -40,7 +40,7 @@ public static class Program
 					Engine.key( KeyCode.Escape );
 					Engine.frame();
 					break;
-				case "wait":
+				case "wait" when numbers( w, 1 ):
 					Engine.run( number( w[ 1 ] ) );
 					break;
 				case "quit":
@@ -78,5 +78,15 @@ public static class Program
 	static float number( string s )
 	{
 		return float.Parse( s, CultureInfo.InvariantCulture );
+	}
+
+	// Whether the command word is followed by count numbers (else the usage is printed).
+	static bool numbers( string[] w, int count )
+	{
+		float n;
+		for ( int i = 1; i <= count; i++ )
+			if ( i >= w.Length || !float.TryParse( w[ i ], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out n ) )
+				return false;
+		return true;
 	}
 }
