@@ -64,8 +64,8 @@ public class TopButton : MonoBehaviour {
 	}
 
 	public void hideNow(){
-		_isShowed = true;
-		transform.localPosition = new Vector3(60,60);
+		_isShowed = false;
+		transform.localPosition = layout == UILayout.left ? new Vector3(60,60) : new Vector3(-60,60);
 	}
 
 	public virtual void hide(int index = 0){
