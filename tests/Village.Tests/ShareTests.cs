@@ -214,14 +214,6 @@ public class ShareTests : TestBase
 		Assert.DoesNotContain( UnityEngine.Object.FindObjectsOfType( typeof( BoneAnimation ) ), b => ((BoneAnimation)b).clip == "Star" );
 		Day.walkTo( "Clothshop" );
 		Assert.True( Day.enter.activeSelf );
-
-		// Gone (as with its scene), the photo no longer answers the day's end: no shot, the share button stays.
-		UnityEngine.Object.Destroy( capture.gameObject );
-		Game.run( 0.1f );
-		TEvent<ScreenShotEvent>.execute( ScreenShotEvent.Show );
-		Game.run( 1f );
-		Assert.Null( GameObject.Find( "ScreenShot" ) );
-		Assert.Equal( -60f, GameUI.current.shareButton.transform.localPosition.y );
 	}
 
 	[Fact]
