@@ -97,6 +97,10 @@ public class WorldTests : TestBase
 		float turned = Mathf.DeltaAngle( z0, z );
 		Assert.InRange( turned, 19.5f, 21.5f );
 		Assert.Equal( 0.8f * turned, Mathf.DeltaAngle( m0, mountains.localEulerAngles.z ), 1 );
+		// Let go, the world stops where it is.
+		float held = z;
+		Game.run( 1f );
+		Assert.Equal( held, z );
 
 		// A spot of ground tapped 25 degrees to the right, across 0 from the top at 10: the player
 		// walks the short way until the spot is at the top.

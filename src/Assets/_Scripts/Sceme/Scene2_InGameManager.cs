@@ -913,6 +913,7 @@ public class Scene2_InGameManager : SceneBase
 		bool returnToHome = false;
 		bool normalProcess = true;
 		float degree = 0.0f;
+		bool tapDown = _tapDownActivate;
 		_tapDownActivate = false;
 
 		TouchEvent.removeMove(touchMoveHandler, 0);
@@ -924,7 +925,7 @@ public class Scene2_InGameManager : SceneBase
 		}
 		if (Vehicle.currentVehicle == "none" || Vehicle.currentVehicle == "car")
 		{
-			if (_tapDownActivate == false)
+			if (tapDown == false)
 			{
 				GameObject target = (data != null) ? data.getTarget(0) : null;
 
