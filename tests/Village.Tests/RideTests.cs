@@ -20,6 +20,12 @@ public class RideTests : TestBase
 		Day.walkTo( ride );
 		Game.press( Day.enter );
 		Assert.Equal( vehicle, Vehicle.currentVehicle );
+		// The balloon tapped as it lifts off, before its idle swing: the tap counts.
+		if ( vehicle == "balloon" )
+		{
+			Game.tap( Game.screenPoint( Vehicle.instance.balloon ) );
+			Assert.Equal( 1, Game.scene.vehicleTapCount );
+		}
 
 		Game.run( 19f );
 		Assert.False( ended );

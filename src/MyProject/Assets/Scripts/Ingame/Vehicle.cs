@@ -321,6 +321,8 @@ public class Vehicle : MonoBehaviour
 	/// </summary>
 	public void shakeBalloon()
 	{
+		if (_tweenIdle == null)
+			return;
 		float speedRatio = _tweenIdle.position / 2.0f;	//0.0 ~ 1.0
 		if (speedRatio > 1.0f)
 			speedRatio = 1.0f;
