@@ -208,11 +208,17 @@ static class Day
 		return held;
 	}
 
-	// Boots, presses Start, taps the sleep-walker awake and waits for free play.
+	// Boots and starts the day.
 	public static void play()
 	{
 		Game.boot();
-		Game.run( 5f );
+		start( 5f );
+	}
+
+	// After the given seconds on the title: presses Start, taps the sleep-walker awake and waits for free play.
+	public static void start( float title )
+	{
+		Game.run( title );
 		Game.press( "Start_button" );
 		Assert.True( until( () => player != null && chara.clip == "Sleep_Walk", 60f ) );
 		Game.run( 2.5f );

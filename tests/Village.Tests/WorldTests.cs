@@ -195,11 +195,12 @@ public class WorldTests : TestBase
 		Assert.True( home.effect.activeSelf );
 	}
 
-	// After the intro the air balloon drifts at its speed.
+	// After the intro the air balloon drifts at its speed, also when it went round once on the title.
 	[Fact]
 	public void TheAirBalloonDriftsAtItsSpeedAfterTheIntro()
 	{
-		play();
+		Game.boot();
+		start( 60f );
 		Transform balloon = GameObject.Find( "Airballoon" ).transform;
 		float x = balloon.localPosition.x;
 		Game.run( 1f );

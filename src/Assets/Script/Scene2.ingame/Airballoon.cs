@@ -55,6 +55,10 @@ public class Airballoon : Tappable {
         }
         
         StopAllCoroutines();
+        TEvent<BellezaEvent>.remove(BellezaEvent.SCENE_LOAD_COMPLETE, initialize);
+        TEvent<GameEvent>.remove(GameEvent.START_GAME, startGame);
+        TEvent<GameEvent>.remove(GameEvent.START_GAME_END, startGameEnd);
+        TEvent<StartEvent>.remove(StartEvent.START_GAME_ALL_ANIMATION_END, startGameMoveEnd);
     }
 
     void Start() {
@@ -124,7 +128,7 @@ public class Airballoon : Tappable {
         _collider.enabled = true;
         transform.localPosition = _pos;
         _rotate.play();
-        StartCoroutine(coroutineMove());
+        StartCoroutine("coroutineMove");
         StartCoroutine(coroutinePlayIdle());
     }
     
