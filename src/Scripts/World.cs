@@ -68,6 +68,7 @@ public class World: MonoBehaviour
 		TEvent<StartEvent>.remove(StartEvent.END_GAME_ALL_ANIMATION, endGameAllAnimation);
 		TEvent<VehicleEvent, bool>.remove(VehicleEvent.BALLOON_START, startBalloon);
 		TEvent<VehicleEvent>.remove (VehicleEvent.BALLOON_END, endBalloon);
+		TEvent<GameEvent, float>.remove(GameEvent.MOVE_TO, moveToHandler);
 	}
 
 	void Awake()
@@ -85,6 +86,7 @@ public class World: MonoBehaviour
 		StopCoroutine("coroutineStartGameMove");
 		StopCoroutine("coroutineEndGameMove");
 		StopCoroutine("update");
+		TEvent<GameEvent, float>.remove(GameEvent.MOVE_TO, moveToHandler);
 		_isLeft = false;
 		_angle = Vector3.zero;
 		_leftMax = 0;

@@ -170,6 +170,13 @@ public class DayTests : TestBase
 		Assert.False( ui.Find( "Game UI" ).gameObject.activeSelf );
 		Assert.Null( Day.player );
 		Assert.True( GameObject.Find( "village_title_bgm" ).GetComponent<AudioSource>().isPlaying );
+
+		// A second day from the title: a tapped spot starts one walk.
+		Day.start( 5f );
+		int walks = 0;
+		TEvent<GameEvent, bool>.add( GameEvent.MOVE_TO_START, left => walks++ );
+		Game.tap( 300, 400 );
+		Assert.Equal( 1, walks );
 	}
 }
 
