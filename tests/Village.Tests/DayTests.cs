@@ -80,6 +80,17 @@ public class DayTests : TestBase
 		Assert.True( Day.until( () => Scene2_InGameManager.enableTouch, 30f ) );
 		Game.run( 3f );
 		Assert.False( dayEnded );
+
+		// The character's effects: one without delay plays at once; a new play drops the effects
+		// the last one had still to play.
+		BoneAnimationPlayer animation = Single<BoneAnimationManager>.of.get( "Charactor" );
+		BoneAnimation effect = Day.player.transform.Find( "Effect" ).GetComponent<BoneAnimation>();
+		List<BoneAnimationProperty> none = new List<BoneAnimationProperty>();
+		animation.play( none, new List<BoneEffectProperty> { new BoneEffectProperty( 1, 1, "Shinee" ), new BoneEffectProperty( 1, 1, "Shinee" ) } );
+		animation.play( none, new List<BoneEffectProperty> { new BoneEffectProperty( 0, 5, "Shinee" ) } );
+		Assert.Equal( "Shinee", effect.clip );
+		Game.run( 3f );
+		Assert.Equal( "Shinee", effect.clip );
 	}
 
 	[Fact]

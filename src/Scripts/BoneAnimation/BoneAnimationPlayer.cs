@@ -123,12 +123,12 @@ public class BoneAnimationPlayer : MonoBehaviour
 			if ( effect.delay != 0 )
 			{
 				yield return new WaitForSeconds( effect.delay );
-				_boneEffect.transform.localPosition = effect.position;
-				_boneEffect.transform.localScale = effect.scale;
-				_boneEffect.Play( effect.name );
-				yield return new WaitForSeconds( effect.duration );
-				_boneEffect.Play( "Idle" );
 			}
+			_boneEffect.transform.localPosition = effect.position;
+			_boneEffect.transform.localScale = effect.scale;
+			_boneEffect.Play( effect.name );
+			yield return new WaitForSeconds( effect.duration );
+			_boneEffect.Play( "Idle" );
 		}
 		_effectList = null;
 	}
@@ -147,6 +147,7 @@ public class BoneAnimationPlayer : MonoBehaviour
 		}
 
 		StopCoroutine( "coroutineFacial" );
+		StopCoroutine( "coroutineEffect" );
 		
 		_facialList = new List<BoneFacialProperty>();
 		int length = aniList.Count;
