@@ -48,6 +48,7 @@ public class WorldBackground: MonoBehaviour
 		TEvent<StartEvent>.remove(StartEvent.START_GAME_ANIMATION_END, startGameMoveHandler);
 		TEvent<StartEvent>.remove(StartEvent.START_GAME_ALL_ANIMATION_END, startGameAllAnimationEnd);
 		TEvent<StartEvent>.remove(StartEvent.END_GAME_ALL_ANIMATION, endGameAllAnimation);
+		TEvent<StartEvent>.remove(StartEvent.START_GAME_FOCUSED_HOME, startGameFocusedHome);
 	}
 
 	void Awake()

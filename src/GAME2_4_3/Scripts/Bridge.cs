@@ -10,7 +10,7 @@ public class Bridge : MonoBehaviour
     
     List<TweenController> _dropList;
     
-    List<IAni> _fishList;
+    List<IAni> _fishList = new List<IAni>();
 
     public GameObject water;
     public List<GameObject> bubbleList;
@@ -51,6 +51,7 @@ public class Bridge : MonoBehaviour
     
     public virtual void Destroy()
     {
+        TEvent<GameEvent>.remove(GameEvent.READY, Initialize);
         foreach (IAni tween in _fishList)
         {
             tween.stop();

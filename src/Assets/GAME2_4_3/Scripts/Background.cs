@@ -28,6 +28,7 @@ public class Background : MonoBehaviour
     TEvent<GameEvent>.remove(GameEvent.START_GAME_END, startGameEnd);
     TEvent<BackgroundEvent>.remove(BackgroundEvent.NEXT, next);
     TEvent<GameEvent>.remove(GameEvent.RESTART, initializeStartGame);
+    TEvent<StartEvent>.remove(StartEvent.START_GAME_FOCUSED_HOME, startGameFocusedHome);
   }
 
   #endregion

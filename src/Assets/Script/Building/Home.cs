@@ -33,6 +33,12 @@ public class Home : Building
   changeSign();
  }
 
+ public override void Destroy()
+ {
+  TEvent<CharactorEvent>.remove(CharactorEvent.RESETTED, changeSign);
+  base.Destroy();
+ }
+
  void OnEnable()
  {
   startAnimation();

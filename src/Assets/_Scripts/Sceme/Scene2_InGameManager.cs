@@ -252,6 +252,11 @@ public class Scene2_InGameManager : SceneBase
 
 		TEvent<GameEvent>.remove(GameEvent.MOVE_TO_END, moveToEndHandler);
 		TEvent<GameEvent>.remove(GameEvent.INTRO_SKIP, skipIntro);
+		TEvent<ScreenShotEvent>.remove(ScreenShotEvent.HideEnd, screenShotEnd);
+		TEvent<GameEvent>.remove(GameEvent.START_MAIN_PREINIT, startMainPreinit);
+		TEvent<VehicleEvent>.remove(VehicleEvent.BALLOON_END, endBalloon);
+		TEvent<VehicleEvent>.remove(VehicleEvent.BALLOON_LANDING_COMPLETE, balloonLandingComplete);
+		TEvent<BellezaNativeEvent, string>.remove(BellezaNativeEvent.IAP_CHANGED, iapCheck);
 	}
 
 	void startMainPreinit()

@@ -134,6 +134,7 @@ public class Building : Tappable {
 		TEvent<VehicleEvent>.remove(VehicleEvent.FERRIS_START, startFerris);
 		TEvent<VehicleEvent>.remove(VehicleEvent.FERRIS_END, endFerris);
 		TEvent<CharactorEvent>.remove(CharactorEvent.STORE_ANIMATION_END, charactorStoreAnimationEnd);
+		TEvent<CharactorEvent>.remove(CharactorEvent.RESETTED, resetCharactor);
 	}
 	
 	void Awake() {

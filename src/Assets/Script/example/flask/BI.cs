@@ -65,6 +65,7 @@ public class BI : MonoBehaviour {
 	}
 	
 	public virtual void Destroy() {
+		TEvent<BellezaEvent>.remove(BellezaEvent.SCENE_LOAD_COMPLETE, startAni);
 		_tween = null;
 		_tweenEnd = null;
 	}
