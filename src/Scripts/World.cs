@@ -205,6 +205,7 @@ public class World: MonoBehaviour
 				transform.localEulerAngles = _angle;
 				StopCoroutine("coroutineEndGameMove");
 				TEvent<StartEvent>.execute(StartEvent.END_GAME_MOVE_TO_END);
+				break;
 			}
 			transform.localEulerAngles = rotation;
 			

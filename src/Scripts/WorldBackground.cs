@@ -179,7 +179,7 @@ public class WorldBackground: MonoBehaviour
 	{
 		BuildInfo info;
 		int count = 0;
-		int countLimit = useTargetCount ? Random.Range(2, 3) : 1;
+		int countLimit = useTargetCount ? Random.Range(2, 4) : 1;
 		int index = 0;
 		
 		int listSize = backgroundList.Count;
@@ -219,7 +219,7 @@ public class WorldBackground: MonoBehaviour
 			{
 				weight = additionDegree;
 				count = 0;
-				countLimit =  Random.Range(2, 3);
+				countLimit =  Random.Range(2, 4);
 				
 				degree += rotationY + weight;
 			}

@@ -9,7 +9,7 @@ public class HomeSmoke : MonoBehaviour, ISmoke
 
  public virtual void Initialize()
  {
-  transform.localEulerAngles = Vector3.one;
+  transform.localEulerAngles = Vector3.zero;
   _smoke = GetComponent<Smoke>();
  }
 

@@ -160,7 +160,7 @@ public class Enviroment : MonoBehaviour {
 		var planetPosOffset = 340f;
 		
         List<Vector3> tempList = getPlanetZoomPos(false);
-		float planetY = zoom/GAME_ZOOM_MAX*planetPosOffset;
+		float planetY = (zoom-1)/(GAME_ZOOM_MAX-1)*planetPosOffset;
 		
         if (time == 0)  {
 			sun.transform.localPosition = tempList[0];

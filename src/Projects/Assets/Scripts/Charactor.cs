@@ -131,6 +131,7 @@ public class Charactor : NPC
         if(_currentHair != 0 && _currentHair != _defaultHair) { changeHair(_defaultHair); }
         if(_currentHat != 0 && _currentHat != _defaultHat) { changeHat(_defaultHat); }
         if(_currentCloth != 1) { changeCloth(1,true); }
+        if(_currentShoes != 1) { changeShoes(1,true); }
         if(_currentGlasses != 0 && _currentGlasses != _defaultGlasses) { changeGlasses(_defaultGlasses); }
 
         // 이동수단 초기화

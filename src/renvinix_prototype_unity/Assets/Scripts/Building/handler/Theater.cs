@@ -116,7 +116,7 @@ public class Theater : Building
     void setLightDefaultPos(  )
     {
         _lightList[0].transform.localPosition = new Vector3( 208, 895, 0 );
-        _lightList[1].transform.localScale = Vector3.one;
+        _lightList[0].transform.localScale = Vector3.one;
         _lightList[1].transform.localPosition = new Vector3( 1, 398, 0 );
         _lightList[1].transform.localEulerAngles = Vector3.zero;
         _lightList[1].transform.localScale = Vector3.one;
