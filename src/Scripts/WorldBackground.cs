@@ -48,6 +48,7 @@ public class WorldBackground: MonoBehaviour
 		TEvent<StartEvent>.remove(StartEvent.START_GAME_ANIMATION_END, startGameMoveHandler);
 		TEvent<StartEvent>.remove(StartEvent.START_GAME_ALL_ANIMATION_END, startGameAllAnimationEnd);
 		TEvent<StartEvent>.remove(StartEvent.END_GAME_ALL_ANIMATION, endGameAllAnimation);
+		TEvent<StartEvent>.remove(StartEvent.START_GAME_FOCUSED_HOME, startGameFocusedHome);
 	}
 
 	void Awake()
@@ -178,7 +179,7 @@ public class WorldBackground: MonoBehaviour
 	{
 		BuildInfo info;
 		int count = 0;
-		int countLimit = useTargetCount ? Random.Range(2, 3) : 1;
+		int countLimit = useTargetCount ? Random.Range(2, 4) : 1;
 		int index = 0;
 		
 		int listSize = backgroundList.Count;
@@ -218,7 +219,7 @@ public class WorldBackground: MonoBehaviour
 			{
 				weight = additionDegree;
 				count = 0;
-				countLimit =  Random.Range(2, 3);
+				countLimit =  Random.Range(2, 4);
 				
 				degree += rotationY + weight;
 			}

@@ -80,6 +80,17 @@ public class DayTests : TestBase
 		Assert.True( Day.until( () => Scene2_InGameManager.enableTouch, 30f ) );
 		Game.run( 3f );
 		Assert.False( dayEnded );
+
+		// The character's effects: one without delay plays at once; a new play drops the effects
+		// the last one had still to play.
+		BoneAnimationPlayer animation = Single<BoneAnimationManager>.of.get( "Charactor" );
+		BoneAnimation effect = Day.player.transform.Find( "Effect" ).GetComponent<BoneAnimation>();
+		List<BoneAnimationProperty> none = new List<BoneAnimationProperty>();
+		animation.play( none, new List<BoneEffectProperty> { new BoneEffectProperty( 1, 1, "Shinee" ), new BoneEffectProperty( 1, 1, "Shinee" ) } );
+		animation.play( none, new List<BoneEffectProperty> { new BoneEffectProperty( 0, 5, "Shinee" ) } );
+		Assert.Equal( "Shinee", effect.clip );
+		Game.run( 3f );
+		Assert.Equal( "Shinee", effect.clip );
 	}
 
 	[Fact]
@@ -170,6 +181,13 @@ public class DayTests : TestBase
 		Assert.False( ui.Find( "Game UI" ).gameObject.activeSelf );
 		Assert.Null( Day.player );
 		Assert.True( GameObject.Find( "village_title_bgm" ).GetComponent<AudioSource>().isPlaying );
+
+		// A second day from the title: a tapped spot starts one walk.
+		Day.start( 5f );
+		int walks = 0;
+		TEvent<GameEvent, bool>.add( GameEvent.MOVE_TO_START, left => walks++ );
+		Game.tap( 300, 400 );
+		Assert.Equal( 1, walks );
 	}
 }
 
@@ -208,11 +226,17 @@ static class Day
 		return held;
 	}
 
-	// Boots, presses Start, taps the sleep-walker awake and waits for free play.
+	// Boots and starts the day.
 	public static void play()
 	{
 		Game.boot();
-		Game.run( 5f );
+		start( 5f );
+	}
+
+	// After the given seconds on the title: presses Start, taps the sleep-walker awake and waits for free play.
+	public static void start( float title )
+	{
+		Game.run( title );
 		Game.press( "Start_button" );
 		Assert.True( until( () => player != null && chara.clip == "Sleep_Walk", 60f ) );
 		Game.run( 2.5f );

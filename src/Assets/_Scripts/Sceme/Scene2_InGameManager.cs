@@ -252,6 +252,11 @@ public class Scene2_InGameManager : SceneBase
 
 		TEvent<GameEvent>.remove(GameEvent.MOVE_TO_END, moveToEndHandler);
 		TEvent<GameEvent>.remove(GameEvent.INTRO_SKIP, skipIntro);
+		TEvent<ScreenShotEvent>.remove(ScreenShotEvent.HideEnd, screenShotEnd);
+		TEvent<GameEvent>.remove(GameEvent.START_MAIN_PREINIT, startMainPreinit);
+		TEvent<VehicleEvent>.remove(VehicleEvent.BALLOON_END, endBalloon);
+		TEvent<VehicleEvent>.remove(VehicleEvent.BALLOON_LANDING_COMPLETE, balloonLandingComplete);
+		TEvent<BellezaNativeEvent, string>.remove(BellezaNativeEvent.IAP_CHANGED, iapCheck);
 	}
 
 	void startMainPreinit()
@@ -913,6 +918,7 @@ public class Scene2_InGameManager : SceneBase
 		bool returnToHome = false;
 		bool normalProcess = true;
 		float degree = 0.0f;
+		bool tapDown = _tapDownActivate;
 		_tapDownActivate = false;
 
 		TouchEvent.removeMove(touchMoveHandler, 0);
@@ -924,7 +930,7 @@ public class Scene2_InGameManager : SceneBase
 		}
 		if (Vehicle.currentVehicle == "none" || Vehicle.currentVehicle == "car")
 		{
-			if (_tapDownActivate == false)
+			if (tapDown == false)
 			{
 				GameObject target = (data != null) ? data.getTarget(0) : null;
 
