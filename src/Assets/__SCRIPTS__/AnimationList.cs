@@ -12,7 +12,6 @@ public class AnimationList
                 case "car":
                     return "Car_Stand";
                 case "balloon":
-                    Alarm<ScreenShotEvent>.start(TEvent<ScreenShotEvent>.execute, ScreenShotEvent.Capture, 5, true);
                     return "Vehicle_Stand";
                 case "ferris":
                     return "Vehicle_Stand";

@@ -132,6 +132,7 @@ public class Vehicle : MonoBehaviour
 		tw.play();
 
 		TEvent<ActionEvent, ActionType>.execute (ActionEvent.FIRED, ActionType.IDLE_NO_BLEND);
+		Alarm<ScreenShotEvent>.start(TEvent<ScreenShotEvent>.execute, ScreenShotEvent.Capture, 5, true);
 		_alarmEnd = Alarm<VehicleEvent>.start (TEvent<VehicleEvent>.execute, VehicleEvent.BALLOON_END, VehicleConstants.balloonPlayTime, false);
 	}
 
