@@ -27,13 +27,14 @@ public class Mountain : Building
 		}
 	}
 
-	public virtual void Initialize()
+	public override void Initialize()
 	{
-
+		base.Initialize();
 	}
-	public virtual void Destroy()
+	public override void Destroy()
 	{
 		_buildInfo = null;
+		base.Destroy();
 	}
 
 	void Awake()

@@ -121,7 +121,7 @@ public class Building : Tappable {
 		end();
 		_destroyed = true;
 		door = null;
-		buildInfo = null;
+		_buildInfo = null;
 		initializeAlarm();
 		if(_tweenIdle != null) {
 			_tweenIdle.stop();

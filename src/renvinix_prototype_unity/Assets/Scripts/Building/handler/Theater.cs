@@ -81,10 +81,11 @@ public class Theater : Building
         Alarm.start( changeSign, 2, true );
     }
 
-    public virtual void Destroy(  )
+    public override void Destroy(  )
     {       
         TEvent<GameEvent>.remove( GameEvent.START_MAIN, startMain );
         TEvent< CharactorEvent >.remove( CharactorEvent.RESETTED, changeSign );
+        base.Destroy();
     }
 
 #endregion
