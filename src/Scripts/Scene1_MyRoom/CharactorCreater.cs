@@ -73,15 +73,15 @@ public class CharactorCreater : Single<CharactorCreater>
 				"rabbit",
 				new Dictionary<string,Color>()
 				{
-					{"Body",new Color(254,179,288,255f)/255},
-					{"Arm R",new Color(254,179,288,255f)/255},
-					{"Arm L",new Color(254,179,288,255f)/255},
-					{"Hand R",new Color(254,179,288,255f)/255},
-					{"Hand L",new Color(254,179,288,255f)/255},
-					{"Leg L",new Color(254,179,288,255f)/255},
-					{"Leg R",new Color(254,179,288,255f)/255},
-					{"Foot L",new Color(254,179,288,255f)/255},
-					{"Foot R",new Color(254,179,288,255f)/255}
+					{"Body",new Color(254,179,255,255f)/255},
+					{"Arm R",new Color(254,179,255,255f)/255},
+					{"Arm L",new Color(254,179,255,255f)/255},
+					{"Hand R",new Color(254,179,255,255f)/255},
+					{"Hand L",new Color(254,179,255,255f)/255},
+					{"Leg L",new Color(254,179,255,255f)/255},
+					{"Leg R",new Color(254,179,255,255f)/255},
+					{"Foot L",new Color(254,179,255,255f)/255},
+					{"Foot R",new Color(254,179,255,255f)/255}
 				}
 			}
 		};
