@@ -107,7 +107,7 @@ public class SceneBase : MonoBehaviour
 		TEvent<BellezaEvent>.execute( BellezaEvent.SCENE_LOAD_COMPLETE );
 	}
 
-	protected IAni ei;
+	protected IAni zoomTween;
 	void zoomUpdater( Dictionary<string, float> dic )
 	{
 		cameraGame.orthographicSize = dic["cameraSize"];
@@ -131,10 +131,10 @@ public class SceneBase : MonoBehaviour
 	
 	protected void initializeZoom()
 	{
-		if ( ei != null )
+		if ( zoomTween != null )
 		{
-			ei.stop();
-			ei = null;
+			zoomTween.stop();
+			zoomTween = null;
 		}
 	}
 	public void zoom( float cameraSize, float time )
@@ -156,7 +156,7 @@ public class SceneBase : MonoBehaviour
 		Dictionary<string, float> to = new Dictionary<string, float>();
 		to.Add( "cameraSize", cameraSize );
 
-		ei = XTween.tween( to, new Dictionary<string, float>(){{"cameraSize", cameraGame.orthographicSize}}, zoomUpdater, time, easing );
+		zoomTween = XTween.tween( to, new Dictionary<string, float>(){{"cameraSize", cameraGame.orthographicSize}}, zoomUpdater, time, easing );
 
 		// position
 		if ( goCameraGame.transform.localPosition != position )
@@ -178,12 +178,12 @@ public class SceneBase : MonoBehaviour
 				dicTD.Add( TD.z, position.z );
 			}
 
-			IAni ja = XTween.to( goCameraGame, dicTD, time, easing, false );
+			IAni positionTween = XTween.to( goCameraGame, dicTD, time, easing, false );
 
-			ei = XTween.parallelTweens( new List<IAni>(){ ei, ja } );
+			zoomTween = XTween.parallelTweens( new List<IAni>(){ zoomTween, positionTween } );
 		}
 
-		ei.play();
+		zoomTween.play();
 	}
 	
 	public GameObject goCameraGame;
