@@ -326,7 +326,7 @@ public class AniManager{
 		}
 	}
 	
-	private void finish(string tweenTargetName, string sceneName){
-		TEvent<BellezaAniEvent, string, string>.execute(BellezaAniEvent.COMPLETE, tweenTargetName, sceneName);
+	private void finish(string tweenTargetName, string conditionName){
+		TEvent<BellezaAniEvent, string, string>.execute(BellezaAniEvent.COMPLETE, tweenTargetName, conditionName);
 	}
 }
