@@ -93,19 +93,19 @@ public class CustomLoadManager : SingleObject<CustomLoadManager>
 	public void regist( string sceneName, ICustomLoader loader )
 	{
 		_ready			= false;
-		List<ICustomLoader> pathList;
+		List<ICustomLoader> loaderList;
 		if( _dic.ContainsKey( sceneName ) )
 		{
-			pathList	= _dic[ sceneName ];
+			loaderList	= _dic[ sceneName ];
 		}
 		else
 		{
-			pathList	= new List<ICustomLoader>();
+			loaderList	= new List<ICustomLoader>();
 		}
 		
-		pathList.Add( loader );
+		loaderList.Add( loader );
 		
-		_dic[ sceneName ]	= pathList;
+		_dic[ sceneName ]	= loaderList;
 	}
 
 	public void regist( string sceneName, List<ICustomLoader> loaderList )
