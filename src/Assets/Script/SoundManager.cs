@@ -115,13 +115,13 @@ public class SoundManager : MonoBehaviour {
 	//////////////////////////////////////////////////////////////////////////////////////
 	
 	public void playEffect(string name) {
-		SoundData source = _audioDic[name];
-		source.play();
+		SoundData data = _audioDic[name];
+		data.play();
 	}
 	
 	public void stopEffect(string name) {
-		SoundData source = _audioDic[name];
-		source.source.Stop();
+		SoundData data = _audioDic[name];
+		data.source.Stop();
 	}
 	
 	public void playBGM(string name, float fadeTime = 0) {
