@@ -162,7 +162,7 @@ public class LocaleManager
 			if( id == "Language_Font" )
 			{
 				TEvent<BellezaAssetEvent, string>.remove(  BellezaAssetEvent.COMPLETE, initializeAppComplete );
-				_font						= (GameObject)AssetManager.of.getInstance( fontUrl, true );
+				_font						= AssetManager.of.getInstance( fontUrl, true );
 			}
 			_initialized						= true;
 			TEvent<BellezaEvent>.execute( BellezaEvent.LOCALIZE_INIT );
@@ -182,7 +182,7 @@ public class LocaleManager
 				{
 					string data					= _pathDic[ path ];
 					LocaleImageData locale		= imageDic[ data ];
-					locale.imageGameObject		= (GameObject)AssetManager.of.getInstance( path, true );
+					locale.imageGameObject		= AssetManager.of.getInstance( path, true );
 				}
 			}
 			
