@@ -104,8 +104,7 @@ public class ControlLocale : MonoBehaviour
 			}
 			else
 			{
-				string temp = LocaleManager.dictionary[id];
-				label.text = temp.Replace("\n", string.Empty);
+				label.text = LocaleManager.dictionary[id].Replace("\n", string.Empty);
 			}
 		}
 		else

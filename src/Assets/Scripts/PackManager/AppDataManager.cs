@@ -22,8 +22,7 @@ public class AppDataManager {
 
 	public TextAsset json{
 		get{
-			TextAsset ta = Resources.Load<TextAsset>(SceneBase.examplePath +"Json/AppDescription");
-			return ta;
+			return Resources.Load<TextAsset>(SceneBase.examplePath +"Json/AppDescription");
 		}
 	}
 

@@ -53,8 +53,7 @@ public class LocaleManager
 			
 			if( textAsset != null )
 			{
-				XDocument xdoc		= XDocument.Parse( textAsset.text );
-				return xdoc;
+				return XDocument.Parse( textAsset.text );
 			}
 			return null;
 		}
