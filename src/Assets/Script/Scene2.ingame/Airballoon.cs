@@ -21,7 +21,7 @@ public class Airballoon : Tappable {
 		targetY = 0.7f;
 		var tween2 = XTween.to(body, new Dictionary<TD, float>(){{TD.scaleY, targetY}}, 1.2f, Elastic.easeOutWith(1.4f, 0.2f));
 
-        eg = XTween.serialTweens(new List<IAni>(){tween1, tween2});
+        _tweenScale = XTween.serialTweens(new List<IAni>(){tween1, tween2});
 
         TEvent<BellezaEvent>.remove(BellezaEvent.SCENE_LOAD_COMPLETE, initialize);
         

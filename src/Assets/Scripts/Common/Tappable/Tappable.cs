@@ -13,7 +13,7 @@ public class Tappable : MonoBehaviour {
 	protected Transform _body;
 
 	// The squash played by aniScale; a subclass may set its own.
-	protected IAni eg;
+	protected IAni _tweenScale;
 
 	public virtual void Initialize() {
 		if (_body == null) {
@@ -25,9 +25,9 @@ public class Tappable : MonoBehaviour {
 	}
 
 	public virtual void Destroy() {
-		if (eg != null) {
-			eg.stop();
-			eg = null;
+		if (_tweenScale != null) {
+			_tweenScale.stop();
+			_tweenScale = null;
 		}
 	}
 
@@ -49,14 +49,14 @@ public class Tappable : MonoBehaviour {
 
 	// Stretches the body up, then lets it spring back to its height.
 	protected void aniScale() {
-		if (eg == null) {
+		if (_tweenScale == null) {
 			GameObject body = _body.gameObject;
 			float y = _body.localScale.y;
 			var stretch = XTween.to(body, new Dictionary<TD, float>(){{TD.scaleY, y * 1.1f}}, 0.15f, Quint.easeOut);
 			var back = XTween.to(body, new Dictionary<TD, float>(){{TD.scaleY, y}}, 1.2f, Elastic.easeOutWith(1.4f, 0.2f));
-			eg = XTween.serialTweens(new List<IAni>(){stretch, back});
+			_tweenScale = XTween.serialTweens(new List<IAni>(){stretch, back});
 		}
-		eg.stop();
-		eg.play();
+		_tweenScale.stop();
+		_tweenScale.play();
 	}
 }
