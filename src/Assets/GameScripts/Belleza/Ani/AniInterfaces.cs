@@ -27,7 +27,7 @@ public interface IStateListener
 
 public interface IEasing
 {
-	float calculate(float arg0, float arg1, float arg2, float arg3);
+	float calculate(float t, float b, float c, float d);
 }
 
 public interface IAni
