@@ -220,7 +220,7 @@ public class Enviroment : MonoBehaviour {
         }
         
         if (time < _sunMoonPosList.Count) {
-            float delay = Scene2_InGameManager.dayChangeDuration;
+            float duration = Scene2_InGameManager.dayChangeDuration;
             List<Vector3> tempList1 = getPlanetZoomPos(false);
             initializeTween();
             Vector3 tempSun1 = tempList1[0];
@@ -228,11 +228,11 @@ public class Enviroment : MonoBehaviour {
 			
             List<IAni> tweens = new List<IAni>();
             if (!sun.transform.localPosition.Equals(tempSun1)) {
-                _tweenSun = XTween.to(sun, new Dictionary<TD, float>(){{TD.x, tempSun1.x},{TD.y, tempSun1.y}}, delay);
+                _tweenSun = XTween.to(sun, new Dictionary<TD, float>(){{TD.x, tempSun1.x},{TD.y, tempSun1.y}}, duration);
                 tweens.Add(_tweenSun);
             }
             if (!moon.transform.localPosition.Equals(tempMoon1)) {
-                _tweenMoon = XTween.to(moon, new Dictionary<TD, float>(){{TD.x, tempMoon1.x},{TD.y, tempMoon1.y}}, delay);
+                _tweenMoon = XTween.to(moon, new Dictionary<TD, float>(){{TD.x, tempMoon1.x},{TD.y, tempMoon1.y}}, duration);
                 tweens.Add(_tweenMoon);
             }
             _tween = XTween.parallelTweens(tweens);

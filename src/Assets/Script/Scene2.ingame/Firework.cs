@@ -26,11 +26,11 @@ public class Firework : MonoBehaviour {
     }
     
     public void startFirework() {
-        float delay1 = Random.Range(0.5f, 1f);
-        float delay2 = Random.Range(2.5f, 3f);
+        float showTime = Random.Range(0.5f, 1f);
+        float fadeTime = Random.Range(2.5f, 3f);
         
-        var tween1 = XTween.to(gameObject, new Dictionary<TD, float>(){{TD.scaleX, targetScale},{TD.scaleY, targetScale},{TD.alpha, 1f}}, delay1, Sine.easeOut);
-        var tween2 = XTween.to(gameObject, new Dictionary<TD, float>(){{TD.alpha, 0}}, delay2, Sine.easeIn);
+        var tween1 = XTween.to(gameObject, new Dictionary<TD, float>(){{TD.scaleX, targetScale},{TD.scaleY, targetScale},{TD.alpha, 1f}}, showTime, Sine.easeOut);
+        var tween2 = XTween.to(gameObject, new Dictionary<TD, float>(){{TD.alpha, 0}}, fadeTime, Sine.easeIn);
 
         _tween = XTween.serialTweens(new List<IAni>(){tween1, tween2});
         _tween.onComplete = new StateListener(fireworkEndHandler);

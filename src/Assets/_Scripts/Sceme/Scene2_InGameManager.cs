@@ -761,7 +761,7 @@ public class Scene2_InGameManager : SceneBase
 		{
 			TEvent<UIEvent>.execute(UIEvent.LEAVE_STORE);
 
-			bool target = data.x < _half;
+			bool touchLeft = data.x < _half;
 			bool moveEnable = true;
 
 			_tapBeginCheck = true;
@@ -856,7 +856,7 @@ public class Scene2_InGameManager : SceneBase
 
 				if (onTap)
 				{
-					Vehicle.instance.moveToBalloonTapBegin(target);
+					Vehicle.instance.moveToBalloonTapBegin(touchLeft);
 				}
 			}
 			else if (Vehicle.currentVehicle == "balloons")
@@ -874,7 +874,7 @@ public class Scene2_InGameManager : SceneBase
 
 			if (moveEnable)
 			{
-				isLeft = target;
+				isLeft = touchLeft;
 			}
 
 			TouchEvent.addEnd(touchEndHandler, 0);
