@@ -12,7 +12,7 @@ public class Flower : Building
   var t1 = AniManager.of.targetApplyOther(s1, colorName, aniIdle);
   var t2 = AniManager.of.targetApplyOther(s2, colorName, aniIdle);
   var t3 = AniManager.of.targetApplyOther(s3, colorName, aniIdle);
-  var t4 = AniManager.of.targetApply(transform.FindChild("Body").FindChild("Flower_container").FindChild("flower_flower1").gameObject as GameObject, aniIdle);
+  var t4 = AniManager.of.targetApply(transform.FindChild("Body").FindChild("Flower_container").FindChild("flower_flower1").gameObject, aniIdle);
   _tweenIdle = XTween.parallelTweens(new List<IAni>() { t1, t2, t3, t4 });
  }
 }
