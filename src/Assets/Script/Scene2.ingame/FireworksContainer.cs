@@ -68,7 +68,6 @@ public class FireworksContainer : MonoBehaviour {
             float scale = Random.Range(0.7f, 1f)*Scene2_InGameManager.currentZoom;
             
             Rect rect = Scene2_InGameManager.currentZoom == 1.8062828f ? _rectMax : _rectMin;
-            var percent = ((Scene2_InGameManager.currentZoom-1)/0.8062828f);
             var posX = Random.Range(rect.x, rect.xMax);
             var posY = Random.Range(rect.y, -rect.yMax);
             

@@ -51,8 +51,7 @@ public class BI : MonoBehaviour {
 		si_I = XTween.delay(si_I, 0.27f);
 		aniList.Add(si_I);
 		
-		IAni pa1 = XTween.parallelTweens(aniList);
-		_tween = pa1;
+		_tween = XTween.parallelTweens(aniList);
 		
 		// add end flask
 		GameObject pObj = letters.FindChild("flask").gameObject;
