@@ -7,8 +7,8 @@ public class Scene2_InGameManager : SceneBase
 	public static int dayStateLength = 7;
 	public static int charLength = 4;
 	public static float currentZoom = 1.0f;
-	public static float dayChangeDuration = 5.0f;
-	public static float airballoonSpeed = -30.0f;
+	public static float dayChangeDuration = Constants.dayChangeDurationDefault;
+	public static float airballoonSpeed = Constants.airballoonSpeedDefault;
 	public static bool enableTouch = true;
 	public static float initializeDelayTime = 2.0f;
 
@@ -18,7 +18,7 @@ public class Scene2_InGameManager : SceneBase
 	public static bool isPurchased = false;
 	public static bool isSNSset = false;
 
-	private float sceneStartDelay = 1.0f;
+	private float sceneStartDelay = Constants.startDelay;
 
 	public static int dayState;
 	public static int charIndex;
@@ -98,7 +98,7 @@ public class Scene2_InGameManager : SceneBase
 	public static void resetMoveDist()
 	{
 		movedDist = 0.0f;
-		eventDispatchDist = Random.Range(180.0f, 250.0f);
+		eventDispatchDist = Random.Range(Constants.eventDistMin, Constants.eventDistMax);
 		((Scene2_InGameManager)SceneBase.self).stopMove();
 	}
 
@@ -239,7 +239,7 @@ public class Scene2_InGameManager : SceneBase
 			retVal = posY;
 		}
 
-		this.zoom(zoom * 3.82f, time, new Vector3(0, retVal));
+		this.zoom(zoom * Constants.cameraDefaultSize, time, new Vector3(0, retVal));
 		
 		TEvent<GameEvent, float>.execute(GameEvent.ZOOM, time);
 	}
@@ -303,7 +303,7 @@ public class Scene2_InGameManager : SceneBase
 		StartCoroutine("rotateWorld");
 
 		TEvent<GameEvent>.execute(GameEvent.START_MAIN);
-		setZoom(1.8062828f, 0.0f, 0.0f);
+		setZoom(Constants.zoomMax, 0.0f, 0.0f);
 		nextDayState();
 
 		charactorEnable(false);
@@ -355,7 +355,7 @@ public class Scene2_InGameManager : SceneBase
 
 		StopCoroutine("updateDayState");
 
-		dayChangeDuration = 0.4f;
+		dayChangeDuration = Constants.dayChangeDurationFast;
 		TEvent<StartEvent, float>.add(StartEvent.START_GAME_TIME_SETTED, startGameTimeSetted);
 		TEvent<GameEvent>.execute(GameEvent.START_GAME);
 	}
@@ -379,7 +379,7 @@ public class Scene2_InGameManager : SceneBase
 		if (dayState == dayStateLength)
 		{
 			TEvent<BackgroundEvent>.remove(BackgroundEvent.NEXT, startGameCheckDayState);
-			dayChangeDuration = 5.0f;
+			dayChangeDuration = Constants.dayChangeDurationDefault;
 			StopCoroutine("updateDayState");
 			Alarm.start(startGameEndFastTime, 0.4f);
 		}
@@ -438,7 +438,7 @@ public class Scene2_InGameManager : SceneBase
 
 	void startGameMoveEndDelay()
 	{
-		setZoom(1.8062828f, 3.0f, 0.0f);
+		setZoom(Constants.zoomMax, 3.0f, 0.0f);
 	}
 
 	void startGameShowAround()
@@ -722,7 +722,7 @@ public class Scene2_InGameManager : SceneBase
 				
 					if (Vehicle.currentVehicle == "balloon" || Vehicle.currentVehicle == "balloons")
 					{
-						World.moveAmount = 6; // 풍선에서 길게 누를 경우 늘어나거나 되돌아 가는데 이때 이동 양을 증가 시킴
+						World.moveAmount = Constants.worldMoveAmountBalloonTapped; // 풍선에서 길게 누를 경우 늘어나거나 되돌아 가는데 이때 이동 양을 증가 시킴
 					}
 
 					TouchEvent.addMove(touchMoveHandler, 0);
@@ -822,7 +822,7 @@ public class Scene2_InGameManager : SceneBase
 					}
 				}
 
-				setZoom(1.2565446f, 1.0f, 0.0f);
+				setZoom(Constants.zoomMove, 1.0f, 0.0f);
 				TEvent<ActionEvent, ActionType>.execute(ActionEvent.FIRED, ActionType.RUN);
 			}
 			else if (Vehicle.currentVehicle == "balloon")
@@ -1017,11 +1017,11 @@ public class Scene2_InGameManager : SceneBase
 		else if (Vehicle.currentVehicle == "balloon")
 		{
 			Vehicle.instance.moveToBalloonTapEnd();
-			World.moveAmount = 3;
+			World.moveAmount = Constants.worldMoveAmountBalloonDefault;
 		}
 		else if (Vehicle.currentVehicle == "balloons")
 		{
-			World.moveAmount = 3;
+			World.moveAmount = Constants.worldMoveAmountBalloonDefault;
 		}
 	}
 
@@ -1102,7 +1102,7 @@ public class Scene2_InGameManager : SceneBase
 
 	void startBalloonAni()
 	{
-		setZoom(1.5183247f, 5.0f, 0.0f);
+		setZoom(Constants.zoomBalloon, 5.0f, 0.0f);
 		StartCoroutine("rotateWorld");
 	}
 
@@ -1113,7 +1113,7 @@ public class Scene2_InGameManager : SceneBase
 
 	void balloonLandingComplete()
 	{
-		World.moveAmount = 10;
+		World.moveAmount = Constants.worldMoveAmountWalk;
 		enableTouch = true;
 		setZoom(1.0f, 2.0f, 0.0f);
 	}
