@@ -74,11 +74,11 @@ public class Airballoon : Tappable {
     }
     
 	private void startGame() {
-		Scene2_InGameManager.airballoonSpeed = -50;
+		Scene2_InGameManager.airballoonSpeed = Constants.airballoonSpeedFast;
 	}
     
     private void startGameEnd() {
-		Scene2_InGameManager.airballoonSpeed = -30;
+		Scene2_InGameManager.airballoonSpeed = Constants.airballoonSpeedDefault;
 
         _pos.x = 2100;
         transform.localPosition = _pos;
@@ -109,7 +109,7 @@ public class Airballoon : Tappable {
     }
     
     private void delayStart() {
-		Scene2_InGameManager.airballoonSpeed = -30;
+		Scene2_InGameManager.airballoonSpeed = Constants.airballoonSpeedDefault;
 		transform.localScale = new Vector3(0.8f, 0.8f);
         if (windEffect.activeSelf) {
             EffectBase effect = windEffect.GetComponent<EffectBase>();
@@ -122,7 +122,7 @@ public class Airballoon : Tappable {
     }
         
     private IEnumerator coroutineWait() {
-        yield return new WaitForSeconds(10);
+        yield return new WaitForSeconds(Constants.airballoonDelay);
 		windEffect.SetActive(false);
         _pos.x = 2100;
         _collider.enabled = true;
@@ -142,7 +142,7 @@ public class Airballoon : Tappable {
         obj.transform.localEulerAngles = Vector3.zero;
         obj.transform.localScale = Vector3.one;
 		windEffect.SetActive(true);
-		Scene2_InGameManager.airballoonSpeed = -200;
+		Scene2_InGameManager.airballoonSpeed = Constants.airballoonSpeedFastest;
     }
 
     public override void tapEnd() {

@@ -156,7 +156,7 @@ public class Enviroment : MonoBehaviour {
     private void setZoom(float time, float zoom) {
         zoom = zoom == -1 ? Scene2_InGameManager.currentZoom : zoom;
 		
-		var GAME_ZOOM_MAX = 1.8062828f;
+		var GAME_ZOOM_MAX = Constants.zoomMax;
 		var planetPosOffset = 340f;
 		
         List<Vector3> tempList = getPlanetZoomPos(false);
@@ -176,7 +176,7 @@ public class Enviroment : MonoBehaviour {
     }
 	
 	private List<Vector3> getPlanetZoomPos(bool isInitPos) {
-        var GAME_ZOOM_MAX = 1.8062828f;
+        var GAME_ZOOM_MAX = Constants.zoomMax;
         var PLANET_WIDTH_INTERVAL = 320;
 		
         int time = Scene2_InGameManager.dayState;

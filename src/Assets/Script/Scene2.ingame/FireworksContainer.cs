@@ -67,7 +67,7 @@ public class FireworksContainer : MonoBehaviour {
             _nextCreateTime = Random.Range(0.5f, 1f);
             float scale = Random.Range(0.7f, 1f)*Scene2_InGameManager.currentZoom;
             
-            Rect rect = Scene2_InGameManager.currentZoom == 1.8062828f ? _rectMax : _rectMin;
+            Rect rect = Scene2_InGameManager.currentZoom == Constants.zoomMax ? _rectMax : _rectMin;
             var posX = Random.Range(rect.x, rect.xMax);
             var posY = Random.Range(rect.y, -rect.yMax);
             
