@@ -88,7 +88,7 @@ public class Ferris : Building
    _carList.Add(temp);
   }
 
-  _moveAmount = 10;
+  _moveAmount = Constants.ferrisNormalSpeed;
   StartCoroutine("rotate");
 
   TEvent<GameEvent>.add(GameEvent.START_MAIN, startMain);
@@ -195,14 +195,14 @@ public class Ferris : Building
   else {
    TouchEvent.addEnd(touchEnd, 0);
    _isLeft = !_isLeft;
-   _moveAmount = 200;
+   _moveAmount = Constants.ferrisFullSpeed;
   }
  }
 
  private void touchEnd(TouchData data)
  {
   TouchEvent.removeEnd(touchEnd, 0);
-  _moveAmount = 10;
+  _moveAmount = Constants.ferrisNormalSpeed;
  }
 
  private void changeCarDepth(int carIndex, int depth)
