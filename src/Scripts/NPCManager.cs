@@ -73,7 +73,7 @@ public class NPCManager : SingleObject<NPCManager>
 				butterflyCon.transform.localPosition = Vector3.zero;
 				butterflyCon.transform.localScale = Vector3.one;
 				
-				normalNPC = ResourcePool.of.getResource("Props/Butterfly") as GameObject;
+				normalNPC = ResourcePool.of.getResource("Props/Butterfly");
 				normalNPC.GetComponent<SkinnedMeshRenderer>().sortingOrder = 18;
 				normalNPC.transform.parent = butterflyCon.transform;
 				

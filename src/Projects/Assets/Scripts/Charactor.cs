@@ -1041,7 +1041,7 @@ public class Charactor : NPC
 
         gap = Mathf.Abs(targetY-gap);
 
-        delay = ((float)gap/maxSpeed)*maxDelay;
+        delay = (gap/maxSpeed)*maxDelay;
 
         _tween = XTween.to(_balloonContainer,new Dictionary<TD,float>{{TD.y,targetY},{TD.scaleX,1},{TD.scaleY,1}},delay,Sine.easeIn);
         _tween.onComplete = new StateListener(balloonUpStep5);
