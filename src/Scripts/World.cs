@@ -360,8 +360,7 @@ public class World: MonoBehaviour
 		int partCount = partList.Count;
 		for(int i = 0; i < partCount; i++)
 		{
-			float _postY = postY;
-			num = ((int) (_postY / 15)) % partCount;
+			num = ((int) (postY / 15)) % partCount;
 			if (num < 0)
 			{
 				num = partCount + num;

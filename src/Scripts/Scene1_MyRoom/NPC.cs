@@ -82,8 +82,7 @@ public class NPC : MonoBehaviour
 	{
 		if(_light != null)
 		{
-			var __boneAni = _light.GetComponent<BoneAnimation>();
-			__boneAni.Play("Light");
+			_light.GetComponent<BoneAnimation>().Play("Light");
 		}
 	}
 	

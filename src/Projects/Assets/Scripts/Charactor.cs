@@ -1169,8 +1169,7 @@ public class Charactor : NPC
 
     public Transform getHand()
     {
-        var returnValue = transform.FindChild("Root").FindChild("MainBody").FindChild("Charactor").FindChild("Body").FindChild("Arm L").FindChild("Hand L").FindChild("Item L");
-        return returnValue;
+        return transform.FindChild("Root").FindChild("MainBody").FindChild("Charactor").FindChild("Body").FindChild("Arm L").FindChild("Hand L").FindChild("Item L");
     }
 
     public void tapBalloons()
