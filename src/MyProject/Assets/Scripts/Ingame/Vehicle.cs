@@ -352,14 +352,14 @@ public class Vehicle : MonoBehaviour
 			float time;
 			IEasing type;
 			if (i == 0) {
-				var _angle = transform.localEulerAngles;
-				_angle.z %= 360;
-				_angle.z %= 360;
-				if (180 < System.Math.Abs(_angle.z)) {
-					_angle.z = ( 0 < _angle.z ) ? _angle.z - 360 : _angle.z + 360;
+				var currentAngle = transform.localEulerAngles;
+				currentAngle.z %= 360;
+				currentAngle.z %= 360;
+				if (180 < System.Math.Abs(currentAngle.z)) {
+					currentAngle.z = ( 0 < currentAngle.z ) ? currentAngle.z - 360 : currentAngle.z + 360;
 				}
 				startParams = DisplayObjectParameter.create (new Dictionary<TD, float> {
-					{ TD.rotationZ, _angle.z }
+					{ TD.rotationZ, currentAngle.z }
 				});
 
 				type = Sine.easeOut;

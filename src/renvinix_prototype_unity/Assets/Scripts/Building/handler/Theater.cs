@@ -41,39 +41,39 @@ public class Theater : Building
         _signList.Add( target );
 
        
-        List<IAni> _tweenList = new List<IAni>();
+        List<IAni> tweenList = new List<IAni>();
         
         IAni tween1 =  XTween.to( _lightList[0], new Dictionary<TD, float>()
                                 {{TD.x, 66f},{TD.y, 895f}}, 1f, null);
         IAni tween2 =  XTween.to( _lightList[0], new Dictionary<TD, float>()
                                 {{TD.x, 208f},{TD.y, 895f}}, 1f, null).delay( 1.75f );
-        _tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2 } ) );
+        tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2 } ) );
 
 
         tween1 =  XTween.to( _lightList[1], new Dictionary<TD, float>()
                              {{TD.x, 1f},{TD.y, 284f}, {TD.rotationZ, 21}}, 1f, null);
         tween2 =  XTween.to( _lightList[1], new Dictionary<TD, float>()
                              {{TD.x, 1f},{TD.y, 398f}, {TD.rotationZ, 0}}, 1f, null).delay( 1.75f );
-        _tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2 } ) );
+        tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2 } ) );
 
-        _tweenFemale = XTween.parallelTweens( _tweenList );
+        _tweenFemale = XTween.parallelTweens( tweenList );
 
-        _tweenList = new List<IAni>();
+        tweenList = new List<IAni>();
         
         tween1 =  XTween.to( _lightList[0], new Dictionary<TD, float>()
                              {{TD.x, 200f},{TD.y, 1063f}, {TD.scaleX, 1.15f}, {TD.scaleY, 1.15f}}, 0.34f, null);
         tween2 =  XTween.to( _lightList[0], new Dictionary<TD, float>()
                              {{TD.x, 208f},{TD.y, 895f}, {TD.scaleX, 1.0f}, {TD.scaleY, 1.0f}}, 0.34f, null).delay( 0.33f );
-        _tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2, tween1.delay( 0.17f ), tween2 } ) );
+        tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2, tween1.delay( 0.17f ), tween2 } ) );
 
 
         tween1 =  XTween.to( _lightList[1], new Dictionary<TD, float>()
                              {{TD.x, 1f},{TD.y, 461f}, {TD.rotationZ, 4.8f},{TD.scaleX, 1.2f},{TD.scaleY, 1.2f}}, 0.34f, null);
         tween2 =  XTween.to( _lightList[1], new Dictionary<TD, float>()
                              {{TD.x, 1f},{TD.y, 398f}, {TD.rotationZ, 0}, {TD.scaleX, 1f}, {TD.scaleY, 1f}}, 0.34f, null).delay( 0.33f );
-        _tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2, tween1.delay( 0.17f ), tween2 } ) );
+        tweenList.Add( XTween.serialTweens( new List<IAni>(){ tween1, tween2, tween1.delay( 0.17f ), tween2 } ) );
         
-        _tweenMale = XTween.parallelTweens( _tweenList );
+        _tweenMale = XTween.parallelTweens( tweenList );
 
 
         TEvent<GameEvent>.add( GameEvent.START_MAIN, startMain );
