@@ -317,11 +317,11 @@ public class Pet : MonoBehaviour
 	
 	public void hide()
 	{
-		var libraryCon = GameObject.Find("Pet Container").transform;
+		var petContainer = GameObject.Find("Pet Container").transform;
 		
 		setStrapToGround();
 		
-		_strapPet.transform.parent = libraryCon;
+		_strapPet.transform.parent = petContainer;
 		_strapPet.transform.localPosition = new Vector3(-167, 0, 0);
 		_strapPet.transform.localEulerAngles = Vector3.zero;
 		_strapPet.transform.localScale = Vector3.one;

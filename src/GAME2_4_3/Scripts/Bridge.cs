@@ -23,9 +23,9 @@ public class Bridge : MonoBehaviour
         foreach (GameObject go in bubbleList)
         {
             SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
-            Color upperColor = sprite.color;
-            upperColor.a = 0f;
-            sprite.color = upperColor;
+            Color color = sprite.color;
+            color.a = 0f;
+            sprite.color = color;
             go.transform.localPosition = new Vector3(0f, -100f, 0f);
         }
         _dropList = new List<TweenController>();

@@ -721,14 +721,14 @@ public class Charactor : NPC
             var targetSource = _currentHair.ToString();
             var targetDest = target.ToString();
             var folderName = "Cloth";
-            var addComment = Single<CharactorPool>.of.isMale ? string.Empty : target == _defaultHair ? string.Empty : "girl_";
+            var texturePrefix = Single<CharactorPool>.of.isMale ? string.Empty : target == _defaultHair ? string.Empty : "girl_";
             
             foreach(string animationName in _changeList)
             {
                 foreach(string partName in _hairPartList)
                 {
-					_boneAni.SwapAnimationBoneTexture(animationName,partName,folderName,"hair0_1",folderName,addComment+"hair"+targetDest+"_1");
-					_boneAni.SwapAnimationBoneTexture(animationName,partName,folderName,"hair0_2",folderName,addComment+"hair"+targetDest+"_2");
+					_boneAni.SwapAnimationBoneTexture(animationName,partName,folderName,"hair0_1",folderName,texturePrefix+"hair"+targetDest+"_1");
+					_boneAni.SwapAnimationBoneTexture(animationName,partName,folderName,"hair0_2",folderName,texturePrefix+"hair"+targetDest+"_2");
                 }
             }
 
