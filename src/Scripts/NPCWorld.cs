@@ -242,7 +242,7 @@ public class NPCWorld : NPC
 		playLeft = _playLeft;
 		
 		Vector3 pos = transform.localPosition;
-		pos.y = 2000;
+		pos.y = _defaultPos.y;
 		transform.localPosition = pos;
 	}
 	

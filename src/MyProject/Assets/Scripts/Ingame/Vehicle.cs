@@ -405,7 +405,7 @@ public class Vehicle : MonoBehaviour
 
 	public void moveToBalloonTapBegin (bool isLeft) 
 	{
-		float defaultPosX = 683;
+		float defaultPosX = _defaultPos.x;
 
 		var end = isLeft ? defaultPosX - 200 : defaultPosX + 200;
 
@@ -420,13 +420,13 @@ public class Vehicle : MonoBehaviour
 	{
 		initializeBalloonTween ();
 
-		_twBalloon = XTween.to(gameObject, new Dictionary<TD, float> () { { TD.x, 683 } }, 2, Sine.easeOut);
+		_twBalloon = XTween.to(gameObject, new Dictionary<TD, float> () { { TD.x, _defaultPos.x } }, 2, Sine.easeOut);
 		_twBalloon.play ();
 	}
 
 	public void reset()
 	{
-		transform.localPosition = new Vector3( 683, -255 );
+		transform.localPosition = _defaultPos;
 		transform.localEulerAngles = Vector3.zero;
 		transform.localScale = Vector3.one;
 
