@@ -127,7 +127,7 @@ public class Vehicle : MonoBehaviour
 		_tween.onComplete = new StateListener(initializeTween);
 		_tween.play();
 
-		var tw = XTween.to(gameObject, new Dictionary<TD, float> () { { TD.rotationZ, isLeft ? 10f : -10f } }, 1, Sine.easeOut);
+		var tw = XTween.to(gameObject, new Dictionary<TD, float> () { { TD.rotationZ, isLeft ? VehicleConstants.balloonRotateDegree : -VehicleConstants.balloonRotateDegree } }, 1, Sine.easeOut);
 		tw.onComplete = new StateListener(balloonIdle);
 		tw.play();
 
@@ -140,12 +140,12 @@ public class Vehicle : MonoBehaviour
 	{
 		initializeIdleTween ();
 
-		_tw0 = XTween.tween (gameObject, DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, -10 } }),
-			DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, 10 } }), 2, Sine.easeInOut);
+		_tw0 = XTween.tween (gameObject, DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, -VehicleConstants.balloonRotateDegree } }),
+			DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, VehicleConstants.balloonRotateDegree } }), VehicleConstants.balloonRotateTime, Sine.easeInOut);
 		_tw0.onComplete = new StateListener(balloonRotateLeft);
 
-		_tw1 = XTween.tween(gameObject, DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, 10 } }),
-			DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, -10 } }), 2, Sine.easeInOut);
+		_tw1 = XTween.tween(gameObject, DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, VehicleConstants.balloonRotateDegree } }),
+			DisplayObjectParameter.create( new Dictionary<TD, float> () { { TD.rotationZ, -VehicleConstants.balloonRotateDegree } }), VehicleConstants.balloonRotateTime, Sine.easeInOut);
 		_tw1.onComplete = new StateListener(balloonRotateRight);
 
 		if (_isLeft) {
