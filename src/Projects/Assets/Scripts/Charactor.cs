@@ -648,7 +648,7 @@ public class Charactor : NPC
         _klaxon.transform.localEulerAngles = Vector3.zero;
         _klaxon.transform.localScale = Vector3.one;
 
-        if(Scene2_InGameManager.dayState > 3)
+        if(Scene2_InGameManager.dayState > DayState.Day4)
         {
             turnOnLight(new Vector3(-126,-18),false);
         }
