@@ -92,7 +92,7 @@ public static bool isShow = false;
 	void updateProductList(){
 		_infoTop.productUpdate();
 
-		InfoBuyItemBase item = (InfoBuyItemBase)this.GetComponentInChildren<InfoBuyItemBase>();
+		InfoBuyItemBase item = this.GetComponentInChildren<InfoBuyItemBase>();
 		if(item != null){
 			item.productUpdate();
 		}
