@@ -66,9 +66,9 @@ public class StyleHandler:MonoBehaviour{
 		}
 	}
 	void setBackgroundColor(Color color){
-		var label = GetComponent<UISprite>();
-		if(label != null){
-			label.color = color;
+		var sprite = GetComponent<UISprite>();
+		if(sprite != null){
+			sprite.color = color;
 		}
 	}
 }
