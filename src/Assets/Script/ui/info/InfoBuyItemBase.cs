@@ -54,9 +54,9 @@ public class InfoBuyItemBase : InfoContentItem {
 		Dictionary<string, IAPProductData> pDic = SingleObject<IAPProxy>.of.productDic;
 		
 		if (pDic != null && productId != null && pDic.ContainsKey(productId)) {
-			string f = pDic[productId].formmatedPrice;
-			if (f != null) {
-				_currency = f;
+			string currency = pDic[productId].formmatedPrice;
+			if (currency != null) {
+				_currency = currency;
 			}
 			
 			updatePurchaseLabel();
