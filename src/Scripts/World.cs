@@ -8,7 +8,7 @@ public class World: MonoBehaviour
 	private const float world_radius = 2000f;
 	
 	public static MOVE_STATE startGameState;
-	public static float moveAmount = 10;
+	public static float moveAmount = Constants.worldMoveAmountWalk;
 	public static bool moveTo = false;
 	private Vector3 _angle = Vector3.zero;
 	private List<BuildInfo> _buildList = new List<BuildInfo>();
@@ -91,12 +91,12 @@ public class World: MonoBehaviour
 		_angle = Vector3.zero;
 		_leftMax = 0;
 		_rightMax = 0;
-		moveAmount = 3;
+		moveAmount = Constants.worldMoveAmountMain;
 	}
 	
 	void startGame()
 	{
-		moveAmount = 18;
+		moveAmount = Constants.worldMoveAmountFast;
 	}
 	
 	void startGameEnd()
@@ -109,7 +109,7 @@ public class World: MonoBehaviour
 	void startGameFocusEndHome()
 	{
 		TEvent<StartEvent>.execute(StartEvent.START_GAME_FOCUSED_HOME);
-		moveAmount = 10;
+		moveAmount = Constants.worldMoveAmountWalk;
 		TEvent<GameEvent, float>.add(GameEvent.MOVE_TO, moveToHandler);
 		initializeStartGame();
 		moveTo = false;
@@ -622,11 +622,11 @@ public class World: MonoBehaviour
 	{
 		_angle.z = _targetZ;
 		transform.localEulerAngles = _angle;
-		moveAmount = 3;
+		moveAmount = Constants.worldMoveAmountBalloonDefault;
 	}
 	void endBalloon()
 	{
-		moveAmount = 15;
+		moveAmount = Constants.worldMoveAmountBalloonEnd;
 		int count = _buildList.Count;
 		float diff;
 		BuildInfo info;

@@ -653,7 +653,7 @@ public class Charactor : NPC
             turnOnLight(new Vector3(-126,-18),false);
         }
 
-        World.moveAmount = 20;
+        World.moveAmount = Constants.worldMoveAmountCar;
         Vehicle.currentVehicle = "car";
         TEvent<ActionEvent,ActionType>.execute(ActionEvent.FIRED,ActionType.IDLE_NO_BLEND);
     }
@@ -662,7 +662,7 @@ public class Charactor : NPC
     {
         if(Vehicle.currentVehicle == "car")
         {
-            World.moveAmount = 10;
+            World.moveAmount = Constants.worldMoveAmountWalk;
             Vehicle.currentVehicle = "none";
             actionFireHandler(ActionType.IDLE_NO_BLEND);
 
@@ -966,13 +966,13 @@ public class Charactor : NPC
         container.transform.localEulerAngles = Vector3.zero;
         container.transform.localScale = Vector3.one;
 
-        World.moveAmount = 3;
+        World.moveAmount = Constants.worldMoveAmountBalloonDefault;
 
         actionFireHandler(ActionType.BALLOONS_STAND);
 
         (SceneBase.self as Scene2_InGameManager).isLeft = false;
         (SceneBase.self as Scene2_InGameManager).StartCoroutine("rotateWorld");
-        (SceneBase.self as Scene2_InGameManager).setZoom(1.5183247f,2f,0);
+        (SceneBase.self as Scene2_InGameManager).setZoom(Constants.zoomBalloon,2f,0);
 
         isLeft = false;
 
@@ -1060,7 +1060,7 @@ public class Charactor : NPC
 
         Vehicle.currentVehicle = "none";
 
-        World.moveAmount = 10;
+        World.moveAmount = Constants.worldMoveAmountWalk;
 
         setDefaultParent();
 

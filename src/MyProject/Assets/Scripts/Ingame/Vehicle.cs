@@ -254,11 +254,11 @@ public class Vehicle : MonoBehaviour
 			AniManager.of.conditionPlay ("ufo_get_in", null, true, eventUFO);
 			break;
 		case 3 :
-			World.moveAmount = 25;
+			World.moveAmount = Constants.worldMoveAmountUFO;
 
 			var sceneManager = (SceneBase.self as Scene2_InGameManager);
 			sceneManager.isLeft = true;
-			sceneManager.setZoom (1.8062828f);
+			sceneManager.setZoom (Constants.zoomMax);
 
 			//UFO World move up
 			Scene2_InGameManager.ufoMove = true;
@@ -297,7 +297,7 @@ public class Vehicle : MonoBehaviour
 
 			Scene2_InGameManager.enableTouch = true;
 
-			World.moveAmount = 10;
+			World.moveAmount = Constants.worldMoveAmountWalk;
 			break;
 		}
 
