@@ -84,7 +84,7 @@ public class Enviroment : MonoBehaviour {
     }
     
     private void startMainInited() {
-        if (Scene2_InGameManager.dayState> 3) {
+        if (Scene2_InGameManager.dayState> DayState.Day4) {
             showStar(false);
         }
     }
@@ -270,9 +270,9 @@ public class Enviroment : MonoBehaviour {
     
     private void checkStar() {
         Star star = starContainer.GetComponent<Star>();
-        if (Scene2_InGameManager.dayState == 4) {
+        if (Scene2_InGameManager.dayState == DayState.Night1) {
             showStar();
-        } else if (Scene2_InGameManager.dayState == 0) {
+        } else if (Scene2_InGameManager.dayState == DayState.Day1) {
             hideStar();
         }
     }

@@ -31,7 +31,7 @@ public class FireworksContainer : MonoBehaviour {
     }
     
     private void next() {
-        if (Scene2_InGameManager.dayState > 3) {
+        if (Scene2_InGameManager.dayState > DayState.Day4) {
             if (_playing) {
                 endFireworks();
             } else {
