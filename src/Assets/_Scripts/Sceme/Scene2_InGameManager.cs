@@ -239,7 +239,7 @@ public class Scene2_InGameManager : SceneBase
 			retVal = posY;
 		}
 
-		this.zoom(zoom * Constants.cameraDefaultSize, time, new Vector3(0, retVal));
+		this.zoom(zoom * cameraDefaultSize, time, new Vector3(0, retVal));
 		
 		TEvent<GameEvent, float>.execute(GameEvent.ZOOM, time);
 	}
